@@ -1,0 +1,8 @@
+/// <summary>
+/// Both values are pinned explicitly.
+/// </summary>
+public enum StoreCategory
+{
+    Bank = 0,
+    Boss = 1
+}
