@@ -584,7 +584,7 @@ public class BossCustomizationMenuItemScript : MonoBehaviour
         f.SetBossCustomizationBuyFont(buyLabel);
         f.SetBossCustomizationLockedFont(lockedLabel);
 
-        buyLabel.Text = Localization.GetLocalizedString((int)GLISSANDO_KEYS.WEAPONSHOP_BUY_UPPER_KEY);
-        lockedLabel.Text = Localization.GetLocalizedString((int)GLISSANDO_KEYS.CUSTOMIZEMENU_LOCKED);
+        buyLabel.Text = Localization.GetLocalizedString((int)SID.WEAPONSHOP_BUY_UPPER_KEY);
+        lockedLabel.Text = Localization.GetLocalizedString((int)SID.CUSTOMIZEMENU_LOCKED);
     }
 }

@@ -999,7 +999,7 @@ public class BossModel : MonoBehaviour {
 		// level requirement. A plain buy charges diamonds when IsCostDiamonds is true, and coins
 		// otherwise.
 		if (iInstantDiamondBuy) {
-			purchaseSuccessful = IAPController.instance.CheckIfHaveEnoughToSpend (true, iBCI.GetInstantDiamondBuyCost(),
+			purchaseSuccessful = IAPModel.instance.CheckIfHaveEnoughToSpend (true, iBCI.GetInstantDiamondBuyCost(),
 			                                                                      IAPConvertType.BossCustomization, iBCI.bossCustomizationCategory.ToString ());
 			if (purchaseSuccessful) {
 				// Currency is spent only after the balance check passes. A failed check leaves
@@ -1008,13 +1008,13 @@ public class BossModel : MonoBehaviour {
 			}
 		}
 		else if (iBCI.IsCostDiamonds()) {
-			purchaseSuccessful = IAPController.instance.CheckIfHaveEnoughToSpend (true, iBCI.costDiamond,
+			purchaseSuccessful = IAPModel.instance.CheckIfHaveEnoughToSpend (true, iBCI.costDiamond,
 			                                                                      IAPConvertType.BossCustomization, iBCI.bossCustomizationCategory.ToString ());
 			if (purchaseSuccessful) {
 				GameModel.instance.SpendDiamonds (iBCI.costDiamond);
 			}
 		} else {
-			purchaseSuccessful = IAPController.instance.CheckIfHaveEnoughToSpend (false, iBCI.costCoin,
+			purchaseSuccessful = IAPModel.instance.CheckIfHaveEnoughToSpend (false, iBCI.costCoin,
 			                                                                      IAPConvertType.BossCustomization, iBCI.bossCustomizationCategory.ToString ());
 			if (purchaseSuccessful) {
 				GameModel.instance.SpendCoins (iBCI.costCoin);

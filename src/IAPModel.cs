@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MiniJSON2;
+using MiniJSON;
 
 public class IAPModel : MonoBehaviour
 {
@@ -519,7 +519,7 @@ public class IAPModel : MonoBehaviour
             {
                 string title = Localization.GetLocalizedString(222);
                 
-                if (GameModel.language != GameLanguage.English)
+                if (GameModel.language != Language.English)
                 {
                     title = Localization.GetLocalizedString(221) + "2:59:59.";
                 }

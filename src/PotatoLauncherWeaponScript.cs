@@ -320,7 +320,7 @@ public class PotatoLauncherWeaponScript : GrenadeWeaponScript
 					BodyPart bodyPart = hit.gameObject.GetComponent<BodyPart> ( );
 					// Only body parts of type MAIN_WEAPONS take damage; other colliders in range
 					// are only pushed.
-					if ( bodyPart != null && bodyPart.bodyPartType == EBodyPartType.MAIN_WEAPONS)
+					if ( bodyPart != null && bodyPart.bodyPartType == BodyPartType.Head)
 					{
 						SendBossDamage(bodyPart);
 					}

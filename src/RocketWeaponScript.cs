@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using LanvoRiaTools.Utils;
 
 /// <summary>
 /// Rocket that explodes on any collision: it damages the boss head and pushes rigidbodies in range,
@@ -56,7 +55,7 @@ public class RocketWeaponScript : ArrowWeaponScript {
 					BodyPart bp = hit.gameObject.GetComponent<BodyPart>();
 					if (bp != null) {
 						// Only the head takes damage. Other body parts can only be severed.
-						if(bp.bodyPartType == BodyPart.BodyPartType.Head) {
+						if(bp.bodyPartType == BodyPartType.Head) {
 							SendBossDamage(bp);
 						} else if(GameModel.IsRatedR() && UnityEngine.Random.value < chanceToSeverLimbsOnHit[weaponLevelInInt]) {
 							PlayScene.instance.GetBoss().SeverBossLimb(bp.gameObject);

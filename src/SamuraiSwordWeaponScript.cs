@@ -1,6 +1,4 @@
 using UnityEngine;
-using LanvoRiaTools.Utils;
-using LanvoRiaTools.Media;
 
 /// <summary>
 /// Held sword that swings a random animation toward the boss. It damages the first body part it

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using LanvoRiaTools.Utils;
 
 /// <summary>
 /// Worm that rises from under the floor to the touch point, bites the boss head, holds it, then

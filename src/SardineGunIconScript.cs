@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using LanvoRiaTools.Utils;
 
 public class SardineGunIconScript : MonoBehaviour {
 

@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using LanvoRiaTools.Media;
-using LanvoRiaTools.Utils;
-using LanvoRia;
 
 /// <summary>
 /// Fish gun that fires while touch moves and on release, and flaps its muzzle sprite after each

@@ -178,7 +178,7 @@ public class ShotgunWeaponManager : GunWeaponManager {
         if (iTouchType == TouchType.OnEnded)
         {
 			//MoveOff
-            theTransform.position = ObroVan.POS_OFF_SCREEN;
+            theTransform.position = GHConst.POS_OFF_SCREEN;
             
             if(WeaponTrigger != null && TriggerRotated)
             {

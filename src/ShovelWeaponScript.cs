@@ -145,7 +145,7 @@ public class ShovelWeaponScript : HandAxeWeaponScript
     private IEnumerator RemoveBlood() {
        Debug.Log("RemoveBlood");
        yield return new WaitForSeconds(5f);
-       TeltaRel.FadeTo(bloodSprite.gameObject, 0f, 5f);
+       iTween.FadeTo(bloodSprite.gameObject, 0f, 5f);
         // The level resets as soon as the fade starts, not when the 5 s fade ends.
         ShovelBloodLevel =0;
     }

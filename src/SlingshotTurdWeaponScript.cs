@@ -7,7 +7,7 @@ public class SlingshotTurdWeaponScript : FoodWeaponScript {
 	/// collision runs.
 	/// </summary>
 	protected override void OnCollisionEnter(Collision collision){
-		if (collision.gameObject.tag == ObroVan.TAG_BODY_PART){
+		if (collision.gameObject.tag == GHConst.TAG_BODY_PART){
 			if (collision.relativeVelocity.sqrMagnitude >= velocityToExplode){
 				ObjectiveModel.instance.AddToObjective(ObjectiveID.ObjTrivia21, 1);
 			}

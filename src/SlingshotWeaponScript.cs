@@ -15,7 +15,7 @@ public class SlingshotWeaponScript : WeaponScript
 		if(!hasCollided){
 			GameObject postExplosionGO = null;
 			
-			if(iCollision.gameObject.tag == ObroVan.TAG_BODY_PART)
+			if(iCollision.gameObject.tag == GHConst.TAG_BODY_PART)
 			{
 				postExplosionGO = GetExplosionPrefabOnBoss();
 
@@ -55,7 +55,7 @@ public class SlingshotWeaponScript : WeaponScript
 
         hasCollided = true;
 
-        if (iCollision.gameObject.tag == ObroVan.TAG_BODY_PART)
+        if (iCollision.gameObject.tag == GHConst.TAG_BODY_PART)
         {
 			// Boss hits play at full volume and wall hits at half volume.
 			PlaySound(collideBossSounds, iCollision.transform.position, 1f);

@@ -18,7 +18,7 @@ public class SnakeColliderScript : MonoBehaviour
 
 
         // capture collision with boss
-        if (collider.gameObject.tag == ObroVan.TAG_BODY_PART)
+        if (collider.gameObject.tag == GHConst.TAG_BODY_PART)
         {
 			snakeWeaponScript.DoAttack(collider, false);
         }

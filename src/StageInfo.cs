@@ -60,7 +60,7 @@ public class StageInfo {
 		if (stageState == StageState.Locked){
 		
 			// The false first argument selects coins; the speed-up path passes true for diamonds.
-			if (IAPController.instance.CheckIfHaveEnoughToSpend(false, this.costCoins, IAPConvertType.StageCoinBuy,this.stageID.ToString())){
+			if (IAPModel.instance.CheckIfHaveEnoughToSpend(false, this.costCoins, IAPConvertType.StageCoinBuy,this.stageID.ToString())){
 				// Marked for saving before state changes so the new Constructing state and start
 				// time are persisted.
 				GameModel.instance.saveModel.SetNeedToSaveStageModel();
@@ -86,7 +86,7 @@ public class StageInfo {
 		// Truncates toward zero, so 4 minutes 59 seconds left is priced as 4 minutes.
 		int timeLeftInMinute = (int)GetArrivingTimeLeft().TotalMinutes;
 		
-		return IAPController.instance.GetSpeedUpDiamondCost(timeLeftInMinute);
+		return IAPModel.instance.GetSpeedUpDiamondCost(timeLeftInMinute);
 	}
 	
 	//return true if purchased successfully
@@ -97,7 +97,7 @@ public class StageInfo {
 		if (stageState == StageState.Constructing){
 			// Cost is computed twice; if a minute boundary passes between check and spend, the
 			// amount spent can be lower than the amount checked.
-			if (IAPController.instance.CheckIfHaveEnoughToSpend(true, this.GetCostToSpeedUp(), IAPConvertType.StageSpeedUp, stageID.ToString())){
+			if (IAPModel.instance.CheckIfHaveEnoughToSpend(true, this.GetCostToSpeedUp(), IAPConvertType.StageSpeedUp, stageID.ToString())){
 				GameModel.instance.playerModel.SpendDiamonds(this.GetCostToSpeedUp());
 				
 				haveBought = true;

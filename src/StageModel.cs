@@ -122,7 +122,7 @@ public class StageModel : MonoBehaviour {
 
                                 // This stage is always forced to Unlocked whatever was saved, so
                                 // it is open from the first load.
-                                if (stageID == StageID.StageID_OvertheSea) {
+                                if (stageID == StageID.Office) {
                                         stageState = StageState.Unlocked;
                                 }
 

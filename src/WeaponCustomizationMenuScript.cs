@@ -371,7 +371,7 @@ public class WeaponCustomizationMenuScript : MonoBehaviour {
 			bool isValid = false;
 			// Coins are spent only when this check passes; when it fails the menu stays open and
 			// nothing changes.
-			isValid = IAPController.instance.CheckIfHaveEnoughToSpend(false, skinCost, IAPConvertType.Test, "skins");
+			isValid = IAPModel.instance.CheckIfHaveEnoughToSpend(false, skinCost, IAPConvertType.Test, "skins");
 
 			if ( isValid )
 			{

@@ -79,7 +79,7 @@ public class WeaponInfo {
     public void FinishAssembling() {
 		// Only weapons still locked or being assembled are collected; calling this on an Unlocked
 		// or Maxed weapon does nothing.
-		if ((weaponLevel == WeaponLevel.None) || (weaponLevel == WeaponLevel.Assembling)) {
+		if ((weaponLevel == WeaponLevel.Locked) || (weaponLevel == WeaponLevel.Assembling)) {
 			CollectWeapon();
 		}
 	}

@@ -345,7 +345,7 @@ public class WeaponManagerHandler : MonoBehaviour
 			
 				// The touch index is assigned after WeaponManagerAction runs. During its OnStarted
 				// call, the manager still sees its previous touch index.
-				if (iTouchType == TouchType.OnStarted)
+				if (iTouchType == TouchType.OnBegan)
 				{
 					iWeaponManager.currentTouchIndex = iTouchIndex;
 					iWeaponManager.CheckBottleHack();

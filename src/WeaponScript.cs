@@ -4,6 +4,7 @@ using System.Collections;
 public class WeaponScript : MonoBehaviour 
 {
 	public delegate void DestroyWeaponDelegate(WeaponScript iWeaponScript);
+	protected const float BOSS_Z_OFFSET = -0.54f;
 
 	public WeaponID weaponID;
 	public WoundID woundID;
@@ -45,7 +46,7 @@ public class WeaponScript : MonoBehaviour
 
 	protected bool isDestroied = false;
 	protected bool isCustomizable = false;
-	protected SkinID currentSkin = SkinID.Base;
+	protected SkinID currentSkin = SkinID.None;
 	protected WeaponCustomizationSprite[] weaponCustomizationSprites = null;
 	
 	public int weaponLevelInInt{get; protected set;}

@@ -264,6 +264,10 @@ public class WebModel : MonoBehaviour {
 	}
 	public static string GetBaseURL(){
 		string url = "https://api.game-server.example/";
+		// GAME_SERVER_URL (see README) points the game at the server stand-in.
+		if (!String.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL"))){
+			url = Environment.GetEnvironmentVariable("GAME_SERVER_URL").TrimEnd('/') + "/";
+		}
 		
 		return url;
 	}

@@ -1,0 +1,108 @@
+// The start: does the engine player's part. Loads the first scene's objects (Resources/Scene/FirstScene,
+// plain prefab data of the game's own classes), runs simulated frames, feeds touches, presses buttons
+// as a tap on them would, and lists what a player would see.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public class GameHost
+{
+	public const string FirstScene = "Scene/FirstScene";
+
+	public GameObject scene { get; private set; }
+
+	// Builds the first scene on the given save folder and runs its first frame.
+	public static GameHost Start(string saveFolder, bool tablet = false)
+	{
+		Engine.Reset();
+		Application.persistentDataPath = saveFolder;
+		UnityEngine.Screen.width = tablet ? 1024 : 1136;
+		UnityEngine.Screen.height = tablet ? 768 : 640;
+		GameHost host = new GameHost();
+		host.scene = (GameObject)Object.Instantiate(Resources.Load(FirstScene));
+		Engine.Frame();
+		return host;
+	}
+
+	public void Wait(float seconds)
+	{
+		Engine.Run(seconds);
+	}
+
+	void Touch(TouchPhase phase, float x, float y)
+	{
+		Input.SetTouches(new UnityEngine.Touch { fingerId = 0, position = new Vector2(x, y), phase = phase, tapCount = 1 });
+		Engine.Frame();
+	}
+
+	public void Tap(float x, float y)
+	{
+		Touch(TouchPhase.Began, x, y);
+		Touch(TouchPhase.Ended, x, y);
+	}
+
+	public void Hold(float x, float y, float seconds)
+	{
+		Touch(TouchPhase.Began, x, y);
+		for (int i = 0; i < Mathf.CeilToInt(seconds / UnityEngine.Time.FrameLength); i++)
+			Touch(TouchPhase.Stationary, x, y);
+		Touch(TouchPhase.Ended, x, y);
+	}
+
+	public void Drag(float x1, float y1, float x2, float y2, float seconds)
+	{
+		int steps = Math.Max(1, Mathf.CeilToInt(seconds / UnityEngine.Time.FrameLength));
+		Touch(TouchPhase.Began, x1, y1);
+		for (int i = 1; i <= steps; i++)
+			Touch(TouchPhase.Moved, x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps);
+		Touch(TouchPhase.Ended, x2, y2);
+	}
+
+	// Presses the named button as a tap on it would; false when no such button is shown.
+	public bool Press(string name)
+	{
+		foreach (tk2dButton b in Object.FindObjectsOfType<tk2dButton>())
+			if (b.name == name && OnScreen(b.transform))
+			{
+				b.Press();
+				Engine.Frame();
+				return true;
+			}
+		foreach (UIButton b in Object.FindObjectsOfType<UIButton>())
+			if (b.name == name && OnScreen(b.transform))
+			{
+				b.Press();
+				Engine.Frame();
+				return true;
+			}
+		return false;
+	}
+
+	static bool OnScreen(Transform t)
+	{
+		foreach (Camera c in Object.FindObjectsOfType<Camera>())
+		{
+			Vector3 p = c.WorldToScreenPoint(t.position);
+			if (p.x >= 0 && p.x <= UnityEngine.Screen.width && p.y >= 0 && p.y <= UnityEngine.Screen.height)
+				return true;
+		}
+		return false;
+	}
+
+	// The renderer's stand-in: the texts and buttons a player would see now, one a line.
+	public List<string> ShowScreen()
+	{
+		List<string> lines = new List<string>();
+		foreach (SpriteText t in Object.FindObjectsOfType<SpriteText>())
+			if (!string.IsNullOrEmpty(t.Text) && OnScreen(t.transform))
+				lines.Add("text " + t.name + ": " + t.Text);
+		foreach (tk2dButton b in Object.FindObjectsOfType<tk2dButton>())
+			if (OnScreen(b.transform))
+				lines.Add("button " + b.name);
+		foreach (UIButton b in Object.FindObjectsOfType<UIButton>())
+			if (OnScreen(b.transform))
+				lines.Add("button " + b.name);
+		return lines;
+	}
+}

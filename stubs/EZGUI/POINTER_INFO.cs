@@ -1,0 +1,17 @@
+// Stand-in for EZ GUI's POINTER_INFO: what a pointer (touch or mouse) did to a control.
+public struct POINTER_INFO
+{
+	public enum INPUT_EVENT
+	{
+		NO_CHANGE,
+		PRESS,
+		RELEASE,
+		TAP,
+		MOVE,
+		MOVE_OFF,
+		RELEASE_OFF,
+		DRAG
+	}
+
+	public INPUT_EVENT evt;
+}

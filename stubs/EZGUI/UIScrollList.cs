@@ -1,0 +1,170 @@
+// Stand-in for EZ GUI's UIScrollList: a vertical list of items under a moving "Mover" object, scrolled
+// within viewableArea.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIScrollList : MonoBehaviour, IUIObject
+{
+	public Vector2 viewableArea;
+	// The distance from one item to the next (the art is blank, so items have no size of their own).
+	public float itemSpacing;
+	[SerializeField] GameObject mover;
+	List<IUIListObject> items = new List<IUIListObject>();
+	float scrollPos;
+	float scrollFrom;
+	float scrollTo;
+	float scrollTime;
+	float scrollElapsed;
+	bool scrolling;
+
+	public int Count
+	{
+		get { return items.Count; }
+	}
+
+	// 0 shows the first item at the top, 1 the end of the list at the bottom.
+	public float ScrollPosition
+	{
+		get { return scrollPos; }
+		set
+		{
+			scrolling = false;
+			scrollPos = Mathf.Clamp01(value);
+			PositionMover();
+		}
+	}
+
+	GameObject Mover
+	{
+		get
+		{
+			if (mover == null)
+			{
+				mover = new GameObject("Mover");
+				mover.layer = gameObject.layer;
+				mover.transform.parent = transform;
+				mover.transform.localPosition = Vector3.zero;
+				mover.transform.localRotation = Quaternion.identity;
+				mover.transform.localScale = Vector3.one;
+			}
+			return mover;
+		}
+	}
+
+	// The object should be one in the scene (not a prefab) holding a list item component.
+	public void AddItem(GameObject itemGO)
+	{
+		IUIListObject item = itemGO.GetComponent<IUIListObject>();
+		if (item == null)
+		{
+			Debug.LogWarning("GameObject \"" + itemGO.name + "\" does not contain any list item component suitable to be added to scroll list \"" + name + "\".");
+			return;
+		}
+		AddItem(item);
+	}
+
+	public void AddItem(IUIListObject item)
+	{
+		InsertItem(item, items.Count);
+	}
+
+	public void InsertItem(IUIListObject item, int position)
+	{
+		position = System.Math.Clamp(position, 0, items.Count);
+		item.transform.parent = Mover.transform;
+		item.transform.localRotation = Quaternion.identity;
+		items.Insert(position, item);
+		PositionItems();
+	}
+
+	public IUIListObject GetItem(int index)
+	{
+		if (index < 0 || index >= items.Count)
+			return null;
+		return items[index];
+	}
+
+	public void RemoveItem(int index, bool destroy)
+	{
+		if (index < 0 || index >= items.Count)
+			return;
+		IUIListObject item = items[index];
+		items.RemoveAt(index);
+		if (destroy)
+			Destroy(item.gameObject);
+		else
+			item.transform.parent = null;
+		PositionItems();
+	}
+
+	public void RemoveItem(IUIListObject item, bool destroy)
+	{
+		RemoveItem(items.IndexOf(item), destroy);
+	}
+
+	public void ClearList(bool destroy)
+	{
+		while (items.Count > 0)
+			RemoveItem(items.Count - 1, destroy);
+		scrolling = false;
+		scrollPos = 0f;
+		PositionMover();
+	}
+
+	// Scrolls over scrollTime seconds until the item stands at the top of the viewable area, or as
+	// near as the end of the list allows.
+	public void ScrollToItem(int index, float scrollTime)
+	{
+		if (index < 0 || index >= items.Count)
+			return;
+		float range = ScrollRange();
+		float target = range > 0f ? Mathf.Clamp01(index * itemSpacing / range) : 0f;
+		if (scrollTime <= 0f)
+		{
+			ScrollPosition = target;
+			return;
+		}
+		scrollFrom = scrollPos;
+		scrollTo = target;
+		this.scrollTime = scrollTime;
+		scrollElapsed = 0f;
+		scrolling = true;
+	}
+
+	public void ScrollToItem(IUIListObject item, float scrollTime)
+	{
+		ScrollToItem(items.IndexOf(item), scrollTime);
+	}
+
+	void Update()
+	{
+		if (!scrolling)
+			return;
+		scrollElapsed += Time.deltaTime;
+		float t = Mathf.Clamp01(scrollElapsed / scrollTime);
+		scrollPos = scrollFrom + (scrollTo - scrollFrom) * t;
+		if (t >= 1f)
+			scrolling = false;
+		PositionMover();
+	}
+
+	float ScrollRange()
+	{
+		return System.Math.Max(0f, items.Count * itemSpacing - viewableArea.y);
+	}
+
+	void PositionItems()
+	{
+		for (int i = 0; i < items.Count; i++)
+		{
+			items[i].Index = i;
+			items[i].transform.localPosition = new Vector3(0f, -i * itemSpacing, 0f);
+		}
+		PositionMover();
+	}
+
+	void PositionMover()
+	{
+		Mover.transform.localPosition = new Vector3(0f, scrollPos * ScrollRange(), 0f);
+	}
+}

@@ -1,0 +1,248 @@
+// Stand-in for the engine's Transform: the hierarchy and the local and world position, rotation and scale.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum Space
+	{
+		World,
+		Self
+	}
+
+	public class Transform : Component, IEnumerable
+	{
+		internal Transform parentTransform;
+		internal readonly List<Transform> children = new List<Transform>();
+
+		public Vector3 localPosition = Vector3.zero;
+		public Quaternion localRotation = Quaternion.identity;
+		public Vector3 localScale = Vector3.one;
+
+		public Transform parent
+		{
+			get { return parentTransform; }
+			set { SetParent(value, true); }
+		}
+
+		public void SetParent(Transform iParent)
+		{
+			SetParent(iParent, true);
+		}
+
+		public void SetParent(Transform iParent, bool worldPositionStays)
+		{
+			Vector3 pos = position;
+			Quaternion rot = rotation;
+			bool wasActive = owner.activeInHierarchy;
+			if (parentTransform != null)
+				parentTransform.children.Remove(this);
+			parentTransform = iParent;
+			if (iParent != null)
+				iParent.children.Add(this);
+			if (worldPositionStays)
+			{
+				position = pos;
+				rotation = rot;
+			}
+			if (!owner.isAsset && wasActive != owner.activeInHierarchy)
+				Engine.ActiveChanged(owner, !wasActive);
+		}
+
+		public Transform root
+		{
+			get { return parentTransform == null ? this : parentTransform.root; }
+		}
+
+		public int childCount
+		{
+			get { return children.Count; }
+		}
+
+		public Transform GetChild(int index)
+		{
+			return children[index];
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return children.ToArray().GetEnumerator();
+		}
+
+		public Transform Find(string iName)
+		{
+			Transform current = this;
+			foreach (string part in iName.Split('/'))
+			{
+				Transform next = null;
+				foreach (Transform child in current.children)
+					if (child.owner.name == part && !child.isDestroyed)
+					{
+						next = child;
+						break;
+					}
+				if (next == null)
+					return null;
+				current = next;
+			}
+			return current;
+		}
+
+		public Transform FindChild(string iName)
+		{
+			return Find(iName);
+		}
+
+		public bool IsChildOf(Transform iParent)
+		{
+			for (Transform t = this; t != null; t = t.parentTransform)
+				if (t == iParent)
+					return true;
+			return false;
+		}
+
+		public void DetachChildren()
+		{
+			foreach (Transform child in children.ToArray())
+				child.SetParent(null, true);
+		}
+
+		public Vector3 position
+		{
+			get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
+			set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+		}
+
+		public Quaternion rotation
+		{
+			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
+			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+		}
+
+		public Vector3 lossyScale
+		{
+			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
+		}
+
+		public Vector3 eulerAngles
+		{
+			get { return rotation.eulerAngles; }
+			set { rotation = Quaternion.Euler(value); }
+		}
+
+		public Vector3 localEulerAngles
+		{
+			get { return localRotation.eulerAngles; }
+			set { localRotation = Quaternion.Euler(value); }
+		}
+
+		public Vector3 forward
+		{
+			get { return rotation * Vector3.forward; }
+			set { rotation = Quaternion.LookRotation(value); }
+		}
+
+		public Vector3 right
+		{
+			get { return rotation * Vector3.right; }
+			set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
+		}
+
+		public Vector3 up
+		{
+			get { return rotation * Vector3.up; }
+			set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
+		}
+
+		public Vector3 TransformPoint(Vector3 point)
+		{
+			return position + rotation * Vector3.Scale(lossyScale, point);
+		}
+
+		public Vector3 InverseTransformPoint(Vector3 point)
+		{
+			Vector3 local = Quaternion.Inverse(rotation) * (point - position);
+			Vector3 s = lossyScale;
+			return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
+		}
+
+		public Vector3 TransformDirection(Vector3 direction)
+		{
+			return rotation * direction;
+		}
+
+		public Vector3 InverseTransformDirection(Vector3 direction)
+		{
+			return Quaternion.Inverse(rotation) * direction;
+		}
+
+		public void Translate(Vector3 translation)
+		{
+			Translate(translation, Space.Self);
+		}
+
+		public void Translate(Vector3 translation, Space relativeTo)
+		{
+			position += relativeTo == Space.Self ? rotation * translation : translation;
+		}
+
+		public void Translate(float x, float y, float z)
+		{
+			Translate(new Vector3(x, y, z), Space.Self);
+		}
+
+		public void Rotate(Vector3 eulers)
+		{
+			Rotate(eulers, Space.Self);
+		}
+
+		public void Rotate(Vector3 eulers, Space relativeTo)
+		{
+			Quaternion q = Quaternion.Euler(eulers);
+			if (relativeTo == Space.Self)
+				localRotation = localRotation * q;
+			else
+				rotation = q * rotation;
+		}
+
+		public void Rotate(float x, float y, float z)
+		{
+			Rotate(new Vector3(x, y, z), Space.Self);
+		}
+
+		public void Rotate(float x, float y, float z, Space relativeTo)
+		{
+			Rotate(new Vector3(x, y, z), relativeTo);
+		}
+
+		public void Rotate(Vector3 axis, float angle)
+		{
+			Rotate(axis, angle, Space.Self);
+		}
+
+		public void Rotate(Vector3 axis, float angle, Space relativeTo)
+		{
+			Quaternion q = Quaternion.AngleAxis(angle, relativeTo == Space.Self ? TransformDirection(axis) : axis);
+			rotation = q * rotation;
+		}
+
+		public void RotateAround(Vector3 point, Vector3 axis, float angle)
+		{
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
+			position = point + q * (position - point);
+			rotation = q * rotation;
+		}
+
+		public void LookAt(Transform target)
+		{
+			LookAt(target.position);
+		}
+
+		public void LookAt(Vector3 worldPosition)
+		{
+			Vector3 dir = worldPosition - position;
+			if (dir != Vector3.zero)
+				rotation = Quaternion.LookRotation(dir);
+		}
+	}
+}
