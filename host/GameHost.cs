@@ -15,6 +15,8 @@ public class GameHost
 	// Builds the first scene on the given save folder and runs its first frame.
 	public static GameHost Start(string saveFolder, bool tablet = false)
 	{
+		// The game's scripts are found by name in the loaded assemblies: load the game's.
+		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(GameModel).TypeHandle);
 		Engine.Reset();
 		Application.persistentDataPath = saveFolder;
 		UnityEngine.Screen.width = tablet ? 1024 : 1136;
@@ -79,10 +81,14 @@ public class GameHost
 		return false;
 	}
 
+	// On screen for a camera that draws the object's layer: the HUD camera (on the HUD layer) draws
+	// the HUD layer, the others the rest.
 	static bool OnScreen(Transform t)
 	{
 		foreach (Camera c in Object.FindObjectsOfType<Camera>())
 		{
+			if (!c.enabled || (c.gameObject.layer == Layer.HUD) != (t.gameObject.layer == Layer.HUD))
+				continue;
 			Vector3 p = c.WorldToScreenPoint(t.position);
 			if (p.x >= 0 && p.x <= UnityEngine.Screen.width && p.y >= 0 && p.y <= UnityEngine.Screen.height)
 				return true;

@@ -188,6 +188,10 @@ public class HUD : MonoBehaviour {
 		GameModel.updateCoinsDelegate += UpdateCoinsHandler;
 		GameModel.updateDiamondsDelegate += UpdateDiamondsHandler;
 		GameModel.updateHeartsDelegate += UpdateHeartsHandler;
+		PlayerInfo startInfo = GameModel.instance.playerModel.playerInfo;
+		UpdateCoinsHandler(startInfo.GetCoins());
+		UpdateDiamondsHandler(startInfo.GetDiamonds());
+		UpdateHeartsHandler(startInfo.GetRevives());
 		PlayerInfo.updateXPDelegate += UpdateXPHandler;
 		ObjectiveInfo.completeObjectiveDelegate += ShowCompleteIcon;
 		
@@ -718,13 +722,16 @@ public class HUD : MonoBehaviour {
 //EVENT HANDLERS
 
 	private void UpdateCoinsHandler(float iCoins){
+		coinText.Text = ((int)iCoins).ToString();
 	}
 
 	private void UpdateDiamondsHandler(float iDiamonds){
+		diamondText.Text = ((int)iDiamonds).ToString();
 		ShowDiamondTextBriefly();
 	}
 	
 	private void UpdateHeartsHandler(int iRevives){
+		heartText.Text = iRevives.ToString();
 	}
 
 	private void UpdateXPHandler(float iXP, string oldRank, bool iHasLeveledUp, bool iHasNewRank){

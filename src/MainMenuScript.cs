@@ -212,7 +212,7 @@ public class MainMenuScript : MonoBehaviour {
 		{
 			StartLevelUpTrail();
 		}
-		if(iHUDTab == HUDTab.Stage)
+		else if(iHUDTab == HUDTab.Stage)
 		{
 			tabButton = stageTabButton;
 			LoadStageTab();

@@ -4,6 +4,8 @@
 // A field value is a number, string, bool, enum name, array ([x,y,z] for vectors, euler angles for a
 // Quaternion, [r,g,b,a] for a Color), { "ref": "path/inside/prefab" }, { "prefab": "Resources/path" },
 // { "asset": "name" } (a blank placeholder of the field's type), or an object of a serializable class.
+// A child { "include": "Resources/path" } is that prefab's whole object, built in place (refs inside it
+// are from its own root).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,21 +22,36 @@ namespace UnityEngine
 		{
 			using (JsonDocument doc = JsonDocument.Parse(json, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
 			{
-				List<KeyValuePair<Component, JsonElement>> pending = new List<KeyValuePair<Component, JsonElement>>();
-				GameObject root = BuildObject(doc.RootElement, null, pending, path);
-				foreach (KeyValuePair<Component, JsonElement> p in pending)
-					foreach (JsonProperty field in p.Value.EnumerateObject())
-						SetMember(p.Key, field.Name, field.Value, root, path);
+				List<Pending> pending = new List<Pending>();
+				GameObject root = BuildObject(doc.RootElement, null, null, pending, path);
+				foreach (Pending p in pending)
+					foreach (JsonProperty field in p.fields.EnumerateObject())
+						SetMember(p.component, field.Name, field.Value, p.root, path);
 				return root;
 			}
 		}
 
-		static GameObject BuildObject(JsonElement e, GameObject parent, List<KeyValuePair<Component, JsonElement>> pending, string path)
+		class Pending
+		{
+			public Component component;
+			public JsonElement fields;
+			public GameObject root;
+		}
+
+		static GameObject BuildObject(JsonElement e, GameObject parent, GameObject root, List<Pending> pending, string path)
 		{
 			JsonElement v;
+			if (e.TryGetProperty("include", out v))
+			{
+				string included = v.GetString();
+				JsonDocument doc = JsonDocument.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(Resources.root, included + ".json")), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true });
+				return BuildObject(doc.RootElement, parent, null, pending, included);
+			}
 			GameObject go = new GameObject(e.TryGetProperty("name", out v) ? v.GetString() : "GameObject", true);
 			if (parent != null)
 				go.transform.SetParent(parent.transform, false);
+			if (root == null)
+				root = go;
 			if (e.TryGetProperty("layer", out v))
 				go.layer = v.GetInt32();
 			if (e.TryGetProperty("tag", out v))
@@ -61,11 +78,11 @@ namespace UnityEngine
 					if (ce.TryGetProperty("enabled", out en) && c is Behaviour)
 						((Behaviour)c).enabled = en.GetBoolean();
 					if (ce.TryGetProperty("fields", out en))
-						pending.Add(new KeyValuePair<Component, JsonElement>(c, en));
+						pending.Add(new Pending { component = c, fields = en, root = root });
 				}
 			if (e.TryGetProperty("children", out v))
 				foreach (JsonElement child in v.EnumerateArray())
-					BuildObject(child, go, pending, path);
+					BuildObject(child, go, root, pending, path);
 			return go;
 		}
 

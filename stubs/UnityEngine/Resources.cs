@@ -11,18 +11,15 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		static string rootFolder;
 
-		// The Resources/ folder; found above the program's folder unless the host sets it.
+		// The Resources/ folder; found above the program's or the current folder unless the host sets it.
 		public static string root
 		{
 			get
 			{
-				if (rootFolder == null)
-					for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+				foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+					for (DirectoryInfo d = new DirectoryInfo(start); d != null && rootFolder == null; d = d.Parent)
 						if (Directory.Exists(Path.Combine(d.FullName, "Resources")) && Directory.Exists(Path.Combine(d.FullName, "src")))
-						{
 							rootFolder = Path.Combine(d.FullName, "Resources");
-							break;
-						}
 				return rootFolder;
 			}
 			set { rootFolder = value; }

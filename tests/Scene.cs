@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+// Helpers: a game started by the host on a fresh save folder, and what the tests read off it.
+public static class Scene
+{
+	public static string NewSaveFolder()
+	{
+		return Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	}
+
+	public static GameHost Start(string saveFolder = null, bool tablet = false)
+	{
+		GameHost host = GameHost.Start(saveFolder ?? NewSaveFolder(), tablet);
+		host.Wait(1f);
+		return host;
+	}
+
+	public static string Text(GameHost host, string name)
+	{
+		string line = host.ShowScreen().FirstOrDefault(l => l.StartsWith("text " + name + ": "));
+		return line == null ? null : line.Substring(("text " + name + ": ").Length);
+	}
+
+	public static PlayerInfo Player
+	{
+		get { return GameModel.instance.playerModel.playerInfo; }
+	}
+
+	public static BossScript Boss
+	{
+		get { return Object.FindObjectOfType<BossScript>(); }
+	}
+}
