@@ -61,39 +61,63 @@ public class GameHost
 		Touch(TouchPhase.Ended, x2, y2);
 	}
 
-	// Presses the named button as a tap on it would; false when no such button is shown.
+	// Presses the named button as a tap on it would (the one nearest the camera where several share a
+	// name); false when no such button is shown.
 	public bool Press(string name)
 	{
-		foreach (tk2dButton b in Object.FindObjectsOfType<tk2dButton>())
-			if (b.name == name && OnScreen(b.transform))
+		Component best = null;
+		float bestDepth = float.MaxValue;
+		foreach (Component b in Buttons())
+		{
+			float depth = Depth(b.transform);
+			if (b.name == name && depth < bestDepth)
 			{
-				b.Press();
-				Engine.Frame();
-				return true;
+				best = b;
+				bestDepth = depth;
 			}
-		foreach (UIButton b in Object.FindObjectsOfType<UIButton>())
-			if (b.name == name && OnScreen(b.transform))
-			{
-				b.Press();
-				Engine.Frame();
-				return true;
-			}
-		return false;
+		}
+		if (best == null)
+			return false;
+		if (best is tk2dButton)
+			((tk2dButton)best).Press();
+		else
+			((UIButton)best).Press();
+		Engine.Frame();
+		return true;
 	}
 
-	// On screen for a camera that draws the object's layer: the HUD camera (on the HUD layer) draws
-	// the HUD layer, the others the rest.
+	static IEnumerable<Component> Buttons()
+	{
+		foreach (tk2dButton b in Object.FindObjectsOfType<tk2dButton>())
+			if (b.enabled && OnScreen(b.transform))
+				yield return b;
+		foreach (UIButton b in Object.FindObjectsOfType<UIButton>())
+			if (OnScreen(b.transform))
+				yield return b;
+	}
+
+	// On screen for a camera that draws the object's layer (the HUD camera, on the HUD layer, draws the
+	// HUD layer; the others the rest), in front of it and not hidden by a switched-off renderer.
 	static bool OnScreen(Transform t)
 	{
+		return Depth(t) < float.MaxValue;
+	}
+
+	static float Depth(Transform t)
+	{
+		Renderer r = t.GetComponent<Renderer>();
+		if (r != null && !r.enabled)
+			return float.MaxValue;
 		foreach (Camera c in Object.FindObjectsOfType<Camera>())
 		{
 			if (!c.enabled || (c.gameObject.layer == Layer.HUD) != (t.gameObject.layer == Layer.HUD))
 				continue;
 			Vector3 p = c.WorldToScreenPoint(t.position);
-			if (p.x >= 0 && p.x <= UnityEngine.Screen.width && p.y >= 0 && p.y <= UnityEngine.Screen.height)
-				return true;
+			if (p.x >= 0 && p.x <= UnityEngine.Screen.width && p.y >= 0 && p.y <= UnityEngine.Screen.height
+				&& p.z >= c.nearClipPlane && p.z <= c.farClipPlane)
+				return p.z;
 		}
-		return false;
+		return float.MaxValue;
 	}
 
 	// The renderer's stand-in: the texts and buttons a player would see now, one a line.
@@ -101,14 +125,13 @@ public class GameHost
 	{
 		List<string> lines = new List<string>();
 		foreach (SpriteText t in Object.FindObjectsOfType<SpriteText>())
-			if (!string.IsNullOrEmpty(t.Text) && OnScreen(t.transform))
-				lines.Add("text " + t.name + ": " + t.Text);
-		foreach (tk2dButton b in Object.FindObjectsOfType<tk2dButton>())
-			if (OnScreen(b.transform))
-				lines.Add("button " + b.name);
-		foreach (UIButton b in Object.FindObjectsOfType<UIButton>())
-			if (OnScreen(b.transform))
-				lines.Add("button " + b.name);
+		{
+			string text = System.Text.RegularExpressions.Regex.Replace(t.Text ?? "", @"\[#[0-9A-Fa-f]{6,8}\]", "");
+			if (text.Trim() != "" && OnScreen(t.transform))
+				lines.Add("text " + t.name + ": " + text);
+		}
+		foreach (Component b in Buttons())
+			lines.Add("button " + b.name);
 		return lines;
 	}
 }

@@ -12,8 +12,14 @@ public static class Scene
 		return Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 	}
 
+	// Tests never reach the game's own server: unless a test points the game at the server stand-in,
+	// it calls a closed port of this machine and its failure handlers run.
+	public const string NoServer = "http://127.0.0.1:9/";
+
 	public static GameHost Start(string saveFolder = null, bool tablet = false)
 	{
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", NoServer);
 		GameHost host = GameHost.Start(saveFolder ?? NewSaveFolder(), tablet);
 		host.Wait(1f);
 		return host;

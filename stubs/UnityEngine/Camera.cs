@@ -11,6 +11,7 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
+		public float farClipPlane = 1000f;
 		float fixedAspect;
 
 		// The first enabled camera whose object is tagged "MainCamera".
