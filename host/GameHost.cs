@@ -78,10 +78,17 @@ public class GameHost
 		}
 		if (best == null)
 			return false;
-		if (best is tk2dButton)
-			((tk2dButton)best).Press();
-		else
-			((UIButton)best).Press();
+		try
+		{
+			if (best is tk2dButton)
+				((tk2dButton)best).Press();
+			else
+				((UIButton)best).Press();
+		}
+		catch (Exception e)
+		{
+			Debug.LogException(e);
+		}
 		Engine.Frame();
 		return true;
 	}

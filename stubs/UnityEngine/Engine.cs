@@ -101,9 +101,10 @@ namespace UnityEngine
 			{
 				if (go.isDestroyed || !go.activeInHierarchy)
 					continue;
-				foreach (Component c in go.components.ToArray())
+				List<Component> components = go.components;
+				for (int i = 0; i < components.Count; i++)
 				{
-					MonoBehaviour mb = c as MonoBehaviour;
+					MonoBehaviour mb = components[i] as MonoBehaviour;
 					if (mb == null || mb.isDestroyed || !mb.enabled || !awoken.Contains(mb) || !go.activeInHierarchy)
 						continue;
 					if (!started.Contains(mb))

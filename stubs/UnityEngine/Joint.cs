@@ -13,6 +13,7 @@ namespace UnityEngine
 		Rigidbody anchoredBody;
 		Vector3 connectedAnchor;
 		Quaternion connectedRotation;
+		Vector3 lastPosition;
 		internal bool broken;
 
 		internal virtual bool keepsRotation
@@ -39,6 +40,7 @@ namespace UnityEngine
 				anchoredBody = other;
 				connectedAnchor = b.InverseTransformPoint(a.position);
 				connectedRotation = Quaternion.Inverse(b.rotation) * a.rotation;
+				lastPosition = a.position;
 			}
 			float wa = InverseMass(own), wb = InverseMass(other);
 			if (wa + wb == 0f)
@@ -53,7 +55,9 @@ namespace UnityEngine
 			a.position += error * shareA;
 			b.position -= error * (1f - shareA);
 
-			Vector3 va = own != null ? own.velocity : Vector3.zero;
+			// A body that physics does not move (kinematic, or none) moves at the speed scripts move it.
+			Vector3 va = wa == 0f ? (a.position - lastPosition) / dt : own.velocity;
+			lastPosition = a.position;
 			Vector3 vb = other.velocity;
 			Vector3 common = wa == 0f ? va : wb == 0f ? vb : (va / wa + vb / wb) / (1f / wa + 1f / wb);
 			float load = wb > 0f ? (common - vb).magnitude / wb / dt : (common - va).magnitude / wa / dt;

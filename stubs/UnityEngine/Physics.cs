@@ -101,20 +101,31 @@ namespace UnityEngine
 
 			List<Collider> colliders = LiveColliders();
 			List<Rigidbody> bodies = new List<Rigidbody>();
-			List<ColliderShape> shapes = new List<ColliderShape>();
+			ColliderShape[] shapes = new ColliderShape[colliders.Count];
+			bool[] shaped = new bool[colliders.Count];
 			foreach (Collider c in colliders)
-			{
 				bodies.Add(c.attachedRigidbody);
-				shapes.Add(c.WorldShape());
-			}
 			List<Contact> now = new List<Contact>();
+			// A pair needs a body on one side: each body's colliders are paired with every other collider once.
 			for (int i = 0; i < colliders.Count; i++)
-				for (int k = i + 1; k < colliders.Count; k++)
+				for (int k = 0; k < colliders.Count; k++)
 				{
+					if (k == i || bodies[i] == null || (bodies[k] != null && k < i))
+						continue;
 					Collider a = colliders[i], b = colliders[k];
 					Rigidbody ra = bodies[i], rb = bodies[k];
-					if ((ra == null && rb == null) || ra == rb)
+					if (ra == rb)
 						continue;
+					if (!shaped[i])
+					{
+						shapes[i] = a.WorldShape();
+						shaped[i] = true;
+					}
+					if (!shaped[k])
+					{
+						shapes[k] = b.WorldShape();
+						shaped[k] = true;
+					}
 					bool trigger = a.isTrigger || b.isTrigger;
 					if (!trigger && ((ra == null || ra.isKinematic) && (rb == null || rb.isKinematic) || Joined(ra, rb, joints)))
 						continue;

@@ -5,7 +5,7 @@
 // Quaternion, [r,g,b,a] for a Color), { "ref": "path/inside/prefab" }, { "prefab": "Resources/path" },
 // { "asset": "name" } (a blank placeholder of the field's type), or an object of a serializable class.
 // A child { "include": "Resources/path" } is that prefab's whole object, built in place (refs inside it
-// are from its own root).
+// are from its own root); a "position" beside it places it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,7 +45,11 @@ namespace UnityEngine
 			{
 				string included = v.GetString();
 				JsonDocument doc = JsonDocument.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(Resources.root, included + ".json")), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true });
-				return BuildObject(doc.RootElement, parent, null, pending, included);
+				GameObject built = BuildObject(doc.RootElement, parent, null, pending, included);
+				JsonElement at;
+				if (e.TryGetProperty("position", out at))
+					built.transform.localPosition = (Vector3)Convert(at, typeof(Vector3), null, path);
+				return built;
 			}
 			GameObject go = new GameObject(e.TryGetProperty("name", out v) ? v.GetString() : "GameObject", true);
 			if (parent != null)

@@ -11,7 +11,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		static string rootFolder;
 
-		// The Resources/ folder; found above the program's or the current folder unless the host sets it.
+		// The Resources/ folder; found above the program's or the current folder (else where the build found it) unless the host sets it.
 		public static string root
 		{
 			get
@@ -20,6 +20,10 @@ namespace UnityEngine
 					for (DirectoryInfo d = new DirectoryInfo(start); d != null && rootFolder == null; d = d.Parent)
 						if (Directory.Exists(Path.Combine(d.FullName, "Resources")) && Directory.Exists(Path.Combine(d.FullName, "src")))
 							rootFolder = Path.Combine(d.FullName, "Resources");
+				if (rootFolder == null)
+					foreach (System.Reflection.AssemblyMetadataAttribute a in typeof(Resources).Assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyMetadataAttribute), false))
+						if (a.Key == "ResourcesRoot")
+							rootFolder = Path.GetFullPath(a.Value);
 				return rootFolder;
 			}
 			set { rootFolder = value; }

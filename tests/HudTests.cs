@@ -1,0 +1,59 @@
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class HudTests
+{
+	[Fact]
+	public void RecordingStaysOffWhereTheDeviceCannotRecord()
+	{
+		GameHost host = Scene.Start();
+		host.Wait(3f);
+
+		Assert.True(EveryplayManager.Configured);
+		Assert.False(EveryplayManager.CanDoEveryPlay());
+		EveryplayManager.StartRecording();
+		Assert.False(EveryplayManager.IsRecording);
+		Assert.False(EveryplayManager.ShowReplayButton);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void EachHudButtonDoesWhatItsHandlerSays(bool tablet)
+	{
+		GameHost host = Scene.Start(tablet: tablet);
+		Assert.Equal(tablet, GameModel.IsIPad());
+
+		Assert.True(host.Press("FreeCoinButton"));
+		Assert.Contains(host.ShowScreen(), l => l.Contains("No video is available"));
+		Assert.True(host.Press("YesButton"));
+
+		Assert.True(host.Press("OpenWeaponCustomizationMenuButton"));
+		Assert.False(HUD.isWeaponCustomizationMenuOpen);
+		host.Wait(0.5f);
+		Assert.Contains("text bossText: Not editable", host.ShowScreen());
+
+		Assert.True(host.Press("OpenBossCustomizationMenuButton"));
+		Assert.True(HUD.isBossCustomizationMenuOpen);
+		host.Wait(0.5f);
+		Assert.True(host.Press("CloseButton"));
+		Assert.False(HUD.isBossCustomizationMenuOpen);
+
+		Assert.True(host.Press("OpenMenuButton"));
+		host.Wait(0.5f);
+		int hearts = Scene.Player.GetRevives();
+		Assert.True(host.Press("HeartMenuButton"));
+		Assert.Equal(hearts, Scene.Player.GetRevives());
+		Assert.False(HUD.isMainMenuOpen);
+
+		host.Wait(0.5f);
+		Assert.True(host.Press("OpenMenuButton"));
+		host.Wait(0.5f);
+		Assert.True(host.Press("OptionButton"));
+		Assert.NotNull(Object.FindObjectOfType<OptionPanelScript>());
+
+		Assert.Empty(Engine.Exceptions);
+	}
+}
