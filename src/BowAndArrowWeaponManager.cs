@@ -38,7 +38,7 @@ public class BowAndArrowWeaponManager : WeaponManager
 			Vector3 aimVector = Vector3.zero;
 			if(boss != null)
 			{
-				aimVector = (iBeganPos - boss.head.transform.position).normalized;
+				aimVector = Vector3.Scale(iBeganPos - boss.head.transform.position, new Vector3(1, 1, 0)).normalized;
 			}
 			RotateBow(aimVector);
 			
@@ -50,7 +50,7 @@ public class BowAndArrowWeaponManager : WeaponManager
 		}
 		else if(iTouchType == TouchType.OnMoved)
 		{
-			RotateBow(iEndedPos - theTransform.position);
+			RotateBow(Vector3.Scale(iEndedPos - theTransform.position, new Vector3(1, 1, 0)));
 			
 			if(initialAutoFireTimer <= 0 && coolDownTimer <= 0)
 			{

@@ -2,9 +2,10 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the frames of an LWF animation over game time. A clip runs from its first frame to that
-/// frame plus the given count, each frame shown for 1/frameRate seconds; the end of every pass is
-/// reported through animationCompleteDelegate. The hit frames listed in activeStartFrames and
-/// activeEndFrames (inclusive pairs) turn weaponActiveDelegate on while the playhead is inside them.
+/// frame plus the given count, each frame shown for 1/frameRate seconds; the end of a clip played
+/// once is reported through animationCompleteDelegate, a looped clip starts over unreported. The
+/// hit frames listed in activeStartFrames and activeEndFrames (inclusive pairs) turn
+/// weaponActiveDelegate on while the playhead is inside them.
 /// </summary>
 public class LWFSprite : MonoBehaviour
 {
@@ -26,7 +27,6 @@ public class LWFSprite : MonoBehaviour
 	private bool isPlaying = false;
 	private bool isActiveFrame = false;
 	private float frameTimer = 0;
-	private int clipCount = 0;
 	
 	public void PlayClipOnce(int iStartFrame, int iFrameCount)
 	{
@@ -52,7 +52,6 @@ public class LWFSprite : MonoBehaviour
 		isLooped = iIsLooped;
 		isPlaying = true;
 		frameTimer = 0;
-		clipCount++;
 		currentFrame = startFrame;
 		
 		// A new clip always tells its listeners whether its first frame hurts.
@@ -82,23 +81,20 @@ public class LWFSprite : MonoBehaviour
 			}
 			else
 			{
-				int playingClip = clipCount;
-				if(!isLooped)
-				{
-					isPlaying = false;
-					SetActiveFrame(false);
-				}
-				
-				if(animationCompleteDelegate != null)
-				{
-					animationCompleteDelegate(startFrame, endFrame);
-				}
-				
-				// A listener may have started another clip; otherwise a looped clip starts over.
-				if(playingClip == clipCount && isLooped)
+				// A looped clip starts over unreported; a listener may start another clip.
+				if(isLooped)
 				{
 					currentFrame = startFrame;
 					SetActiveFrame(IsActiveFrame(currentFrame));
+				}
+				else
+				{
+					isPlaying = false;
+					SetActiveFrame(false);
+					if(animationCompleteDelegate != null)
+					{
+						animationCompleteDelegate(startFrame, endFrame);
+					}
 				}
 			}
 		}

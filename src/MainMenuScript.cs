@@ -84,7 +84,7 @@ public class MainMenuScript : MonoBehaviour {
 	public UIScrollList[] customizeBossScrollList = new UIScrollList[10];
 	public tk2dButton[] customizeBossCategoryButton = new tk2dButton[10];
 	public GameObject[] customizeBossCategoryNewIcon = new GameObject[10];
-	private Vector3 SCROLL_CUSTOMIZE_BOSS_LIST_IN_POS = new Vector3(0, -0.05f, -0.3f);
+	private Vector3 SCROLL_CUSTOMIZE_BOSS_LIST_IN_POS = new Vector3(0, 0.35f, -0.3f);
 	private Vector3 SCROLL_CUSTOMIZE_BOSS_LIST_OUT_POS = new Vector3(5, -0.05f, -0.3f);
 	
 	private static BossCustomizationCategory[] CUSTOMIZE_BOSS_CATEGORIES = {
@@ -565,6 +565,7 @@ public class MainMenuScript : MonoBehaviour {
 		{
 			SoundManager.instance.PlaySound(SoundEnum.soundButtonClick);
 			PlayScene.instance.SelectStage(iStageID);
+			GameModel.instance.saveModel.SetNeedToSavePlayerModel();
 			foreach(StageMenuItemScript item in stageItems.Values)
 			{
 				item.SetSelected(item.stageID == iStageID);
@@ -824,6 +825,7 @@ public class MainMenuScript : MonoBehaviour {
 	private void LeaveBossEditPanel()
 	{
 		isInBossEditPanel = false;
+		GameModel.instance.saveModel.SetNeedToSaveBossModel();
 		if(selectedCustomizationItem != null)
 		{
 			selectedCustomizationItem.HideBuyIcon();

@@ -49,7 +49,7 @@ public class StageDropItemScript : MonoBehaviour {
 			break;
 		case RewardType.WeaponPart:
 			// Real parts run from 1 to the last id; Random.Range with ints leaves out its maximum.
-			WeaponPartID weaponPartID = (WeaponPartID)Random.Range(1, GHConst.WEAPON_PART_ID_COUNT - 1);
+			WeaponPartID weaponPartID = (WeaponPartID)Random.Range(1, GHConst.WEAPON_PART_ID_COUNT);
 			GameModel.instance.weaponModel.AddWeaponPart(weaponPartID, (int)amount);
 			break;
 		}

@@ -75,7 +75,7 @@ namespace UnityEngine
 				Frame();
 		}
 
-		// Destroys the whole scene (with OnDisable/OnDestroy) and sets time back to zero.
+		// Destroys the whole scene (with OnDisable/OnDestroy), sets time back to zero and reseeds Random.
 		public static void Reset()
 		{
 			foreach (GameObject go in scene.ToArray())
@@ -92,6 +92,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Physics.Reset();
+			Random.InitState(0);
 			Resources.UnloadAll();
 		}
 

@@ -53,6 +53,14 @@ namespace UnityEngine
 				}
 				return systemTypeInstance.IsInstanceOfType(prefab) ? prefab : null;
 			}
+			// Art is blank: a texture asked for by path is a blank placeholder named after its file.
+			if (typeof(Texture).IsAssignableFrom(systemTypeInstance))
+			{
+				Object texture;
+				if (!loaded.TryGetValue(path, out texture))
+					loaded[path] = texture = new Texture { name = Path.GetFileName(path) };
+				return texture;
+			}
 			if (File.Exists(file + ".txt") && (wantsText || systemTypeInstance == typeof(Object)))
 			{
 				TextAsset text = new TextAsset(File.ReadAllText(file + ".txt"));

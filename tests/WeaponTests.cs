@@ -1,0 +1,175 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class WeaponTests
+{
+	static WeaponInfo Info(WeaponID iWeaponID)
+	{
+		return GameModel.instance.GetWeaponInfo(iWeaponID);
+	}
+
+	static void OpenGunList(GameHost host)
+	{
+		Assert.True(host.Press("OpenMenuButton"));
+		host.Wait(0.5f);
+		Assert.True(host.Press("CategoryButtonGun"));
+		host.Wait(0.2f);
+	}
+
+	// An owned gun picked on the weapon tab, with AK47 as a gun that the game already owns.
+	static GameHost StartWithAK47()
+	{
+		GameHost host = Scene.Start();
+		Info(WeaponID.AK47).UnlockWeapon();
+		OpenGunList(host);
+		Assert.True(host.Press("Weapon_AK47"));
+		Assert.True(host.Press("CloseMenuButton"));
+		host.Wait(1f);
+		return host;
+	}
+
+	[Fact]
+	public void PickingOwnedGunsSelectsThemAndThePreviousOneComesBack()
+	{
+		GameHost host = Scene.Start();
+		Info(WeaponID.AK47).UnlockWeapon();
+		Info(WeaponID.SnowballGun).UnlockWeapon();
+		OpenGunList(host);
+		Assert.True(host.Press("Weapon_AK47"));
+		Assert.Equal(WeaponID.AK47, PlayScene.instance.GetCurrentWeaponID());
+		Assert.False(Info(WeaponID.AK47).isWeaponNew);
+		Assert.True(host.Press("Weapon_SnowballGun"));
+		host.Wait(0.2f);
+		Assert.Equal(WeaponID.SnowballGun, PlayScene.instance.GetCurrentWeaponID());
+		Assert.Equal(2, Object.FindObjectsOfType<WeaponManager>().Length);
+
+		PlayScene.instance.SwapPreviousWeapon();
+		Assert.Equal(WeaponID.AK47, PlayScene.instance.GetCurrentWeaponID());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ALockedGunIsBoughtOnlyWithEnoughCoins()
+	{
+		GameHost host = Scene.Start();
+		float coins = Scene.Player.GetCoins();
+		Assert.True(coins < Info(WeaponID.AK47).costCoin);
+		OpenGunList(host);
+		Assert.True(host.Press("Weapon_AK47"));
+		Assert.Equal(WeaponLevel.Locked, Info(WeaponID.AK47).weaponLevel);
+		Assert.Equal(coins, Scene.Player.GetCoins());
+
+		GameModel.instance.playerModel.AddCoins(Info(WeaponID.AK47).costCoin, IncomeType.None);
+		Assert.True(host.Press("Weapon_AK47"));
+		host.Wait(0.5f);
+		Assert.Equal(WeaponLevel.Unlocked, Info(WeaponID.AK47).weaponLevel);
+		Assert.Equal(coins, Scene.Player.GetCoins());
+		Assert.Equal(WeaponID.AK47, PlayScene.instance.GetCurrentWeaponID());
+		Assert.Equal(((int)coins).ToString(), Scene.Text(host, "CoinText"));
+	}
+
+	[Fact]
+	public void AnUpgradeIsPaidAndKeptInTheSave()
+	{
+		string save = Scene.NewSaveFolder();
+		GameHost host = Scene.Start(save);
+		Info(WeaponID.AK47).UnlockWeapon();
+		GameModel.instance.playerModel.AddCoins(Info(WeaponID.AK47).costUpgrade, IncomeType.None);
+		float coins = Scene.Player.GetCoins();
+		OpenGunList(host);
+		Assert.True(host.Press("UpgradeWeaponButton"));
+		Assert.True(HUD.instance.mainMenu.isInUpgradeMode);
+		Assert.True(host.Press("Weapon_AK47"));
+		Assert.Equal(WeaponLevel.Maxed, Info(WeaponID.AK47).weaponLevel);
+		Assert.Equal(coins - Info(WeaponID.AK47).costUpgrade, Scene.Player.GetCoins());
+		Assert.True(host.Press("StageTabButton"));
+		Assert.False(HUD.instance.mainMenu.isInUpgradeMode);
+		host.Wait(1f);
+
+		Scene.Start(save);
+		Assert.Equal(WeaponLevel.Maxed, Info(WeaponID.AK47).weaponLevel);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AGunFiredAtTheBossTakesHisHPAndDropsCoins()
+	{
+		GameHost host = StartWithAK47();
+		BossScript boss = Scene.Boss;
+		float hp = boss.currentHP;
+		host.Tap(900, 300);
+		host.Wait(1f);
+		Assert.Equal(hp - 5, boss.currentHP);
+		Assert.NotEmpty(Object.FindObjectsOfType<StageDropItemScript>());
+
+		host.Hold(900, 300, 1f);
+		host.Wait(1f);
+		Assert.True(boss.currentHP < hp - 20);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ATapWithinTheCooldownDoesNotFireAndTheMaximumCountCapsTheWeaponsOut()
+	{
+		GameHost host = StartWithAK47();
+		BossScript boss = Scene.Boss;
+		float hp = boss.currentHP;
+		host.Tap(900, 300);
+		host.Tap(900, 300);
+		host.Wait(1f);
+		Assert.Equal(hp - 5, boss.currentHP);
+
+		// The javelin launcher's targets stay where they are tapped until its missile comes down.
+		Info(WeaponID.JavelinLauncher).UnlockWeapon();
+		PlayScene.instance.SelectWeapon(WeaponID.JavelinLauncher);
+		host.Wait(0.5f);
+		JavelinLauncherWeaponManager launcher = Object.FindObjectOfType<JavelinLauncherWeaponManager>();
+		launcher.coolDownClick = new float[] { 0, 0 };
+		for (int i = 0; i < 3; i++)
+			host.Tap(300, 500);
+		Assert.Equal(2, Object.FindObjectsOfType<C4WeaponScript>().Length);
+		host.Wait(3f);
+		Assert.Empty(Object.FindObjectsOfType<C4WeaponScript>());
+		host.Tap(300, 500);
+		Assert.Single(Object.FindObjectsOfType<C4WeaponScript>());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void EachExtraFingerWeakensTheWeapons()
+	{
+		Scene.Start();
+		float[] expected = { 1f, 0.6f, 0.45f, 0.4f, 0.4f };
+		for (int fingers = 1; fingers <= expected.Length; fingers++)
+		{
+			Input.SetTouches(Enumerable.Range(0, fingers).Select(i => new Touch { fingerId = i, phase = TouchPhase.Stationary }).ToArray());
+			Assert.Equal(expected[fingers - 1], PlayScene.instance.GetWeaponMultitouchNerfAmount());
+		}
+		Input.SetTouches();
+		Assert.Equal(1f, PlayScene.instance.GetWeaponMultitouchNerfAmount());
+	}
+
+	[Fact]
+	public void ThePoolsOverwriteTheirOldestObjectAndRemoveTheOldestOfAWeapon()
+	{
+		GameHost host = Scene.Start();
+		GameObject shell = Resources.Load("Weapons/AK47Shell") as GameObject;
+		GameObject[] shells = Enumerable.Range(0, 51).Select(i => WeaponManagerHandler.InstantiateWeapon(shell)).ToArray();
+		host.Wait(1f / 60);
+		Assert.True(shells[0] == null);
+		Assert.True(shells[1] != null);
+		Assert.True(shells[50] != null);
+
+		GameObject bullet = Resources.Load("Weapons/AK47Bullet") as GameObject;
+		GameObject first = WeaponManagerHandler.InstantiateWeapon(bullet, GHConst.POS_OFF_SCREEN);
+		GameObject second = WeaponManagerHandler.InstantiateWeapon(bullet, GHConst.POS_OFF_SCREEN + Vector3.right);
+		Assert.Same(first, WeaponManagerHandler.RemoveWeaponGO(WeaponID.AK47, 3));
+		host.Wait(0.1f);
+		Assert.True(first == null);
+		Assert.True(second != null);
+		Assert.Null(WeaponManagerHandler.RemoveWeaponGO(WeaponID.AK47, 0));
+		Assert.Empty(Engine.Exceptions);
+	}
+}
