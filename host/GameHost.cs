@@ -93,6 +93,19 @@ public class GameHost
 		return true;
 	}
 
+	// Scrolls the named list (0 the top, 1 the end) as a swipe on it would; false when no such list is shown.
+	public bool Scroll(string name, float position)
+	{
+		foreach (UIScrollList list in Object.FindObjectsOfType<UIScrollList>())
+			if (list.name == name && OnScreen(list.transform))
+			{
+				list.ScrollPosition = position;
+				Engine.Frame();
+				return true;
+			}
+		return false;
+	}
+
 	static IEnumerable<Component> Buttons()
 	{
 		foreach (tk2dButton b in Object.FindObjectsOfType<tk2dButton>())
@@ -139,6 +152,9 @@ public class GameHost
 		}
 		foreach (Component b in Buttons())
 			lines.Add("button " + b.name);
+		foreach (UIScrollList list in Object.FindObjectsOfType<UIScrollList>())
+			if (list.Count > 0 && OnScreen(list.transform))
+				lines.Add("list " + list.name + ": " + list.Count + " items, at " + list.ScrollPosition.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
 		return lines;
 	}
 }

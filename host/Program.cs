@@ -1,5 +1,5 @@
 // The start: `dotnet run --project host [commands-file]`. Reads one command a line from the file or
-// standard input: wait S | tap X Y | hold X Y S | drag X1 Y1 X2 Y2 S | press NAME | show | quit.
+// standard input: wait S | tap X Y | hold X Y S | drag X1 Y1 X2 Y2 S | press NAME | scroll LIST POS | show | quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -29,6 +29,10 @@ public static class Program
 				case "press":
 					if (!host.Press(string.Join(" ", w, 1, w.Length - 1)))
 						Console.WriteLine("no button " + string.Join(" ", w, 1, w.Length - 1) + " on the screen");
+					break;
+				case "scroll":
+					if (!host.Scroll(w[1], f(2)))
+						Console.WriteLine("no list " + w[1] + " on the screen");
 					break;
 				case "show":
 					foreach (string s in host.ShowScreen())
