@@ -9,6 +9,8 @@ using Object = UnityEngine.Object;
 public class GameHost
 {
 	public const string FirstScene = "Scene/FirstScene";
+	// The project's settings: the shot weapons' layer, whose objects never collide with each other.
+	public const int WeaponLayer = 11;
 
 	public GameObject scene { get; private set; }
 
@@ -21,6 +23,7 @@ public class GameHost
 		Application.persistentDataPath = saveFolder;
 		UnityEngine.Screen.width = tablet ? 1024 : 1136;
 		UnityEngine.Screen.height = tablet ? 768 : 640;
+		Physics.IgnoreLayerCollision(WeaponLayer, WeaponLayer);
 		GameHost host = new GameHost();
 		host.scene = (GameObject)Object.Instantiate(Resources.Load(FirstScene));
 		Engine.Frame();

@@ -34,6 +34,14 @@ namespace UnityEngine
 
 		static List<Contact> touching = new List<Contact>();
 
+		static readonly bool[,] ignoredLayers = new bool[32, 32];
+
+		// The project's layer collision settings: colliders on these two layers never touch.
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore;
+		}
+
 		internal static void Reset()
 		{
 			gravity = new Vector3(0f, -9.81f, 0f);
@@ -114,7 +122,7 @@ namespace UnityEngine
 						continue;
 					Collider a = colliders[i], b = colliders[k];
 					Rigidbody ra = bodies[i], rb = bodies[k];
-					if (ra == rb)
+					if (ra == rb || ignoredLayers[a.gameObject.layer, b.gameObject.layer])
 						continue;
 					if (!shaped[i])
 					{
