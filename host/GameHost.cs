@@ -20,6 +20,11 @@ public class GameHost
 		// The game's scripts are found by name in the loaded assemblies: load the game's.
 		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(GameModel).TypeHandle);
 		Engine.Reset();
+		// A start is a new process for the game: no handler of an earlier scene is still subscribed.
+		foreach (Type type in typeof(GameModel).Assembly.GetTypes())
+			foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral && !type.ContainsGenericParameters)
+					field.SetValue(null, null);
 		Application.persistentDataPath = saveFolder;
 		UnityEngine.Screen.width = tablet ? 1024 : 1136;
 		UnityEngine.Screen.height = tablet ? 768 : 640;
