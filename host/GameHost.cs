@@ -69,9 +69,9 @@ public class GameHost
 		Touch(TouchPhase.Ended, x2, y2);
 	}
 
-	// Presses the named button as a tap on it would (the one nearest the camera where several share a
-	// name); false when no such button is shown.
-	public bool Press(string name)
+	// Presses the named button as a tap on it would, or holds it for holdSeconds (the one nearest the
+	// camera where several share a name); false when no such button is shown.
+	public bool Press(string name, float holdSeconds = 0f)
 	{
 		Component best = null;
 		float bestDepth = float.MaxValue;
@@ -88,7 +88,13 @@ public class GameHost
 			return false;
 		try
 		{
-			if (best is tk2dButton)
+			if (best is tk2dButton && holdSeconds > 0f)
+			{
+				((tk2dButton)best).Down();
+				Engine.Run(holdSeconds);
+				((tk2dButton)best).Release();
+			}
+			else if (best is tk2dButton)
 				((tk2dButton)best).Press();
 			else
 				((UIButton)best).Press();

@@ -1,5 +1,5 @@
 // The start: `dotnet run --project host [commands-file]`. Reads one command a line from the file or
-// standard input: wait S | tap X Y | hold X Y S | drag X1 Y1 X2 Y2 S | press NAME | scroll LIST POS | show | quit.
+// standard input: wait S | tap X Y | hold X Y S | drag X1 Y1 X2 Y2 S | press NAME [S] | scroll LIST POS | show | quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -27,8 +27,8 @@ public static class Program
 				case "hold": host.Hold(f(1), f(2), f(3)); break;
 				case "drag": host.Drag(f(1), f(2), f(3), f(4), w.Length > 5 ? f(5) : 0.3f); break;
 				case "press":
-					if (!host.Press(string.Join(" ", w, 1, w.Length - 1)))
-						Console.WriteLine("no button " + string.Join(" ", w, 1, w.Length - 1) + " on the screen");
+					if (!host.Press(w[1], w.Length > 2 ? f(2) : 0f))
+						Console.WriteLine("no button " + w[1] + " on the screen");
 					break;
 				case "scroll":
 					if (!host.Scroll(w[1], f(2)))

@@ -19,8 +19,22 @@ public class tk2dButton : MonoBehaviour
 	{
 		if (!isActiveAndEnabled)
 			return;
-		if (ButtonDownEvent != null)
+		Down();
+		Release();
+	}
+
+	// A finger put on the button (the host's hold begins here).
+	public void Down()
+	{
+		if (isActiveAndEnabled && ButtonDownEvent != null)
 			ButtonDownEvent(this);
+	}
+
+	// The finger lifted over the button.
+	public void Release()
+	{
+		if (!isActiveAndEnabled)
+			return;
 		if (ButtonUpEvent != null)
 			ButtonUpEvent(this);
 		if (targetObject)
