@@ -318,7 +318,7 @@ public class PotatoLauncherWeaponScript : GrenadeWeaponScript
 					if (!hit)
 						continue;
 					BodyPart bodyPart = hit.gameObject.GetComponent<BodyPart> ( );
-					// Only body parts of type MAIN_WEAPONS take damage; other colliders in range
+					// Only the head takes damage, as in the other explosions; other colliders in range
 					// are only pushed.
 					if ( bodyPart != null && bodyPart.bodyPartType == BodyPartType.Head)
 					{
