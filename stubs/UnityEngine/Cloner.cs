@@ -92,7 +92,7 @@ namespace UnityEngine
 				{
 					if (f.IsStatic || f.IsInitOnly || f.IsLiteral || typeof(Delegate).IsAssignableFrom(f.FieldType))
 						continue;
-					if (!IsStandIn(t) && !((f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), false)))
+					if (!IsStandIn(t) && !((f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), false)))
 						continue;
 					if (!IsStandIn(t) && !Serializable(f.FieldType))
 						continue;
