@@ -106,7 +106,8 @@ public class GameModel : MonoBehaviour {
 	}
 
 	void Update(){
-		if (saveModel.NeedToSave()){
+		// The weapon customization menu marks the weapon model when it opens; it is written once the menu closes.
+		if (saveModel.NeedToSave() && !HUD.isWeaponCustomizationMenuOpen){
 			SaveGame();
 		}
 	}
