@@ -20,11 +20,19 @@ public class GameHost
 		// The game's scripts are found by name in the loaded assemblies: load the game's.
 		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(GameModel).TypeHandle);
 		Engine.Reset();
-		// A start is a new process for the game: no handler of an earlier scene is still subscribed.
+		// A start is a new process for the game: no handler of the game's objects of an earlier start is
+		// still subscribed to its static delegates (the tests' own handlers stay).
 		foreach (Type type in typeof(GameModel).Assembly.GetTypes())
 			foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
 				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral && !type.ContainsGenericParameters)
-					field.SetValue(null, null);
+				{
+					Delegate handlers = (Delegate)field.GetValue(null);
+					if (handlers != null)
+						foreach (Delegate handler in handlers.GetInvocationList())
+							if (handler.Target != null && handler.Target.GetType().Assembly == typeof(GameModel).Assembly)
+								handlers = Delegate.Remove(handlers, handler);
+					field.SetValue(null, handlers);
+				}
 		Application.persistentDataPath = saveFolder;
 		UnityEngine.Screen.width = tablet ? 1024 : 1136;
 		UnityEngine.Screen.height = tablet ? 768 : 640;

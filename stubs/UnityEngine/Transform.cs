@@ -116,7 +116,8 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
-			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+			// As in the engine, a rotation is kept normalized (the scripts zero x and y of a look rotation).
+			set { localRotation = parentTransform == null ? Quaternion.Normalize(value) : Quaternion.Inverse(parentTransform.rotation) * Quaternion.Normalize(value); }
 		}
 
 		public Vector3 lossyScale
