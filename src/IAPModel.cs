@@ -84,6 +84,7 @@ public class IAPModel : MonoBehaviour
 
     private void OnDisable()
     {
+        PlayerModel.playerSyncedDelegate -= PlayerSyncedHandler;
         if (!GameModel.isAmazonAppStore)
         {
             GoogleIABManager.billingSupportedEvent -= billingSupportedEvent;

@@ -1,6 +1,7 @@
 // Stand-in for Prime31's AmazonIAP: an Amazon Appstore that takes no payment. Every purchase fails
 // unpaid; only a test's own call (TestCompletePurchase) completes one. Item data answers from the
-// catalog a test gave (TestSetCatalog); without one the request fails.
+// catalog a test gave (TestSetCatalog); without one the request fails. The first request also reports
+// the device's signed-in user, as the store's SDK does once it is up.
 using System.Collections.Generic;
 
 public static class AmazonIAP
@@ -8,8 +9,11 @@ public static class AmazonIAP
 	static List<AmazonItem> catalog;
 	static int receiptCount;
 
+	public const string UserId = "stand-in-amazon-user";
+
 	public static void initiateItemDataRequest(string[] items)
 	{
+		AmazonIAPManager.GetUserIdResponse(UserId);
 		if (catalog == null)
 		{
 			AmazonIAPManager.ItemDataRequestFailed();

@@ -13,6 +13,12 @@ public static class AmazonIAPManager
 	public static event Action<bool> onSdkAvailableEvent;
 	public static event Action<string> onGetUserIdResponseEvent;
 
+	internal static void GetUserIdResponse(string userId)
+	{
+		if (onGetUserIdResponseEvent != null)
+			onGetUserIdResponseEvent(userId);
+	}
+
 	internal static void ItemDataRequestFailed()
 	{
 		if (itemDataRequestFailedEvent != null)
