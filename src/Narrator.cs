@@ -68,6 +68,8 @@ public class Narrator : MonoBehaviour {
 			return "Your weapon is ready!";
 		case NarratorMessageID.NotificationStageAssembled:
 			return "Your stage has arrived!";
+		case NarratorMessageID.InstantBattle1:
+			return "Instant battle! Knock him out for diamonds!";
 		}
 		return iNarratorMessageID.ToString();
 	}
