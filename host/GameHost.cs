@@ -37,6 +37,7 @@ public class GameHost
 		UnityEngine.Screen.width = tablet ? 1024 : 1136;
 		UnityEngine.Screen.height = tablet ? 768 : 640;
 		Physics.IgnoreLayerCollision(WeaponLayer, WeaponLayer);
+		camerasFrame = -1;
 		GameHost host = new GameHost();
 		host.scene = (GameObject)Object.Instantiate(Resources.Load(FirstScene));
 		Engine.Frame();
@@ -145,12 +146,20 @@ public class GameHost
 		return Depth(t) < float.MaxValue;
 	}
 
+	static Camera[] cameras;
+	static int camerasFrame = -1;
+
 	static float Depth(Transform t)
 	{
 		Renderer r = t.GetComponent<Renderer>();
 		if (r != null && !r.enabled)
 			return float.MaxValue;
-		foreach (Camera c in Object.FindObjectsOfType<Camera>())
+		if (camerasFrame != UnityEngine.Time.frameCount)
+		{
+			cameras = Object.FindObjectsOfType<Camera>();
+			camerasFrame = UnityEngine.Time.frameCount;
+		}
+		foreach (Camera c in cameras)
 		{
 			if (!c.enabled || (c.gameObject.layer == Layer.HUD) != (t.gameObject.layer == Layer.HUD))
 				continue;
