@@ -21,6 +21,45 @@ public class GHTool
 	//============ text tables ========
 
 	/// <summary>
+	/// The rows of a table under Resources, each split into its cells: the header row, blank rows and rows
+	/// whose first cell is "*" or empty are left out; null when the table is missing.
+	/// </summary>
+	public static List<string[]> LoadTableRows(string iFileName){
+		TextAsset dataFileText = (TextAsset)Resources.Load(iFileName, typeof(TextAsset));
+		if (dataFileText == null){
+			Debug.LogError("Can't load " + iFileName + ".txt");
+			return null;
+		}
+		List<string[]> tableRows = new List<string[]>();
+		string[] rows = dataFileText.text.Split('\n');
+		for (int i = 1; i < rows.Length; i++){
+			if (rows[i].Trim() == string.Empty){
+				continue;
+			}
+			string[] cols = ParseRow(rows[i]);
+			if (cols[0].Trim() != "*" && cols[0].Trim() != string.Empty){
+				tableRows.Add(cols);
+			}
+		}
+		return tableRows;
+	}
+
+	/// <summary>
+	/// One text a language from the row's cells from iFirstIndex on; an empty cell takes the first language's.
+	/// </summary>
+	public static string[] GetLanguageTexts(string[] iCols, int iFirstIndex){
+		string[] texts = new string[GHConst.LANGUAGE_COUNT];
+		texts[0] = iCols[iFirstIndex].Trim();
+		for (int j = 1; j < GHConst.LANGUAGE_COUNT; j++){
+			texts[j] = texts[0];
+			if (iFirstIndex + j < iCols.Length && iCols[iFirstIndex + j].Trim() != string.Empty){
+				texts[j] = iCols[iFirstIndex + j].Trim();
+			}
+		}
+		return texts;
+	}
+
+	/// <summary>
 	/// Splits one row of a comma separated table. A cell in double quotes may hold commas, and ""
 	/// inside it stands for one quote. The line break at the end of the row is not part of the
 	/// last cell.

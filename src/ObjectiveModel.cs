@@ -109,23 +109,11 @@ public class ObjectiveModel {
 	/// starting with "*" or an empty cell are skipped.
 	/// </summary>
 	private void LoadAllObjectiveInfo(Dictionary<string, int> iSavedCounts, Dictionary<string, int> iSavedStates){
-		string fileName = "Documents/ObjectiveInfo";
-		TextAsset dataFileText = (TextAsset)Resources.Load(fileName, typeof(TextAsset));
-		if (dataFileText == null){
-			Debug.LogError("Can't load ObjectiveInfo.txt");
+		List<string[]> tableRows = GHTool.LoadTableRows("Documents/ObjectiveInfo");
+		if (tableRows == null){
 			return;
 		}
-
-		string[] rows = dataFileText.text.Split('\n');
-		for (int i = 1; i < rows.Length; i++){
-			string row = rows[i];
-			if (row.Trim() == string.Empty){
-				continue;
-			}
-			string[] cols = GHTool.ParseRow(row);
-			if (cols[0].Trim() == "*" || cols[0].Trim() == string.Empty){
-				continue;
-			}
+		foreach (string[] cols in tableRows){
 			object objectiveIDObject = GHTool.GetEnum(typeof(ObjectiveID), cols[0].Trim());
 			if (objectiveIDObject == null){
 				Debug.LogWarning(cols[0].Trim() + " is not found in ObjectiveID");
@@ -137,15 +125,7 @@ public class ObjectiveModel {
 			RewardType rewardType = (RewardType)GHTool.GetEnum(typeof(RewardType), cols[3].Trim());
 			int rewardAmount = Convert.ToInt32(cols[4]);
 
-			int firstDescriptionIndex = 5;
-			string[] description = new string[GHConst.LANGUAGE_COUNT];
-			description[0] = cols[firstDescriptionIndex].Trim();
-			for (int j = 1; j < GHConst.LANGUAGE_COUNT; j++){
-				description[j] = description[0];
-				if (firstDescriptionIndex + j < cols.Length && cols[firstDescriptionIndex + j].Trim() != string.Empty){
-					description[j] = cols[firstDescriptionIndex + j].Trim();
-				}
-			}
+			string[] description = GHTool.GetLanguageTexts(cols, 5);
 
 			int currentCount = 0;
 			if (iSavedCounts.ContainsKey(objectiveID.ToString())){

@@ -81,25 +81,11 @@ public class WeaponModel {
 	/// skipped.
 	/// </summary>
 	private void LoadAllWeaponInfo(Dictionary<string, object> iSavedWeaponStates){
-		string fileName = "Documents/WeaponInfo";
-		TextAsset dataFileText = (TextAsset)Resources.Load(fileName, typeof(TextAsset));
-		if (dataFileText == null){
-			Debug.LogError("Can't load WeaponInfo.txt");
+		List<string[]> tableRows = GHTool.LoadTableRows("Documents/WeaponInfo");
+		if (tableRows == null){
 			return;
 		}
-
-		string[] rows = dataFileText.text.Split('\n');
-		for (int i = 1; i < rows.Length; i++){
-			string row = rows[i];
-			if (row.Trim() == string.Empty){
-				continue;
-			}
-
-			string[] cols = GHTool.ParseRow(row);
-			if (cols[0].Trim() == "*" || cols[0].Trim() == string.Empty){
-				continue;
-			}
-
+		foreach (string[] cols in tableRows){
 			object weaponIDObject = GHTool.GetEnum(typeof(WeaponID), cols[0].Trim());
 			if (weaponIDObject == null){
 				Debug.LogWarning(cols[0].Trim() + " is not found in WeaponID");
@@ -121,15 +107,7 @@ public class WeaponModel {
 			bool isCustomizable = Convert.ToInt32(cols[13]) != 0;
 			SkinID skinID = (SkinID)GHTool.GetEnum(typeof(SkinID), cols[14].Trim());
 
-			int firstNameIndex = 15;
-			string[] displayName = new string[GHConst.LANGUAGE_COUNT];
-			displayName[0] = cols[firstNameIndex].Trim();
-			for (int j = 1; j < GHConst.LANGUAGE_COUNT; j++){
-				displayName[j] = displayName[0];
-				if (firstNameIndex + j < cols.Length && cols[firstNameIndex + j].Trim() != string.Empty){
-					displayName[j] = cols[firstNameIndex + j].Trim();
-				}
-			}
+			string[] displayName = GHTool.GetLanguageTexts(cols, 15);
 
 			// The saved state of this weapon, when there is one, replaces the table's start values.
 			bool isWeaponNew = false;
