@@ -37,8 +37,10 @@ public class WeaponTests
 		Info(WeaponID.AK47).UnlockWeapon();
 		Info(WeaponID.SnowballGun).UnlockWeapon();
 		OpenGunList(host);
+		Assert.Null(Scene.Text(host, "MessageText"));
 		Assert.True(host.Press("Weapon_AK47"));
 		Assert.Equal(WeaponID.AK47, PlayScene.instance.GetCurrentWeaponID());
+		Assert.Equal("Tap the boss to shoot!", Scene.Text(host, "MessageText"));
 		Assert.False(Info(WeaponID.AK47).isWeaponNew);
 		Assert.True(host.Press("Weapon_SnowballGun"));
 		host.Wait(0.2f);
@@ -94,6 +96,47 @@ public class WeaponTests
 	}
 
 	[Fact]
+	public void APartsMadeWeaponIsAssembledOverTimeAndTheSaveKeepsIt()
+	{
+		string save = Scene.NewSaveFolder();
+		GameHost host = Scene.Start(save);
+		WeaponModel weapons = GameModel.instance.weaponModel;
+		WeaponPartID[] parts = Info(WeaponID.SteamPunk).GetWeaponPartsID();
+		int[] counts = Info(WeaponID.SteamPunk).GetWeaponPartCounts();
+		// One part short: nothing is taken.
+		for (int i = 0; i < parts.Length; i++)
+			weapons.AddWeaponPart(parts[i], counts[i] - (i == 0 ? 1 : 0));
+		Assert.True(host.Press("OpenMenuButton"));
+		host.Wait(0.5f);
+		Assert.True(host.Press("CategoryButtonMagic"));
+		Assert.True(host.Scroll("WeaponScrollListMagic", 0.8f));
+		Assert.True(host.Press("Weapon_SteamPunk"));
+		Assert.Equal(WeaponLevel.Locked, Info(WeaponID.SteamPunk).weaponLevel);
+		Assert.Equal(counts[1], weapons.GetWeaponPartCount(parts[1]));
+
+		// All of them: they are taken and the timer runs; a second press waits for it.
+		weapons.AddWeaponPart(parts[0], 1);
+		Assert.True(host.Press("Weapon_SteamPunk"));
+		Assert.True(host.Press("Weapon_SteamPunk"));
+		Assert.Equal(WeaponLevel.Assembling, Info(WeaponID.SteamPunk).weaponLevel);
+		Assert.All(parts, part => Assert.Equal(0, weapons.GetWeaponPartCount(part)));
+		host.Wait(1f);
+		Assert.StartsWith("0:59:", Scene.Text(host, "TimerText"));
+
+		// Restarted an hour later: the clock the game reads is the device's, so the start moves back.
+		host = Scene.Start(save);
+		Assert.Equal(WeaponLevel.Assembling, Info(WeaponID.SteamPunk).weaponLevel);
+		Info(WeaponID.SteamPunk).assembleStartTime = Info(WeaponID.SteamPunk).assembleStartTime.AddMinutes(-60);
+		host.Wait(1f);
+		Assert.Equal(WeaponLevel.Unlocked, Info(WeaponID.SteamPunk).weaponLevel);
+		Assert.Equal("Your weapon is ready!", Scene.Text(host, "MessageText"));
+
+		Scene.Start(save);
+		Assert.Equal(WeaponLevel.Unlocked, Info(WeaponID.SteamPunk).weaponLevel);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void AGunFiredAtTheBossTakesHisHPAndDropsCoins()
 	{
 		GameHost host = StartWithAK47();
@@ -121,17 +164,21 @@ public class WeaponTests
 		host.Wait(1f);
 		Assert.Equal(hp - 5, boss.currentHP);
 
-		// The javelin launcher's targets stay where they are tapped until its missile comes down.
+		// The javelin launcher's targets stay where they are tapped, on the boss too (he is not
+		// dragged), until its missile comes down.
 		Info(WeaponID.JavelinLauncher).UnlockWeapon();
 		PlayScene.instance.SelectWeapon(WeaponID.JavelinLauncher);
 		host.Wait(0.5f);
 		JavelinLauncherWeaponManager launcher = Object.FindObjectOfType<JavelinLauncherWeaponManager>();
 		launcher.coolDownClick = new float[] { 0, 0 };
+		Vector3 head = PlayScene.instance.mainCamera.WorldToScreenPoint(boss.head.transform.position + Vector3.up * 0.1f);
+		hp = boss.currentHP;
 		for (int i = 0; i < 3; i++)
-			host.Tap(300, 500);
+			host.Tap(head.x, head.y);
 		Assert.Equal(2, Object.FindObjectsOfType<C4WeaponScript>().Length);
 		host.Wait(3f);
 		Assert.Empty(Object.FindObjectsOfType<C4WeaponScript>());
+		Assert.True(boss.currentHP < hp);
 		host.Tap(300, 500);
 		Assert.Single(Object.FindObjectsOfType<C4WeaponScript>());
 		Assert.Empty(Engine.Exceptions);
