@@ -11,11 +11,6 @@ public class UIScrollList : MonoBehaviour, IUIObject
 	[SerializeField] GameObject mover;
 	List<IUIListObject> items = new List<IUIListObject>();
 	float scrollPos;
-	float scrollFrom;
-	float scrollTo;
-	float scrollTime;
-	float scrollElapsed;
-	bool scrolling;
 
 	public int Count
 	{
@@ -28,7 +23,6 @@ public class UIScrollList : MonoBehaviour, IUIObject
 		get { return scrollPos; }
 		set
 		{
-			scrolling = false;
 			scrollPos = Mathf.Clamp01(value);
 			PositionMover();
 		}
@@ -65,15 +59,9 @@ public class UIScrollList : MonoBehaviour, IUIObject
 
 	public void AddItem(IUIListObject item)
 	{
-		InsertItem(item, items.Count);
-	}
-
-	public void InsertItem(IUIListObject item, int position)
-	{
-		position = System.Math.Clamp(position, 0, items.Count);
 		item.transform.parent = Mover.transform;
 		item.transform.localRotation = Quaternion.identity;
-		items.Insert(position, item);
+		items.Add(item);
 		PositionItems();
 	}
 
@@ -97,54 +85,11 @@ public class UIScrollList : MonoBehaviour, IUIObject
 		PositionItems();
 	}
 
-	public void RemoveItem(IUIListObject item, bool destroy)
-	{
-		RemoveItem(items.IndexOf(item), destroy);
-	}
-
 	public void ClearList(bool destroy)
 	{
 		while (items.Count > 0)
 			RemoveItem(items.Count - 1, destroy);
-		scrolling = false;
 		scrollPos = 0f;
-		PositionMover();
-	}
-
-	// Scrolls over scrollTime seconds until the item stands at the top of the viewable area, or as
-	// near as the end of the list allows.
-	public void ScrollToItem(int index, float scrollTime)
-	{
-		if (index < 0 || index >= items.Count)
-			return;
-		float range = ScrollRange();
-		float target = range > 0f ? Mathf.Clamp01(index * itemSpacing / range) : 0f;
-		if (scrollTime <= 0f)
-		{
-			ScrollPosition = target;
-			return;
-		}
-		scrollFrom = scrollPos;
-		scrollTo = target;
-		this.scrollTime = scrollTime;
-		scrollElapsed = 0f;
-		scrolling = true;
-	}
-
-	public void ScrollToItem(IUIListObject item, float scrollTime)
-	{
-		ScrollToItem(items.IndexOf(item), scrollTime);
-	}
-
-	void Update()
-	{
-		if (!scrolling)
-			return;
-		scrollElapsed += Time.deltaTime;
-		float t = Mathf.Clamp01(scrollElapsed / scrollTime);
-		scrollPos = scrollFrom + (scrollTo - scrollFrom) * t;
-		if (t >= 1f)
-			scrolling = false;
 		PositionMover();
 	}
 

@@ -107,28 +107,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string iTag)
-		{
-			return FindGameObjectWithTag(iTag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string iTag)
-		{
-			foreach (GameObject go in Engine.SceneObjects())
-				if (go.tag == iTag && go.activeInHierarchy)
-					return go;
-			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string iTag)
-		{
-			List<GameObject> found = new List<GameObject>();
-			foreach (GameObject go in Engine.SceneObjects())
-				if (go.tag == iTag && go.activeInHierarchy)
-					found.Add(go);
-			return found.ToArray();
-		}
-
 		public T AddComponent<T>() where T : Component
 		{
 			return (T)AddComponent(typeof(T));
@@ -240,14 +218,6 @@ namespace UnityEngine
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			SendMessage(methodName, value, options);
-			foreach (Transform child in transform.children.ToArray())
-				if (child.owner.activeInHierarchy)
-					child.owner.BroadcastMessage(methodName, value, options);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the engine's Input: touches and the mouse as the host sets them each frame.
+// Stand-in for the engine's Input: the touches the host sets each frame; a touch device has no mouse.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,7 +16,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 		public int tapCount { get; set; }
 	}
@@ -24,10 +23,9 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly List<Touch> touches = new List<Touch>();
-		static bool mouseHeld, mouseDown, mouseUp;
 
-		public static Vector3 mousePosition { get; set; }
-		public static bool mousePresent { get; set; }
+		public static Vector3 mousePosition { get; private set; }
+		public static bool mousePresent { get; private set; }
 		public static Vector3 acceleration { get; set; }
 
 		public static int touchCount
@@ -42,17 +40,17 @@ namespace UnityEngine
 
 		public static bool GetMouseButton(int button)
 		{
-			return button == 0 && mouseHeld;
+			return false;
 		}
 
 		public static bool GetMouseButtonDown(int button)
 		{
-			return button == 0 && mouseDown;
+			return false;
 		}
 
 		public static bool GetMouseButtonUp(int button)
 		{
-			return button == 0 && mouseUp;
+			return false;
 		}
 
 		// The host's part: the touches of the coming frame.
@@ -62,26 +60,14 @@ namespace UnityEngine
 			touches.AddRange(iTouches);
 		}
 
-		// The host's part: the mouse of the coming frame.
-		public static void SetMouse(Vector3 position, bool held)
-		{
-			mouseDown = held && !mouseHeld;
-			mouseUp = !held && mouseHeld;
-			mouseHeld = held;
-			mousePosition = position;
-		}
-
 		internal static void EndFrame()
 		{
 			touches.Clear();
-			mouseDown = mouseUp = false;
 		}
 
 		internal static void Reset()
 		{
 			EndFrame();
-			mouseHeld = false;
-			mousePosition = Vector3.zero;
 			acceleration = Vector3.zero;
 		}
 	}

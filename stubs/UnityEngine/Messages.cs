@@ -31,11 +31,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		public static bool Has(Component c, string name)
-		{
-			return Find(c.GetType(), name) != null;
-		}
-
 		public static bool Call(Component c, string name, object arg)
 		{
 			MethodInfo m = Find(c.GetType(), name);

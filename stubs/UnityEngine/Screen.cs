@@ -5,6 +5,5 @@ namespace UnityEngine
 	{
 		public static int width = 1136;
 		public static int height = 640;
-		public static float dpi = 326f;
 	}
 }

@@ -14,16 +14,6 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 
-		public static float realtimeSinceStartup
-		{
-			get { return unscaledTime; }
-		}
-
-		public static float timeSinceLevelLoad
-		{
-			get { return time; }
-		}
-
 		internal static void Reset()
 		{
 			time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = 0f;
