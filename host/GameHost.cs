@@ -183,6 +183,8 @@ public class GameHost
 		}
 		foreach (Component b in Buttons())
 			lines.Add("button " + b.name);
+		if (LoadingModel.instance.isBusySpinShown)
+			lines.Add("busy spinner");
 		foreach (UIScrollList list in Object.FindObjectsOfType<UIScrollList>())
 			if (list.Count > 0 && OnScreen(list.transform))
 				lines.Add("list " + list.name + ": " + list.Count + " items, at " + list.ScrollPosition.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));

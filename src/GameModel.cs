@@ -221,10 +221,6 @@ public class GameModel : MonoBehaviour {
 		return playerModel.playerInfo.GetDiamonds();
 	}
 
-	public int GetHearts(){
-		return playerModel.playerInfo.GetRevives();
-	}
-
 	public void AddCoins(float iCoins, IncomeType iIncomeType){
 		playerModel.AddCoins(iCoins, iIncomeType);
 	}

@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// A prop of the stage that the player can touch. A clickable prop plays its sound when touched; a
-/// swipeable one is pushed along the swipe when the touch ends. Weapons read canApplyStageObject,
-/// and canHaveRemains lets weapon remains stick to it.
+/// A prop of the stage that the player can touch. Weapons read canApplyStageObject, and canHaveRemains
+/// lets weapon remains stick to it. A prop that answers touches overrides TouchAction; no stage of this
+/// version holds one.
 /// </summary>
 public class StageObjectScript : MonoBehaviour {
 
@@ -12,20 +12,7 @@ public class StageObjectScript : MonoBehaviour {
 	public bool canApplyStageObject = false;
 	public bool canHaveRemains = false;
 
-	public AudioClip[] clickSounds = null;
-	public float swipeForce = 100;
-
 	public virtual void TouchAction(GameObject iTouchedGO, Vector3 iBeganPos, Vector3 iEndedPos, TouchType iTouchType)
 	{
-		if(iTouchType == TouchType.OnBegan && canClick)
-		{
-			SoundManager.instance.PlaySound(clickSounds, transform.position);
-		}
-		else if(iTouchType == TouchType.OnEnded && canSwipe && GetComponent<Rigidbody>() != null)
-		{
-			Vector3 swipe = iEndedPos - iBeganPos;
-			swipe.z = 0;
-			GetComponent<Rigidbody>().AddForce(swipe * swipeForce);
-		}
 	}
 }
