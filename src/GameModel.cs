@@ -213,14 +213,6 @@ public class GameModel : MonoBehaviour {
 
 	//============ totals ========
 
-	public float GetCoins(){
-		return playerModel.playerInfo.GetCoins();
-	}
-
-	public float GetDiamonds(){
-		return playerModel.playerInfo.GetDiamonds();
-	}
-
 	public void AddCoins(float iCoins, IncomeType iIncomeType){
 		playerModel.AddCoins(iCoins, iIncomeType);
 	}
@@ -232,10 +224,6 @@ public class GameModel : MonoBehaviour {
 	// iIconCount is how many diamond icons the caller shows for the reward; it changes no total.
 	public void AddDiamonds(float iDiamonds, int iIconCount, IncomeType iIncomeType){
 		playerModel.AddDiamonds(iDiamonds, iIncomeType);
-	}
-
-	public void AddHearts(int iHearts){
-		playerModel.AddHearts(iHearts);
 	}
 
 	// Each spend answers false, spending nothing, when the total is short.

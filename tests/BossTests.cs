@@ -28,22 +28,6 @@ public class BossTests
 	}
 
 	[Fact]
-	public void AGrenadeOnHisHeadTakesItsDamageAndDropsItsCoinsTimesTheMultiplier()
-	{
-		GameHost host = Scene.Start();
-		Scene.Player.SetMultiplier(1.5);
-		BossScript boss = Scene.Boss;
-		WeaponScript grenade = WeaponManagerHandler.GetWeaponManagerPrefab(WeaponID.Grenade).GetComponent<WeaponManager>().weaponPrefab.GetComponent<WeaponScript>();
-
-		GrenadeOnHisHead(host);
-
-		Assert.Equal(PlayScene.instance.GetBossMaxHP() - grenade.damage[0], boss.currentHP);
-		Assert.Equal(grenade.coinsPerHit[0] * 1.5f, Dropped(RewardType.Coins));
-		Assert.False(boss.IsBossDead());
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
 	public void DeathFiresTheDelegateShowsTheHeartAndTheHeartRevivesHimForOne()
 	{
 		GameHost host = Scene.Start();

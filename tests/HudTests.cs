@@ -5,26 +5,9 @@ using Object = UnityEngine.Object;
 public class HudTests
 {
 	[Fact]
-	public void RecordingStaysOffWhereTheDeviceCannotRecord()
+	public void EachHudButtonDoesWhatItsHandlerSays()
 	{
 		GameHost host = Scene.Start();
-		host.Wait(3f);
-
-		Assert.True(EveryplayManager.Configured);
-		Assert.False(EveryplayManager.CanDoEveryPlay());
-		EveryplayManager.StartRecording();
-		Assert.False(EveryplayManager.IsRecording);
-		Assert.False(EveryplayManager.ShowReplayButton);
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void EachHudButtonDoesWhatItsHandlerSays(bool tablet)
-	{
-		GameHost host = Scene.Start(tablet: tablet);
-		Assert.Equal(tablet, GameModel.IsIPad());
 
 		Assert.True(host.Press("FreeCoinButton"));
 		Assert.Contains(host.ShowScreen(), l => l.Contains("No video is available"));

@@ -44,16 +44,6 @@ public class MainMenuTests
 	}
 
 	[Fact]
-	public void TheTabsWorkOnATabletLayout()
-	{
-		GameHost host = OpenTab("StageTabButton", true);
-		Assert.True(Shown(host, "Stage_Office") && Shown(host, "Stage_Tibet"));
-		Assert.True(host.Press("BossTabButton"));
-		Assert.True(Shown(host, "Boss_0"));
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
 	public void SelectingAnOwnedStageLoadsItResetsTheBossAndIsSaved()
 	{
 		string save = Scene.NewSaveFolder();

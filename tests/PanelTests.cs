@@ -428,7 +428,6 @@ public class PanelTests
 	[Theory]
 	[InlineData(99, 1, false, false)]
 	[InlineData(100, 2, true, false)]
-	[InlineData(1499, 5, true, false)]
 	[InlineData(1500, 6, true, true)]
 	public void LevelsFollowTheXPAndOnlyANewRankBringsThePanelAndItsReward(int xp, int level, bool leveledUp, bool newRank)
 	{

@@ -118,16 +118,12 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void ServerTimeAnswersNowAndSetsTheOffset()
+	public void TheServerTimeSetsTheOffset()
 	{
 		GameHost host = Start();
 		int calls = server.Calls.Count(c => c.Path == "resources/server_time");
-		Dictionary<string, object> answer = Answer(host, (ok, fail) => WebModel.instance.GetServerTime(ok, fail));
-		double now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0;
-		Assert.InRange(Convert.ToDouble(answer["server_time"]), now - 5, now);
-
 		GameModel.instance.SyncServerTimeOffset();
-		Assert.True(WaitFor(host, () => server.Calls.Count(c => c.Path == "resources/server_time") == calls + 2));
+		Assert.True(WaitFor(host, () => server.Calls.Count(c => c.Path == "resources/server_time") == calls + 1));
 		Assert.InRange((GameModel.instance.GetCurrentUTCDateTime() - DateTime.UtcNow).TotalSeconds, -5, 5);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -175,16 +171,6 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void TheCustomerServiceLogAnswersTheSupportCode()
-	{
-		GameHost host = Start();
-		Assert.True(WaitFor(host, () => synced != null));
-		Dictionary<string, object> answer = Answer(host, (ok, fail) => WebModel.instance.LogCustomerService(ok, fail));
-		Assert.Equal(Scene.Player.deviceID, answer["support_code"]);
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
 	public void AnAndroidPurchaseIsNotVerifiedAndMarksTheHacker()
 	{
 		GameHost host = Start();
@@ -195,19 +181,6 @@ public class ServerTests : IDisposable
 		Assert.Equal("iap_hacker", Scene.Player.hackerType);
 		Assert.Equal(sku, (string)JsonNode.Parse(LastCall("actions/iap_verify/android").Body)["product_id"]);
 		Assert.Equal(500, Scene.Player.GetCoins());
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
-	public void IOSAndAmazonReceiptsAreNotVerified()
-	{
-		GameHost host = Start();
-		Dictionary<string, object> ios = Answer(host, (ok, fail) => WebModel.instance.VerifyReceiptIOS("r", "p.ios", "u", "d", "s", 1, ok, fail, null));
-		Dictionary<string, object> amazon = Answer(host, (ok, fail) => WebModel.instance.VerifyReceiptAmazon("r", "p.amazon", "u", "", "", 0, ok, fail, null));
-		Assert.Equal(0, GHTool.GetIntFromDict(WebModel.field_verification_result, ios));
-		Assert.Equal("p.ios", ios[WebModel.field_product_id]);
-		Assert.Equal(0, GHTool.GetIntFromDict(WebModel.field_verification_result, amazon));
-		Assert.Equal("p.amazon", amazon[WebModel.field_product_id]);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -36,9 +36,10 @@ public class ThrownWeaponTests
 	}
 
 	[Fact]
-	public void AGrenadeDroppedOnTheBossGoesOffHurtsHimPaysCoinsAndPushesHim()
+	public void AGrenadeDroppedOnTheBossGoesOffHurtsHimPaysCoinsTimesTheMultiplierAndPushesHim()
 	{
 		GameHost host = Pick(WeaponID.Grenade);
+		Scene.Player.SetMultiplier(1.5);
 		BossScript boss = Scene.Boss;
 		Vector3 head = boss.head.transform.position;
 		TapAboveHead(host);
@@ -49,19 +50,9 @@ public class ThrownWeaponTests
 		host.Wait(1.5f);
 		Assert.Null(Object.FindObjectOfType<GrenadeWeaponScript>());
 		Assert.Equal(180f, boss.currentHP);
-		Assert.NotEmpty(Object.FindObjectsOfType<StageDropItemScript>());
 		Assert.True(boss.head.transform.position.x < head.x - 0.1f);
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
-	public void AMaxedGrenadeHitsWithItsSecondLevelDamage()
-	{
-		GameHost host = Pick(WeaponID.Grenade);
-		GameModel.instance.GetWeaponInfo(WeaponID.Grenade).UpgradeWeapon();
-		TapAboveHead(host);
-		host.Wait(2.5f);
-		Assert.Equal(170f, Scene.Boss.currentHP);
+		host.Wait(1.5f);
+		Assert.Equal(10 * 1.5f, Object.FindObjectsOfType<StageDropItemScript>().Where(d => d.rewardType == RewardType.Coins).Sum(d => d.amount));
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -1,14 +1,7 @@
-// Stand-in for BestHTTP's HTTPMethods: the HTTP request methods.
+// Stand-in for BestHTTP: src/PatchManager.cs names only its namespace, which this one type gives.
 namespace BestHTTP
 {
 	public enum HTTPMethods : byte
 	{
-		Get,
-		Head,
-		Post,
-		Put,
-		Delete,
-		Patch,
-		Merge
 	}
 }

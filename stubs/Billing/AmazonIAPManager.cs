@@ -25,12 +25,6 @@ public static class AmazonIAPManager
 			itemDataRequestFailedEvent();
 	}
 
-	internal static void ItemDataRequestFinished(List<string> unavailableSkus, List<AmazonItem> availableItems)
-	{
-		if (itemDataRequestFinishedEvent != null)
-			itemDataRequestFinishedEvent(unavailableSkus, availableItems);
-	}
-
 	internal static void PurchaseFailed(string reason)
 	{
 		if (purchaseFailedEvent != null)

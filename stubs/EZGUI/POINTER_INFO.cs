@@ -5,12 +5,7 @@ public struct POINTER_INFO
 	{
 		NO_CHANGE,
 		PRESS,
-		RELEASE,
-		TAP,
-		MOVE,
-		MOVE_OFF,
-		RELEASE_OFF,
-		DRAG
+		TAP
 	}
 
 	public INPUT_EVENT evt;

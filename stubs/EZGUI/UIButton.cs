@@ -1,11 +1,8 @@
-// Stand-in for EZ GUI's UIButton: a control whose tap goes to its input delegates and to methodToInvoke.
+// Stand-in for EZ GUI's UIButton: a control whose tap goes to its input delegates.
 using UnityEngine;
 
 public class UIButton : MonoBehaviour, IUIObject
 {
-	public MonoBehaviour scriptWithMethodToInvoke;
-	public string methodToInvoke = "";
-	public float delay;
 	EZInputDelegate inputDelegate;
 
 	public void AddInputDelegate(EZInputDelegate del)
@@ -13,9 +10,8 @@ public class UIButton : MonoBehaviour, IUIObject
 		inputDelegate += del;
 	}
 
-	// What a tap on the button does: a PRESS then a TAP go to the input delegates, and the TAP
-	// invokes methodToInvoke on scriptWithMethodToInvoke. A button that is inactive or disabled
-	// takes no taps.
+	// What a tap on the button does: a PRESS then a TAP go to the input delegates. A button that is
+	// inactive or disabled takes no taps.
 	public void Press()
 	{
 		if (!isActiveAndEnabled)
@@ -30,7 +26,5 @@ public class UIButton : MonoBehaviour, IUIObject
 		ptr.evt = evt;
 		if (inputDelegate != null)
 			inputDelegate(ref ptr);
-		if (evt == POINTER_INFO.INPUT_EVENT.TAP && scriptWithMethodToInvoke != null)
-			scriptWithMethodToInvoke.Invoke(methodToInvoke, delay);
 	}
 }

@@ -5,10 +5,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		Android,
-		IPhonePlayer,
-		OSXEditor,
-		WindowsEditor
+		Android
 	}
 
 	public static class Application

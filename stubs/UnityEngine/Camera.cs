@@ -14,18 +14,6 @@ namespace UnityEngine
 		public float farClipPlane = 1000f;
 		float fixedAspect;
 
-		// The first enabled camera whose object is tagged "MainCamera".
-		public static Camera main
-		{
-			get
-			{
-				foreach (Camera c in FindObjectsOfType<Camera>())
-					if (c.enabled && c.CompareTag("MainCamera"))
-						return c;
-				return null;
-			}
-		}
-
 		// Width over height: the screen's unless a script sets it.
 		public float aspect
 		{

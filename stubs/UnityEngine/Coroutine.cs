@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal readonly MonoBehaviour owner;
 		internal readonly string methodName;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		readonly IEnumerator first;
 		internal bool done;
 		int resumeFrame;
 		float resumeTime;
@@ -24,13 +23,7 @@ namespace UnityEngine
 		{
 			owner = iOwner;
 			methodName = iMethodName;
-			first = iRoutine;
 			stack.Push(iRoutine);
-		}
-
-		internal bool Runs(IEnumerator routine)
-		{
-			return first == routine || stack.Contains(routine);
 		}
 
 		bool Ready()

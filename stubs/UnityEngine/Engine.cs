@@ -237,11 +237,6 @@ namespace UnityEngine
 			invokes.RemoveAll(i => i.owner == (object)owner && (methodName == null || i.methodName == methodName));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-		{
-			return invokes.Exists(i => i.owner == (object)owner && i.methodName == methodName);
-		}
-
 		static void RunInvokes()
 		{
 			foreach (PendingInvoke i in invokes.ToArray())

@@ -34,12 +34,6 @@ namespace UnityEngine
 				Engine.Register(this);
 		}
 
-		public GameObject(string iName, params Type[] iComponents) : this(iName)
-		{
-			foreach (Type t in iComponents)
-				AddComponent(t);
-		}
-
 		public Transform transform
 		{
 			get { return ownTransform; }
@@ -72,11 +66,6 @@ namespace UnityEngine
 		{
 			get { return activeSelf; }
 			set { SetActive(value); }
-		}
-
-		public bool CompareTag(string iTag)
-		{
-			return tag == iTag;
 		}
 
 		public void SetActive(bool value)
@@ -199,11 +188,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value)
 		{
 			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
 		}
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)

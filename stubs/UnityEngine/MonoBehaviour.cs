@@ -32,11 +32,6 @@ namespace UnityEngine
 			Engine.StopCoroutines(this, c => c.methodName == methodName);
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Engine.StopCoroutines(this, c => c.Runs(routine));
-		}
-
 		public void StopCoroutine(Coroutine routine)
 		{
 			Engine.StopCoroutines(this, c => c == routine);
@@ -57,19 +52,9 @@ namespace UnityEngine
 			Engine.AddInvoke(this, methodName, time, repeatRate);
 		}
 
-		public void CancelInvoke()
-		{
-			Engine.CancelInvoke(this, null);
-		}
-
 		public void CancelInvoke(string methodName)
 		{
 			Engine.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.IsInvoking(this, methodName);
 		}
 
 		public static void print(object message)

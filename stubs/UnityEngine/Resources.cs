@@ -34,11 +34,6 @@ namespace UnityEngine
 			return Load(path, typeof(Object));
 		}
 
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path, typeof(T)) as T;
-		}
-
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			string file = Path.Combine(root, path);
@@ -80,11 +75,6 @@ namespace UnityEngine
 	{
 		readonly string content;
 
-		public TextAsset()
-		{
-			content = "";
-		}
-
 		public TextAsset(string iText)
 		{
 			content = iText;
@@ -93,11 +83,6 @@ namespace UnityEngine
 		public string text
 		{
 			get { return content; }
-		}
-
-		public byte[] bytes
-		{
-			get { return System.Text.Encoding.UTF8.GetBytes(content); }
 		}
 	}
 }

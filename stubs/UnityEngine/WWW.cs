@@ -16,27 +16,7 @@ namespace UnityEngine
 		public string error { get; private set; }
 		public Dictionary<string, string> responseHeaders { get; private set; }
 
-		public WWW(string iUrl) : this(iUrl, null, (Dictionary<string, string>)null)
-		{
-		}
-
-		public WWW(string iUrl, byte[] postData) : this(iUrl, postData, (Dictionary<string, string>)null)
-		{
-		}
-
-		public WWW(string iUrl, byte[] postData, System.Collections.Hashtable headers) : this(iUrl, postData, ToDictionary(headers))
-		{
-		}
-
-		static Dictionary<string, string> ToDictionary(System.Collections.Hashtable headers)
-		{
-			Dictionary<string, string> d = new Dictionary<string, string>();
-			foreach (System.Collections.DictionaryEntry e in headers)
-				d[e.Key.ToString()] = e.Value.ToString();
-			return d;
-		}
-
-		WWW(string iUrl, byte[] postData, Dictionary<string, string> headers)
+		public WWW(string iUrl, byte[] postData, System.Collections.Hashtable headers)
 		{
 			url = iUrl;
 			responseHeaders = new Dictionary<string, string>();
@@ -44,9 +24,9 @@ namespace UnityEngine
 			if (postData != null)
 				request.Content = new ByteArrayContent(postData);
 			if (headers != null)
-				foreach (KeyValuePair<string, string> h in headers)
-					if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value) && request.Content != null)
-						request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
+				foreach (System.Collections.DictionaryEntry h in headers)
+					if (!request.Headers.TryAddWithoutValidation(h.Key.ToString(), h.Value.ToString()) && request.Content != null)
+						request.Content.Headers.TryAddWithoutValidation(h.Key.ToString(), h.Value.ToString());
 			task = Send(request);
 		}
 
@@ -70,11 +50,6 @@ namespace UnityEngine
 		public bool isDone
 		{
 			get { return task.IsCompleted; }
-		}
-
-		public byte[] bytes
-		{
-			get { return body; }
 		}
 
 		public string text

@@ -53,11 +53,6 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 		return id;
 	}
 
-	public void SetSprite(int newSpriteId)
-	{
-		spriteId = newSpriteId;
-	}
-
 	public bool SetSprite(string spriteName)
 	{
 		int id = collection != null ? collection.GetSpriteIdByName(spriteName, -1) : GetSpriteIdByName(spriteName);
