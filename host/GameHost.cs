@@ -78,8 +78,8 @@ public class GameHost
 		Touch(TouchPhase.Ended, x2, y2);
 	}
 
-	// Presses the named button as a tap on it would, or holds it for holdSeconds (the one nearest the
-	// camera where several share a name); false when no such button is shown.
+	// Presses the named button (or text field) as a tap on it would, or holds it for holdSeconds (the one
+	// nearest the camera where several share a name); false when no such button is shown.
 	public bool Press(string name, float holdSeconds = 0f)
 	{
 		Component best = null;
@@ -93,6 +93,11 @@ public class GameHost
 				bestDepth = depth;
 			}
 		}
+		// A text field takes the tap as the engine's click on its collider.
+		if (best == null)
+			foreach (InputField field in Object.FindObjectsOfType<InputField>())
+				if (field.name == name && field.isActiveAndEnabled && OnScreen(field.transform))
+					best = field;
 		if (best == null)
 			return false;
 		try
@@ -105,8 +110,10 @@ public class GameHost
 			}
 			else if (best is tk2dButton)
 				((tk2dButton)best).Press();
-			else
+			else if (best is UIButton)
 				((UIButton)best).Press();
+			else
+				best.SendMessage("OnMouseUpAsButton");
 		}
 		catch (Exception e)
 		{

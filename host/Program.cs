@@ -1,5 +1,6 @@
 // The start: `dotnet run --project host [commands-file]`. Reads one command a line from the file or
-// standard input: wait S | tap X Y | hold X Y S | drag X1 Y1 X2 Y2 S | press NAME [S] | scroll LIST POS | show | quit.
+// standard input: wait S | tap X Y | hold X Y S | drag X1 Y1 X2 Y2 S | press NAME [S] | type [TEXT] | scroll LIST POS
+// | show | quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -37,6 +38,16 @@ public static class Program
 				case "show":
 					foreach (string s in host.ShowScreen())
 						Console.WriteLine("| " + s);
+					break;
+				case "type":
+					UnityEngine.TouchScreenKeyboard keyboard = UnityEngine.TouchScreenKeyboard.shown;
+					if (keyboard == null || !keyboard.active)
+						Console.WriteLine("no keyboard open");
+					else
+					{
+						keyboard.Close(w.Length > 1 ? line.Trim().Substring(4).Trim() : null);
+						host.Wait(UnityEngine.Time.FrameLength);
+					}
 					break;
 				case "quit": return 0;
 				default: Console.WriteLine("unknown command " + w[0]); break;

@@ -121,18 +121,24 @@ public class BossCustomizationTests
 	}
 
 	[Fact]
-	public void RenamingKeepsTheNameUnlessCanceled()
+	public void TheNameFieldsKeyboardRenamesTheBossUnlessCanceled()
 	{
-		GameHost host = OpenCustomization();
-		BossCustomizationMenuScript menu = HUD.instance.bossCustomizationMenu;
-		menu.nameText.Text = "Bob";
-		menu.inputField.inputFieldOnDoneDelegate(false);
-		Assert.Equal("Bob", Profile.bossName);
+		string save = Scene.NewSaveFolder();
+		GameHost host = OpenCustomization(save);
+		Assert.True(host.Press("NameField"));
+		TouchScreenKeyboard.shown.Close("Bob");
+		host.Wait(0.1f);
+		Assert.True(host.Press("NameField"));
+		TouchScreenKeyboard.shown.text = "Tom";
+		TouchScreenKeyboard.shown.Close(null);
+		host.Wait(0.1f);
+		Assert.Equal("Bob", Scene.Text(host, "NameText"));
+		Assert.True(host.Press("CloseButton"));
+		host.Wait(1f);
+		Assert.Contains("text DisplayName: Bob", host.ShowScreen());
 
-		menu.nameText.Text = "Tom";
-		menu.inputField.inputFieldOnDoneDelegate(true);
+		Scene.Start(save).Wait(1f);
 		Assert.Equal("Bob", Profile.bossName);
-		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
