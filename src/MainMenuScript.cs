@@ -696,6 +696,16 @@ public class MainMenuScript : MonoBehaviour {
 		HUD.instance.OpenBossCustomizationMenu();
 	}
 	
+	/// <summary>
+	/// The HUD's boss customization button: the main menu opens on the Boss tab and the current boss
+	/// is edited there, as his edit button does.
+	/// </summary>
+	private void EditCurrentBoss()
+	{
+		HUD.instance.OpenMainMenuToTab(HUDTab.Boss);
+		BossMenuItemEditClickedHandler(GameModel.instance.bossModel.currentSelectedBoss.bossIndex);
+	}
+	
 //-----------------
 // BOSS EDIT PANEL
 //-----------------
@@ -832,20 +842,39 @@ public class MainMenuScript : MonoBehaviour {
 			selectedCustomizationItem = null;
 		}
 		
-		BossModel bossModel = GameModel.instance.bossModel;
-		BossCustomizationProfile p = bossModel.currentSelectedBoss;
+		BossCustomizationProfile kept = KeptProfile();
 		BossHandler bossHandler = PlayScene.instance.GetComponent<BossHandler>();
-		
-		if(!IsCustomizationBought(bossModel.allBossBaseInfo, p.bossBaseID)) bossHandler.SetBossBase(profileBeforeEdit.bossBaseID);
-		if(!IsCustomizationBought(bossModel.allClothingInfo, p.clothingID)) bossHandler.SetBossClothing(profileBeforeEdit.clothingID);
-		if(!IsCustomizationBought(bossModel.allShoeInfo, p.shoeID)) bossHandler.SetBossShoes(profileBeforeEdit.shoeID);
-		if(!IsCustomizationBought(bossModel.allBeardInfo, p.beardID)) bossHandler.SetBossBeard(profileBeforeEdit.beardID);
-		if(!IsCustomizationBought(bossModel.allEyeInfo, p.eyeID)) bossHandler.SetBossEye(profileBeforeEdit.eyeID);
-		if(!IsCustomizationBought(bossModel.allHairInfo, p.hairID)) bossHandler.SetBossHair(profileBeforeEdit.hairID);
-		if(!IsCustomizationBought(bossModel.allMouthInfo, p.mouthID)) bossHandler.SetBossMouth(profileBeforeEdit.mouthID);
-		if(!IsCustomizationBought(bossModel.allNoseInfo, p.noseID)) bossHandler.SetBossNose(profileBeforeEdit.noseID);
-		if(!IsCustomizationBought(bossModel.allHatInfo, p.hatID)) bossHandler.SetBossHat(profileBeforeEdit.hatID);
-		if(!IsCustomizationBought(bossModel.allGlassesInfo, p.glassesID)) bossHandler.SetBossGlasses(profileBeforeEdit.glassesID);
+		bossHandler.SetBossBase(kept.bossBaseID);
+		bossHandler.SetBossClothing(kept.clothingID);
+		bossHandler.SetBossShoes(kept.shoeID);
+		bossHandler.SetBossBeard(kept.beardID);
+		bossHandler.SetBossEye(kept.eyeID);
+		bossHandler.SetBossHair(kept.hairID);
+		bossHandler.SetBossMouth(kept.mouthID);
+		bossHandler.SetBossNose(kept.noseID);
+		bossHandler.SetBossHat(kept.hatID);
+		bossHandler.SetBossGlasses(kept.glassesID);
+	}
+	
+	/// <summary>
+	/// What the boss wears where it is bought, and what he wore before the edit elsewhere.
+	/// </summary>
+	private BossCustomizationProfile KeptProfile()
+	{
+		BossModel bossModel = GameModel.instance.bossModel;
+		BossCustomizationProfile p = bossModel.currentSelectedBoss, b = profileBeforeEdit;
+		return new BossCustomizationProfile(
+			IsCustomizationBought(bossModel.allBossBaseInfo, p.bossBaseID) ? p.bossBaseID : b.bossBaseID, b.bossVoiceID,
+			IsCustomizationBought(bossModel.allClothingInfo, p.clothingID) ? p.clothingID : b.clothingID,
+			IsCustomizationBought(bossModel.allShoeInfo, p.shoeID) ? p.shoeID : b.shoeID,
+			IsCustomizationBought(bossModel.allBeardInfo, p.beardID) ? p.beardID : b.beardID,
+			IsCustomizationBought(bossModel.allEyeInfo, p.eyeID) ? p.eyeID : b.eyeID,
+			IsCustomizationBought(bossModel.allHairInfo, p.hairID) ? p.hairID : b.hairID,
+			IsCustomizationBought(bossModel.allMouthInfo, p.mouthID) ? p.mouthID : b.mouthID,
+			IsCustomizationBought(bossModel.allNoseInfo, p.noseID) ? p.noseID : b.noseID,
+			IsCustomizationBought(bossModel.allHatInfo, p.hatID) ? p.hatID : b.hatID,
+			IsCustomizationBought(bossModel.allGlassesInfo, p.glassesID) ? p.glassesID : b.glassesID,
+			b.bossName, b.bossIndex);
 	}
 	
 	/// <summary>
@@ -995,6 +1024,8 @@ public class MainMenuScript : MonoBehaviour {
 		{
 			SoundManager.instance.PlaySound(SoundEnum.soundPurchase);
 			GameModel.instance.saveModel.SetNeedToSaveBossModel();
+			// What is bought stays on when the edit panel is left.
+			profileBeforeEdit = KeptProfile();
 			selectedCustomizationItem.HideLockedIcon();
 			selectedCustomizationItem.HideBuyIcon();
 			selectedCustomizationItem.HideTag();

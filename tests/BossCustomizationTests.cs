@@ -142,6 +142,24 @@ public class BossCustomizationTests
 	}
 
 	[Fact]
+	public void TheHUDButtonOpensTheMenuAsTheEditButtonDoesAndAVoiceChosenThereIsSaved()
+	{
+		string save = Scene.NewSaveFolder();
+		GameHost host = Scene.Start(save);
+		Assert.True(host.Press("OpenBossCustomizationMenuButton"));
+		host.Wait(0.5f);
+		Assert.True(host.Press("CategoryButtonHat"));
+		Assert.True(host.Press("VoiceButton"));
+		Assert.True(host.Press("CloseButton"));
+		host.Wait(1f);
+		Assert.Contains("button Boss_0", host.ShowScreen());
+		Assert.Empty(Engine.Exceptions);
+
+		Scene.Start(save).Wait(1f);
+		Assert.Equal(BossVoiceID.Default + 1, Profile.bossVoiceID);
+	}
+
+	[Fact]
 	public void TheVoiceButtonStepsThroughTheVoicesAndWrapsAround()
 	{
 		GameHost host = OpenCustomization();
@@ -162,6 +180,8 @@ public class BossCustomizationTests
 		Assert.True(host.Press("CategoryButtonHat"));
 		Assert.True(host.Press("Hat_BaseballCap"));
 		Assert.True(host.Press("BuyButton"));
+		Assert.True(host.Press("Hat_HardHat"));	// only looked at: the cap, bought, goes back on
+		Assert.True(host.Press("CloseButton"));	// the locked panel's
 		Assert.True(host.Press("CategoryButtonShoe"));
 		Assert.True(host.Press("Shoe_Nike"));	// tried on, not bought
 

@@ -40,8 +40,8 @@ public class HudTests
 		host.Wait(0.5f);
 		Assert.True(host.Press("CloseButton"));
 		Assert.False(HUD.isBossCustomizationMenuOpen);
+		Assert.True(HUD.isMainMenuOpen);	// left on the Boss tab, as after the edit button
 
-		Assert.True(host.Press("OpenMenuButton"));
 		host.Wait(0.5f);
 		int hearts = Scene.Player.GetRevives();
 		Assert.True(host.Press("HeartMenuButton"));
