@@ -121,18 +121,42 @@ public class BossCustomizationTests
 	}
 
 	[Fact]
-	public void RenamingKeepsTheNameUnlessCanceled()
+	public void TheNameFieldsKeyboardRenamesTheBossUnlessCanceled()
 	{
-		GameHost host = OpenCustomization();
-		BossCustomizationMenuScript menu = HUD.instance.bossCustomizationMenu;
-		menu.nameText.Text = "Bob";
-		menu.inputField.inputFieldOnDoneDelegate(false);
-		Assert.Equal("Bob", Profile.bossName);
+		string save = Scene.NewSaveFolder();
+		GameHost host = OpenCustomization(save);
+		Assert.True(host.Press("NameField"));
+		TouchScreenKeyboard.shown.Close("Bob");
+		host.Wait(0.1f);
+		Assert.True(host.Press("NameField"));
+		TouchScreenKeyboard.shown.text = "Tom";
+		TouchScreenKeyboard.shown.Close(null);
+		host.Wait(0.1f);
+		Assert.Equal("Bob", Scene.Text(host, "NameText"));
+		Assert.True(host.Press("CloseButton"));
+		host.Wait(1f);
+		Assert.Contains("text DisplayName: Bob", host.ShowScreen());
 
-		menu.nameText.Text = "Tom";
-		menu.inputField.inputFieldOnDoneDelegate(true);
+		Scene.Start(save).Wait(1f);
 		Assert.Equal("Bob", Profile.bossName);
+	}
+
+	[Fact]
+	public void TheHUDButtonOpensTheMenuAsTheEditButtonDoesAndAVoiceChosenThereIsSaved()
+	{
+		string save = Scene.NewSaveFolder();
+		GameHost host = Scene.Start(save);
+		Assert.True(host.Press("OpenBossCustomizationMenuButton"));
+		host.Wait(0.5f);
+		Assert.True(host.Press("CategoryButtonHat"));
+		Assert.True(host.Press("VoiceButton"));
+		Assert.True(host.Press("CloseButton"));
+		host.Wait(1f);
+		Assert.Contains("button Boss_0", host.ShowScreen());
 		Assert.Empty(Engine.Exceptions);
+
+		Scene.Start(save).Wait(1f);
+		Assert.Equal(BossVoiceID.Default + 1, Profile.bossVoiceID);
 	}
 
 	[Fact]
@@ -156,6 +180,8 @@ public class BossCustomizationTests
 		Assert.True(host.Press("CategoryButtonHat"));
 		Assert.True(host.Press("Hat_BaseballCap"));
 		Assert.True(host.Press("BuyButton"));
+		Assert.True(host.Press("Hat_HardHat"));	// only looked at: the cap, bought, goes back on
+		Assert.True(host.Press("CloseButton"));	// the locked panel's
 		Assert.True(host.Press("CategoryButtonShoe"));
 		Assert.True(host.Press("Shoe_Nike"));	// tried on, not bought
 
