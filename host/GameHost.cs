@@ -113,7 +113,7 @@ public class GameHost
 			else if (best is UIButton)
 				((UIButton)best).Press();
 			else
-				best.SendMessage("OnMouseUpAsButton");
+				best.gameObject.SendMessage("OnMouseUpAsButton");
 		}
 		catch (Exception e)
 		{

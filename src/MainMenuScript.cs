@@ -842,18 +842,20 @@ public class MainMenuScript : MonoBehaviour {
 			selectedCustomizationItem = null;
 		}
 		
-		BossCustomizationProfile kept = KeptProfile();
+		BossModel bossModel = GameModel.instance.bossModel;
+		BossCustomizationProfile p = bossModel.currentSelectedBoss;
 		BossHandler bossHandler = PlayScene.instance.GetComponent<BossHandler>();
-		bossHandler.SetBossBase(kept.bossBaseID);
-		bossHandler.SetBossClothing(kept.clothingID);
-		bossHandler.SetBossShoes(kept.shoeID);
-		bossHandler.SetBossBeard(kept.beardID);
-		bossHandler.SetBossEye(kept.eyeID);
-		bossHandler.SetBossHair(kept.hairID);
-		bossHandler.SetBossMouth(kept.mouthID);
-		bossHandler.SetBossNose(kept.noseID);
-		bossHandler.SetBossHat(kept.hatID);
-		bossHandler.SetBossGlasses(kept.glassesID);
+		
+		if(!IsCustomizationBought(bossModel.allBossBaseInfo, p.bossBaseID)) bossHandler.SetBossBase(profileBeforeEdit.bossBaseID);
+		if(!IsCustomizationBought(bossModel.allClothingInfo, p.clothingID)) bossHandler.SetBossClothing(profileBeforeEdit.clothingID);
+		if(!IsCustomizationBought(bossModel.allShoeInfo, p.shoeID)) bossHandler.SetBossShoes(profileBeforeEdit.shoeID);
+		if(!IsCustomizationBought(bossModel.allBeardInfo, p.beardID)) bossHandler.SetBossBeard(profileBeforeEdit.beardID);
+		if(!IsCustomizationBought(bossModel.allEyeInfo, p.eyeID)) bossHandler.SetBossEye(profileBeforeEdit.eyeID);
+		if(!IsCustomizationBought(bossModel.allHairInfo, p.hairID)) bossHandler.SetBossHair(profileBeforeEdit.hairID);
+		if(!IsCustomizationBought(bossModel.allMouthInfo, p.mouthID)) bossHandler.SetBossMouth(profileBeforeEdit.mouthID);
+		if(!IsCustomizationBought(bossModel.allNoseInfo, p.noseID)) bossHandler.SetBossNose(profileBeforeEdit.noseID);
+		if(!IsCustomizationBought(bossModel.allHatInfo, p.hatID)) bossHandler.SetBossHat(profileBeforeEdit.hatID);
+		if(!IsCustomizationBought(bossModel.allGlassesInfo, p.glassesID)) bossHandler.SetBossGlasses(profileBeforeEdit.glassesID);
 	}
 	
 	/// <summary>

@@ -11,8 +11,8 @@ namespace UnityEngine
 		public bool active { get; private set; }
 		public bool wasCanceled { get; private set; }
 
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default,
-			bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false)
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline,
+			bool secure, bool alert)
 		{
 			shown = new TouchScreenKeyboard { text = text, active = true };
 			return shown;
