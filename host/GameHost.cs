@@ -140,9 +140,13 @@ public class GameHost
 	}
 
 	// On screen for a camera that draws the object's layer (the HUD camera, on the HUD layer, draws the
-	// HUD layer; the others the rest), in front of it and not hidden by a switched-off renderer.
+	// HUD layer; the others the rest), in front of it, not hidden by a switched-off renderer nor clipped by
+	// a scroll list it lies in.
 	static bool OnScreen(Transform t)
 	{
+		for (Transform p = t; p != null; p = p.parent)
+			if (p.GetComponent<UIScrollList>() != null && !p.GetComponent<UIScrollList>().Shows(t))
+				return false;
 		return Depth(t) < float.MaxValue;
 	}
 

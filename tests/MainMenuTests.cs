@@ -53,6 +53,24 @@ public class MainMenuTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// A list's visible area is centred on it and clips the items outside it; scrolled to the end, the
+	// list shows its last item.
+	[Fact]
+	public void AListsLastItemIsScrolledToAndPressedOnATablet()
+	{
+		GameHost host = OpenTab("CategoryButtonKnife", true);
+		Assert.True(Shown(host, "Weapon_Crowbar"));
+		Assert.False(Shown(host, "Weapon_HandSlap"));	// on the screen, below the area
+		Assert.False(host.Press("Weapon_Nunchuk"));
+
+		Assert.True(host.Scroll("WeaponScrollListKnife", 1f));
+		Assert.False(Shown(host, "Weapon_Crowbar"));
+		Assert.True(host.Press("Weapon_Nunchuk"));
+		host.Wait(0.5f);
+		Assert.NotNull(Object.FindObjectOfType<FundingPanelScript>());	// 1000 coins, he has 500
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	[Fact]
 	public void SelectingAnOwnedStageLoadsItResetsTheBossAndIsSaved()
 	{

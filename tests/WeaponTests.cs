@@ -109,7 +109,7 @@ public class WeaponTests
 		Assert.True(host.Press("OpenMenuButton"));
 		host.Wait(0.5f);
 		Assert.True(host.Press("CategoryButtonMagic"));
-		Assert.True(host.Scroll("WeaponScrollListMagic", 0.8f));
+		Assert.True(host.Scroll("WeaponScrollListMagic", 0.75f));
 		Assert.True(host.Press("Weapon_SteamPunk"));
 		Assert.Equal(WeaponLevel.Locked, Info(WeaponID.SteamPunk).weaponLevel);
 		Assert.Equal(counts[1], weapons.GetWeaponPartCount(parts[1]));

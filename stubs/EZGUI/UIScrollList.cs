@@ -1,5 +1,5 @@
 // Stand-in for EZ GUI's UIScrollList: a vertical list of items under a moving "Mover" object, scrolled
-// within viewableArea.
+// within viewableArea, an area centred on the list; items are laid from its top, and those outside it clipped.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,7 +17,7 @@ public class UIScrollList : MonoBehaviour, IUIObject
 		get { return items.Count; }
 	}
 
-	// 0 shows the first item at the top, 1 the end of the list at the bottom.
+	// 0 shows the first item at the top of the area, 1 the end of the list at its bottom.
 	public float ScrollPosition
 	{
 		get { return scrollPos; }
@@ -110,6 +110,15 @@ public class UIScrollList : MonoBehaviour, IUIObject
 
 	void PositionMover()
 	{
-		Mover.transform.localPosition = new Vector3(0f, scrollPos * ScrollRange(), 0f);
+		Mover.transform.localPosition = new Vector3(0f, (viewableArea.y - itemSpacing) / 2f + scrollPos * ScrollRange(), 0f);
+	}
+
+	// False for an object of an item whose centre lies outside the area: the list does not draw it.
+	public bool Shows(Transform iTransform)
+	{
+		for (Transform t = iTransform; t != null && mover != null; t = t.parent)
+			if (t.parent == mover.transform)
+				return Mathf.Abs(mover.transform.localPosition.y + t.localPosition.y) <= viewableArea.y / 2f;
+		return true;
 	}
 }
