@@ -155,9 +155,15 @@ public class GameHost
 
 	static float Depth(Transform t)
 	{
+		return ScreenPoint(t).z;
+	}
+
+	// Where a camera that draws the object puts it on the screen, z its depth (float.MaxValue where none does).
+	static Vector3 ScreenPoint(Transform t)
+	{
 		Renderer r = t.GetComponent<Renderer>();
 		if (r != null && !r.enabled)
-			return float.MaxValue;
+			return new Vector3(0f, 0f, float.MaxValue);
 		if (camerasFrame != UnityEngine.Time.frameCount)
 		{
 			cameras = Object.FindObjectsOfType<Camera>();
@@ -170,12 +176,18 @@ public class GameHost
 			Vector3 p = c.WorldToScreenPoint(t.position);
 			if (p.x >= 0 && p.x <= UnityEngine.Screen.width && p.y >= 0 && p.y <= UnityEngine.Screen.height
 				&& p.z >= c.nearClipPlane && p.z <= c.farClipPlane)
-				return p.z;
+				return p;
 		}
-		return float.MaxValue;
+		return new Vector3(0f, 0f, float.MaxValue);
 	}
 
-	// The renderer's stand-in: the texts and buttons a player would see now, one a line.
+	static string Point(Transform t)
+	{
+		Vector3 p = ScreenPoint(t);
+		return p.z == float.MaxValue ? "off the screen" : "at " + Math.Round(p.x) + " " + Math.Round(p.y);
+	}
+
+	// The renderer's stand-in: the texts, buttons, boss and drops a player would see now, one a line.
 	public List<string> ShowScreen()
 	{
 		List<string> lines = new List<string>();
@@ -192,6 +204,12 @@ public class GameHost
 		foreach (UIScrollList list in Object.FindObjectsOfType<UIScrollList>())
 			if (list.Count > 0 && OnScreen(list.transform))
 				lines.Add("list " + list.name + ": " + list.Count + " items, at " + list.ScrollPosition.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+		foreach (BossScript boss in Object.FindObjectsOfType<BossScript>())
+			if (OnScreen(boss.head.transform) || OnScreen(boss.body.transform))
+				lines.Add("boss: head " + Point(boss.head.transform) + ", body " + Point(boss.body.transform) + (boss.IsBossDead() ? ", knocked out" : ""));
+		foreach (StageDropItemScript drop in Object.FindObjectsOfType<StageDropItemScript>())
+			if (OnScreen(drop.transform))
+				lines.Add("drop " + drop.rewardType + ": " + drop.amount.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + ", " + Point(drop.transform));
 		return lines;
 	}
 }

@@ -93,17 +93,17 @@ public class BossTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// Tapped where the host's `show` lists it.
 	[Fact]
 	public void TappingADroppedCoinAddsItToTheTotals()
 	{
 		GameHost host = Scene.Start();
 		PlayScene.instance.DropCoinsOnGround(1);
 		host.Wait(2f);
-		StageDropItemScript coin = Object.FindObjectOfType<StageDropItemScript>();
 		float coins = Scene.Player.GetCoins();
 
-		Vector2 p = OnScreen(coin.transform.position);
-		host.Tap(p.x, p.y);
+		string[] p = host.ShowScreen().Single(l => l.StartsWith("drop Coins: 1, at ")).Split(' ');
+		host.Tap(float.Parse(p[4]), float.Parse(p[5]));
 		host.Wait(0.1f);
 
 		Assert.Equal(coins + 1, Scene.Player.GetCoins());
