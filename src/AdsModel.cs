@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The links to the store page and the studio's site, and the free-coin video: a video watched to
-/// the end pays serverVars.checkOutVideoReward coins; with no video ready the player is told so.
+/// The links to the store page and the studio's site, and the free-coin video: offered on the HUD when
+/// the boss dies and a video is ready, a video watched to the end pays serverVars.checkOutVideoReward
+/// coins; with no video ready the player is told so.
 /// </summary>
 public class AdsModel {
 	private const string EVTAZO_WEBSITE_URL = "https://www.studio.example/";
@@ -39,6 +40,12 @@ public class AdsModel {
 
 	public void OpenMoreGamesLink(){
 		Application.OpenURL(MORE_GAMES_URL);
+	}
+
+	public void OfferFreeCoinVideo(){
+		if (VideoAds.IsVideoAvailable()){
+			HUD.instance.ShowFreeCoinButton();
+		}
 	}
 
 	public void FreeCoinButtonAction(){

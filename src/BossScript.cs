@@ -298,6 +298,7 @@ public class BossScript : MonoBehaviour {
 		SoundManager.instance.PlaySound(SoundEnum.soundRevive1);
 		ShowEffect(psSpawnPrefab, bodyTransform, EFFECT_TIME, false);
 		SetBossExpression(BossExpression.Normal);
+		HUD.instance.HideAndIgnoreFreeCoinButton();
 	}
 
 	public void AddCrownToBoss(float iCrownCoins, float iCrownDiamonds)

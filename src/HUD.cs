@@ -152,6 +152,7 @@ public class HUD : MonoBehaviour {
 		instantCrownBossButton.ButtonPressedEvent += InstantCrownBossButtonHandler;
 		freeCoinButton.ButtonPressedEvent += FreeCoinButtonHandler;
 		HideInstantCrownBossButton();		
+		HideFreeCoinButton();
 		// The customization menus start at their OUT positions. After MakeIPadLayout on tablets,
 		// these are the tablet values.
 		weaponCustomizationMenuGO.transform.localPosition 	 = WEAPON_CUSTOMIZATION_MENU_OUT_POS;

@@ -868,6 +868,7 @@ public class PlayScene: MonoBehaviour
 	
 	private void BossDeathHandler(bool iIsDramaticKill, WeaponID iWeaponID, BodyPart iBodyPart, bool iHadCrown)
 	{
+		AdsModel.instance.OfferFreeCoinVideo();
 	}
 
     protected void UpdateXPHandler(float iXP, string OldRank, bool iHasLeveledUp, bool iHasNewRank )

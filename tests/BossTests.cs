@@ -140,17 +140,17 @@ public class BossTests
 	}
 
 	[Fact]
-	public void DraggingHisBodyMovesHimAndLettingGoReleasesHim()
+	public void DraggingHimByTheHeadWhereHeSpawnsMovesHimAndLettingGoReleasesHim()
 	{
 		GameHost host = Scene.Start();
 		BossScript boss = Scene.Boss;
-		Vector3 before = boss.bodyTransform.position;
+		Vector3 before = boss.headTransform.position;
 		Vector2 from = OnScreen(before);
 
 		host.Drag(from.x, from.y, from.x + 160, from.y + 160, 0.5f);
 
-		Assert.True(boss.bodyTransform.position.x > before.x + 0.4f && boss.bodyTransform.position.y > before.y + 0.4f);
-		Assert.True(boss.headTransform.position.x > before.x + 0.3f);
+		Assert.True(boss.headTransform.position.x > before.x + 0.4f && boss.headTransform.position.y > before.y + 0.4f);
+		Assert.True(boss.bodyTransform.position.x > before.x + 0.3f);
 		Assert.False(boss.IsBeingDragged());
 		Assert.Null(GameObject.Find("Dragger"));
 		Assert.Empty(Engine.Exceptions);
@@ -218,6 +218,27 @@ public class BossTests
 		boss.AttackBoss(boss.currentHP, 0, WoundID.NoWound, WeaponID.Grenade, boss.head);
 
 		Assert.Equal(diamonds + vars.instantBattleDiamonds + vars.instantBattleBonusDiamonds, Scene.Player.GetDiamonds());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void HisDeathOffersTheFreeCoinVideoAndWatchingItToTheEndPaysItsAmount()
+	{
+		GameHost host = Scene.Start();
+		Assert.DoesNotContain("button FreeCoinButton", host.ShowScreen());
+		Scene.Boss.SetBossHeathTo(1);
+		GrenadeOnHisHead(host);
+		float reward = GameModel.instance.serverVars.checkOutVideoReward;
+		Assert.Equal(reward.ToString(), Scene.Text(host, "FreeCoinAmountText"));
+		float coins = Scene.Player.GetCoins();
+
+		Assert.True(host.Press("FreeCoinButton"));
+		Assert.True(host.Press("FreeCoinButton"));
+		Assert.Contains(host.ShowScreen(), l => l.Contains("No video is available"));
+		host.Wait(VideoAds.VideoLength);
+
+		Assert.Equal(coins + reward, Scene.Player.GetCoins());
+		Assert.Equal((coins + reward).ToString(), Scene.Text(host, "CoinText"));
 		Assert.Empty(Engine.Exceptions);
 	}
 

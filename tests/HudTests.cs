@@ -26,10 +26,6 @@ public class HudTests
 		GameHost host = Scene.Start(tablet: tablet);
 		Assert.Equal(tablet, GameModel.IsIPad());
 
-		Assert.True(host.Press("FreeCoinButton"));
-		Assert.Contains(host.ShowScreen(), l => l.Contains("No video is available"));
-		Assert.True(host.Press("YesButton"));
-
 		Assert.True(host.Press("OpenWeaponCustomizationMenuButton"));
 		Assert.False(HUD.isWeaponCustomizationMenuOpen);
 		host.Wait(0.5f);
