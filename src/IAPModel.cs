@@ -455,6 +455,7 @@ public class IAPModel : MonoBehaviour
         
         if (toSetIAPSale)
         {
+            GameModel.instance.saveModel.SetNeedToSavePlayerModel();
             isIAPSalesOn = true;
             if (iAPSalesStateChangedDelegate != null)
             {
@@ -683,6 +684,7 @@ public class IAPModel : MonoBehaviour
     {
         GameModel.instance.playerModel.playerInfo.backupIAPProductIdentifier = string.Empty;
         GameModel.instance.playerModel.playerInfo.backupIAPBase64EncodedTransactionReceipt = string.Empty;
+        GameModel.instance.saveModel.SetNeedToSavePlayerModel();
     }
     
     IEnumerator VerifyBackupIAPSoon()
@@ -718,6 +720,7 @@ public class IAPModel : MonoBehaviour
         GameModel.instance.playerModel.playerInfo.RechargeScratchCardHighChanceCountByIAP();
         
         GameModel.instance.playerModel.playerInfo.IncrementIAPBought(purchasedItem);
+        GameModel.instance.saveModel.SetNeedToSavePlayerModel();
         if (iIsVerified)
         {
             StatsModel.instance.LogIAPConvert(lastIAPConvertType, lastConvertNote);

@@ -7,8 +7,8 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // The store: the store tab's packs, purchases through the billing stand-ins (unpaid unless a test pays),
-// receipts, the packs the funding panel offers, IAP sales. (The free-coin button is in HudTests, the
-// instant-crown button in BossTests, the funding panel's opening in MainMenuTests.)
+// receipts, the packs the funding panel offers, IAP sales. (The free-coin button and the
+// instant-crown button are in BossTests, the funding panel's opening in MainMenuTests.)
 public class StoreTests : IDisposable
 {
 	GameServer.Server server;
@@ -106,7 +106,8 @@ public class StoreTests : IDisposable
 	[Fact]
 	public void APaidPurchaseIsGrantedWhenTheServerCannotBeReached()
 	{
-		GameHost host = OpenStore();
+		string save = Scene.NewSaveFolder();
+		GameHost host = OpenStore(save);
 		float coins = Scene.Player.GetCoins();
 		Assert.True(host.Press("Bank_coins2"));
 
@@ -118,13 +119,17 @@ public class StoreTests : IDisposable
 		Assert.Contains("text Description: Thanks for purchasing! Your 50% sale bonus has been added.", host.ShowScreen());
 		Assert.Equal(string.Empty, Scene.Player.backupIAPProductIdentifier);
 		Assert.False(Scene.Player.isHacker);
+		host.Wait(0.1f);
+		Scene.Start(save);
+		Assert.Equal(1, Scene.Player.totalIAPBought);
 		Assert.Empty(Engine.Exceptions);
 	}
 
 	// A receipt whose answer had not come when the game stopped is verified at the next start; the
-	// server stand-in answers "not verified": nothing is given and the player is marked.
+	// server stand-in answers "not verified": nothing is given and the player is marked, also at a later
+	// start without the server.
 	[Fact]
-	public void AReceiptBackedUpAtTheStopIsVerifiedAtTheNextStartAndNotGranted()
+	public void AReceiptBackedUpAtTheStopIsVerifiedAtTheNextStartAndNeverGranted()
 	{
 		string save = Scene.NewSaveFolder();
 		Scene.Start(save);
@@ -143,6 +148,13 @@ public class StoreTests : IDisposable
 		Assert.Equal(string.Empty, Scene.Player.backupIAPProductIdentifier);
 		Assert.Equal(500f, Scene.Player.GetCoins());
 		Assert.Equal(0, Scene.Player.totalIAPBought);
+
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Scene.NoServer);
+		host = Scene.Start(save);
+		host.Wait(3f);
+		Assert.Equal(string.Empty, Scene.Player.backupIAPProductIdentifier);
+		Assert.True(Scene.Player.isHacker);
+		Assert.Equal(500f, Scene.Player.GetCoins());
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -178,10 +190,10 @@ public class StoreTests : IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// The first visit to the store starts the first-time sale of 48 hours; at the next start the store
-	// pops up the sale once, and its button opens the store tab.
+	// The first visit to the store starts the first-time sale of 48 hours; at the next start the sale
+	// carries on where it was and the store pops it up, once, and its button opens the store tab.
 	[Fact]
-	public void TheFirstStoreVisitStartsASaleThatPopsUpAtTheNextStart()
+	public void TheFirstStoreVisitStartsASaleThatCarriesOnAndPopsUpOnceAtTheNextStart()
 	{
 		string save = Scene.NewSaveFolder();
 		GameHost host = OpenStore(save);
@@ -190,10 +202,10 @@ public class StoreTests : IDisposable
 		Assert.StartsWith("47:59:", Scene.Text(host, "SalesTimerText"));
 		Assert.Null(Object.FindObjectOfType<IAPSalesPanelScript>());
 		Assert.Equal(1, Scene.Player.iapSalesCount);
-		GameModel.instance.saveModel.SetNeedToSavePlayerModel();
-		host.Wait(0.1f);
+		DateTime end = Scene.Player.iapSalesEndTime;
 
 		host = OpenStore(save);
+		Assert.Equal(end, Scene.Player.iapSalesEndTime);
 		Assert.Equal("Multiplier", Scene.Text(host, "Title"));
 		Assert.True(host.Press("CloseMenuButton"));
 		host.Wait(1f);
@@ -206,6 +218,11 @@ public class StoreTests : IDisposable
 		Assert.True(host.Press("StoreTabButton"));
 		Assert.Null(Object.FindObjectOfType<IAPSalesPanelScript>());
 		Assert.Equal(1, Scene.Player.iapSalesCount);
+
+		host = OpenStore(save);
+		Assert.True(IAPModel.instance.isIAPSalesOn);
+		Assert.Null(Object.FindObjectOfType<IAPSalesPanelScript>());
+		Assert.Equal(end, Scene.Player.iapSalesEndTime);
 		Assert.Empty(Engine.Exceptions);
 	}
 
