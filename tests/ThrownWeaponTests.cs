@@ -142,6 +142,22 @@ public class ThrownWeaponTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// A spear dropped onto one stuck in the head: the two never become each other's parent and the
+	// game goes on.
+	[Fact]
+	public void ASpearDroppedOnAStuckSpearLeavesTheGameGoingOn()
+	{
+		GameHost host = Pick(WeaponID.Spear);
+		Swipe(host, new Vector3(-0.6f, 0.1f, 0), new Vector3(-0.3f, 0.1f, 0));
+		host.Wait(0.8f);
+		Vector2 p = Screen(Object.FindObjectOfType<SpearNewWeaponScript>().transform.position + new Vector3(0, 0.6f, 0));
+		host.Tap(p.x, p.y);
+		host.Wait(2f);
+		Assert.Equal(2, Object.FindObjectsOfType<SpearNewWeaponScript>().Length);
+		Assert.Equal(190f, Scene.Boss.currentHP);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// The bow jumps toward the head from where the finger lands; pulled back and let go, the arrow
 	// flies through the bow into the head and sticks. One that misses sticks in the wall.
 	[Fact]

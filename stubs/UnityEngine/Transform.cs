@@ -24,8 +24,12 @@ namespace UnityEngine
 			SetParent(iParent, true);
 		}
 
+		// As in the engine, a parent that would make a loop (this or one of its children) is refused.
 		public void SetParent(Transform iParent, bool worldPositionStays)
 		{
+			for (Transform t = iParent; t != null; t = t.parentTransform)
+				if (t == this)
+					return;
 			Vector3 pos = position;
 			Quaternion rot = rotation;
 			bool wasActive = owner.activeInHierarchy;
