@@ -153,6 +153,20 @@ public class WeaponTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// Shots start on the barrel: the Taser held low, near the floor, still reaches the boss.
+	[Fact]
+	public void ATaserHeldLowShootsFromItsBarrelAndHurtsTheBoss()
+	{
+		GameHost host = Scene.Start();
+		PlayScene.instance.SelectWeapon(WeaponID.TaserGun);
+		host.Wait(0.2f);
+		float hp = Scene.Boss.currentHP;
+		host.Hold(250, 62, 0.35f);
+		host.Wait(1f);
+		Assert.True(Scene.Boss.currentHP < hp);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	[Fact]
 	public void ATapWithinTheCooldownDoesNotFireAndTheMaximumCountCapsTheWeaponsOut()
 	{
