@@ -239,14 +239,14 @@ public class GHTool
 
 	/// <summary>
 	/// Where iGameObject stands in the world when shown (iIsIn) or hidden. Its shown place is the
-	/// one it had when it was first moved in or out; hidden, it is off screen.
+	/// one it had when it was first moved in or out; hidden, it is off screen in the same row.
 	/// </summary>
 	public static Vector3 GetBakedPosition(GameObject iGameObject, bool iIsIn){
 		BakePosition(iGameObject);
 		if (iIsIn){
 			return bakedPositions[iGameObject];
 		}
-		return GHConst.POS_OFF_SCREEN;
+		return OffScreen(bakedPositions[iGameObject]);
 	}
 
 	public static void MoveIn(GameObject iGameObject){
@@ -256,7 +256,12 @@ public class GHTool
 
 	public static void MoveOut(GameObject iGameObject){
 		BakePosition(iGameObject);
-		MoveTo(iGameObject, GHConst.POS_OFF_SCREEN, MOVE_IN_OUT_TIME);
+		MoveTo(iGameObject, OffScreen(bakedLocalPositions[iGameObject]), MOVE_IN_OUT_TIME);
+	}
+
+	// Moved out sideways only, an object keeps its row (HUD.ShowDiamondText brings a label back in it).
+	private static Vector3 OffScreen(Vector3 iPosition){
+		return new Vector3(GHConst.POS_OFF_SCREEN.x, iPosition.y, iPosition.z);
 	}
 
 	public static void MoveTo(GameObject iGameObject, Vector3 iPosition, float iDuration){
