@@ -70,6 +70,8 @@ public class Narrator : MonoBehaviour {
 			return "Your stage has arrived!";
 		case NarratorMessageID.InstantBattle1:
 			return "Instant battle! Knock him out for diamonds!";
+		case NarratorMessageID.InstantBattle2a:
+			return "You won the instant battle! Enjoy your diamonds!";
 		}
 		return iNarratorMessageID.ToString();
 	}
