@@ -88,6 +88,22 @@ public class WeaponSkinTests
 	}
 
 	[Fact]
+	public void TheTennisRacketsIconSwingsAndTakesTheSkinAppliedToTheRacket()
+	{
+		GameHost host = OpenMenu(WeaponID.TennisRacket, 500);
+		Transform icon = Menu.weaponIconTran.GetComponentInChildren<TennisRacketCustomizationIconScript>().transform;
+		Quaternion before = icon.rotation;
+		host.Wait(0.05f);
+		Assert.NotEqual(before, icon.rotation);
+
+		Assert.True(host.Press("Skin_Camo0"));
+		Assert.Equal("Camo0", IconSkin());
+		Assert.True(host.Press("ApplyButton"));
+		Assert.Equal(SkinID.Camo0, Info(WeaponID.TennisRacket).skinID);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void CloseShutsTheMenuAndTheEditButtonComesBack()
 	{
 		GameHost host = OpenMenu(WeaponID.Uzi, 500);
