@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The links to the store page and the studio's site, and the free-coin video: offered on the HUD when
-/// the boss dies and a video is ready, a video watched to the end pays serverVars.checkOutVideoReward
-/// coins; with no video ready the player is told so.
+/// the boss dies and a video is ready, a video watched to the end pays serverVars.checkOutVideoReward once
+/// and withdraws the offer; with no video ready the player is told so.
 /// </summary>
 public class AdsModel {
 	private const string EVTAZO_WEBSITE_URL = "https://www.studio.example/";
@@ -60,6 +60,7 @@ public class AdsModel {
 	private void FreeCoinVideoFinishedHandler(bool iIsWatched){
 		if (iIsWatched){
 			GameModel.instance.playerModel.AddCoins(GameModel.instance.serverVars.checkOutVideoReward, IncomeType.Ads);
+			HUD.instance.HideFreeCoinButton();
 		}
 	}
 

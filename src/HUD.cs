@@ -650,7 +650,7 @@ public class HUD : MonoBehaviour {
 		HideFreeCoinButton();
 	}
 	
-	private void HideFreeCoinButton(){
+	public void HideFreeCoinButton(){
 		isShowingFreeCoinVideo = false;
 		GHTool.MoveOut(freeCoinButton.gameObject);
 	}

@@ -50,6 +50,7 @@ public class BossTests
 		Assert.Equal(PlayScene.instance.GetBossMaxHP(), boss.currentHP);
 		Assert.Equal(hearts - 1, Scene.Player.GetRevives());
 		Assert.DoesNotContain("button HeartMenuButton", host.ShowScreen());
+		Assert.DoesNotContain("button FreeCoinButton", host.ShowScreen());
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -223,6 +224,7 @@ public class BossTests
 
 		Assert.Equal(coins + reward, Scene.Player.GetCoins());
 		Assert.Equal((coins + reward).ToString(), Scene.Text(host, "CoinText"));
+		Assert.DoesNotContain("button FreeCoinButton", host.ShowScreen());
 		Assert.Empty(Engine.Exceptions);
 	}
 
