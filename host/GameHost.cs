@@ -12,8 +12,6 @@ public class GameHost
 	// The project's settings: the shot weapons' layer, whose objects never collide with each other.
 	public const int WeaponLayer = 11;
 
-	public GameObject scene { get; private set; }
-
 	// Builds the first scene on the given save folder and runs its first frame.
 	public static GameHost Start(string saveFolder, bool tablet = false)
 	{
@@ -39,7 +37,7 @@ public class GameHost
 		Physics.IgnoreLayerCollision(WeaponLayer, WeaponLayer);
 		camerasFrame = -1;
 		GameHost host = new GameHost();
-		host.scene = (GameObject)Object.Instantiate(Resources.Load(FirstScene));
+		Object.Instantiate(Resources.Load(FirstScene));
 		Engine.Frame();
 		return host;
 	}

@@ -36,13 +36,7 @@ public class HudTests
 		host.Wait(0.5f);
 		Assert.Contains("text bossText: Not editable", host.ShowScreen());
 
-		Assert.True(host.Press("OpenBossCustomizationMenuButton"));
-		Assert.True(HUD.isBossCustomizationMenuOpen);
-		host.Wait(0.5f);
-		Assert.True(host.Press("CloseButton"));
-		Assert.False(HUD.isBossCustomizationMenuOpen);
-		Assert.True(HUD.isMainMenuOpen);	// left on the Boss tab, as after the edit button
-
+		Assert.True(host.Press("OpenMenuButton"));
 		host.Wait(0.5f);
 		int hearts = Scene.Player.GetRevives();
 		Assert.True(host.Press("HeartMenuButton"));

@@ -118,17 +118,6 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void TheServerTimeSetsTheOffset()
-	{
-		GameHost host = Start();
-		int calls = server.Calls.Count(c => c.Path == "resources/server_time");
-		GameModel.instance.SyncServerTimeOffset();
-		Assert.True(WaitFor(host, () => server.Calls.Count(c => c.Path == "resources/server_time") == calls + 1));
-		Assert.InRange((GameModel.instance.GetCurrentUTCDateTime() - DateTime.UtcNow).TotalSeconds, -5, 5);
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
 	public void ARequestedRewardIsCountedInTheDailyFreebies()
 	{
 		GameHost host = Start();

@@ -42,11 +42,6 @@ namespace UnityEngine
 				Engine.ActiveChanged(owner, !wasActive);
 		}
 
-		public Transform root
-		{
-			get { return parentTransform == null ? this : parentTransform.root; }
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return children.ToArray().GetEnumerator();

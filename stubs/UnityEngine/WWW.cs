@@ -1,6 +1,5 @@
 // Stand-in for the engine's WWW: makes its real HTTP request (GET, or POST when there is a body)
 // in the background; a coroutine that yields it resumes when it is done.
-using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -12,14 +11,10 @@ namespace UnityEngine
 		readonly Task task;
 		byte[] body = new byte[0];
 
-		public string url { get; private set; }
 		public string error { get; private set; }
-		public Dictionary<string, string> responseHeaders { get; private set; }
 
 		public WWW(string iUrl, byte[] postData, System.Collections.Hashtable headers)
 		{
-			url = iUrl;
-			responseHeaders = new Dictionary<string, string>();
 			HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, iUrl);
 			if (postData != null)
 				request.Content = new ByteArrayContent(postData);
@@ -36,8 +31,6 @@ namespace UnityEngine
 			{
 				HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false);
 				body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-				foreach (var h in response.Headers)
-					responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
 				if (!response.IsSuccessStatusCode)
 					error = (int)response.StatusCode + " " + response.ReasonPhrase;
 			}
