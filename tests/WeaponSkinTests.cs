@@ -88,7 +88,7 @@ public class WeaponSkinTests
 	}
 
 	[Fact]
-	public void TheTennisRacketsIconSwingsAndTakesTheSkinAppliedToTheRacket()
+	public void TheTennisRacketsIconSwingsAndTheSkinAppliedShowsOnTheRacketInPlay()
 	{
 		GameHost host = OpenMenu(WeaponID.TennisRacket, 500);
 		Transform icon = Menu.weaponIconTran.GetComponentInChildren<TennisRacketCustomizationIconScript>().transform;
@@ -100,6 +100,9 @@ public class WeaponSkinTests
 		Assert.Equal("Camo0", IconSkin());
 		Assert.True(host.Press("ApplyButton"));
 		Assert.Equal(SkinID.Camo0, Info(WeaponID.TennisRacket).skinID);
+		host.Wait(0.5f);
+		host.Hold(568, 400, 0.3f);
+		Assert.Equal("Camo0", Skin(Object.FindObjectOfType<MeleeWeaponScript>()));
 		Assert.Empty(Engine.Exceptions);
 	}
 
