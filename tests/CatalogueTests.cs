@@ -24,7 +24,7 @@ public class CatalogueTests
 				Assert.True(host.Press("CategoryButton" + category));
 			shown = category;
 			UIScrollList list = Object.FindObjectsOfType<UIScrollList>().First(l => l.name == "WeaponScrollList" + category);
-			int index = Enumerable.Range(0, list.Count).First(i => list.GetItem(i).gameObject.name == "WeaponContainer" + info.weaponID);
+			int index = GameObject.Find("WeaponContainer" + info.weaponID).GetComponent<IUIListObject>().Index;
 			// A swipe that brings the item to the top of the list, or as near as the end allows.
 			float range = Mathf.Max(0f, list.Count * list.itemSpacing - list.viewableArea.y);
 			Assert.True(host.Scroll(list.name, range > 0f ? Mathf.Clamp01(index * list.itemSpacing / range) : 0f));

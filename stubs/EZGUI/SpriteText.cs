@@ -1,4 +1,4 @@
-// Stand-in for EZ GUI's SpriteText: a line of text on screen with its colour, anchor and font; art stays blank.
+// Stand-in for EZ GUI's SpriteText: a line of text on screen with its colour and anchor; art (the font) stays blank.
 using UnityEngine;
 
 public class SpriteText : MonoBehaviour
@@ -13,8 +13,6 @@ public class SpriteText : MonoBehaviour
 	public string text = "";
 	public Color color = Color.white;
 	public Anchor_Pos anchor = Anchor_Pos.Upper_Left;
-	public TextAsset font;
-	Material fontMaterial;
 
 	public string Text
 	{
@@ -25,12 +23,7 @@ public class SpriteText : MonoBehaviour
 	public Color Color
 	{
 		get { return color; }
-		set { SetColor(value); }
-	}
-
-	public void SetColor(Color c)
-	{
-		color = c;
+		set { color = value; }
 	}
 
 	public void SetAnchor(Anchor_Pos a)
@@ -40,7 +33,5 @@ public class SpriteText : MonoBehaviour
 
 	public void SetFont(TextAsset newFont, Material fontMat)
 	{
-		font = newFont;
-		fontMaterial = fontMat;
 	}
 }

@@ -65,13 +65,6 @@ public class UIScrollList : MonoBehaviour, IUIObject
 		PositionItems();
 	}
 
-	public IUIListObject GetItem(int index)
-	{
-		if (index < 0 || index >= items.Count)
-			return null;
-		return items[index];
-	}
-
 	public void RemoveItem(int index, bool destroy)
 	{
 		if (index < 0 || index >= items.Count)
