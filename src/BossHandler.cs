@@ -192,7 +192,7 @@ public class BossHandler : MonoBehaviour
 		GameObject bossPrefab = GetBossPrefab();
 		if (bossPrefab == null)
 		{
-			resultBossScript = SpawnBoss (Vector3.zero );
+			resultBossScript = null;
 		}
 		else
 		{

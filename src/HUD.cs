@@ -376,8 +376,10 @@ public class HUD : MonoBehaviour {
 		
 		//Move Current Boss off screen
 		Vector3 posOffScreen = new Vector3 (-3, -3, 0);
-		PlayScene.instance.GetCurrentBoss ().MoveBossTo (posOffScreen);
-		PlayScene.instance.GetCurrentBoss ().MakeBossKinematic (true);
+		if(PlayScene.instance.GetCurrentBoss() != null){
+			PlayScene.instance.GetCurrentBoss ().MoveBossTo (posOffScreen);
+			PlayScene.instance.GetCurrentBoss ().MakeBossKinematic (true);
+		}
 		
 		BossCustomizationProfile oProfile = GameModel.instance.bossModel.GetCurrentBossCustomizationProfile();
 		// Without a profile the menu is left uninitialised and only an error is logged.
@@ -403,7 +405,7 @@ public class HUD : MonoBehaviour {
 		
 			// If the boss was dead, its health is refilled before SwitchBoss, and the dead state
 			// is set again afterwards, so the switched boss keeps the dead state.
-			if(PlayScene.instance.GetCurrentBoss().IsBossDead()){
+			if(PlayScene.instance.GetCurrentBoss() != null && PlayScene.instance.GetCurrentBoss().IsBossDead()){
 				// New boss is selected
 				PlayScene.instance.setInitExpression = false;
 				PlayScene.instance.GetCurrentBoss ().SetBossHeathTo(PlayScene.instance.GetBossMaxHP());

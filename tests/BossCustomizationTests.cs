@@ -249,4 +249,26 @@ public class BossCustomizationTests
 		Assert.Equal(BossVoiceID.Default + 1, Profile.bossVoiceID);
 		Assert.Equal(0f, Scene.Player.GetCoins());
 	}
+
+	// The boss prefab failing to load at the start: no boss (and no try after try for ever); the
+	// menu opens and closes on no boss, and the close spawns him once the prefab loads.
+	[Fact]
+	public void WithTheBossPrefabMissingAtTheStartTheMenuOpensOnNoBossAndItsCloseSpawnsHim()
+	{
+		string copy = Scene.ResourcesCopy();
+		System.IO.File.Delete(System.IO.Path.Combine(copy, "Boss/Boss.json"));
+		Resources.root = copy;
+		GameHost host = Scene.Start();
+		Resources.root = null;
+		Assert.Null(Scene.Boss);
+		Engine.Exceptions.Clear();	// the start's own calls on the boss
+
+		Assert.True(host.Press("OpenBossCustomizationMenuButton"));
+		host.Wait(0.5f);
+		Assert.True(host.Press("CloseButton"));
+		host.Wait(1f);
+		Assert.False(HUD.isBossCustomizationMenuOpen);
+		Assert.True(Scene.Boss.head.transform.position.x > -2f);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

@@ -25,6 +25,19 @@ public static class Scene
 		return host;
 	}
 
+	// A copy of the game's Resources/ folder, for a test to change and point Resources.root at.
+	public static string ResourcesCopy()
+	{
+		string copy = NewSaveFolder();
+		foreach (string file in Directory.GetFiles(Resources.root, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(copy, Path.GetRelativePath(Resources.root, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(file, to);
+		}
+		return copy;
+	}
+
 	public static string Text(GameHost host, string name)
 	{
 		string line = host.ShowScreen().FirstOrDefault(l => l.StartsWith("text " + name + ": "));
