@@ -837,9 +837,11 @@ public class BossModel : MonoBehaviour {
 		}
 
 		// Closes the last text group after the loop, since only a later key row flushes a group.
-		// The bound is a literal 9 rather than GHConst.LANGUAGE_COUNT, so the two must agree or
-		// entries are missed or indexes run past tempList.
-		for (int idx = 0; idx < 9; idx++){
+		// As there, a key already present is skipped.
+		for (int idx = 0; idx < GHConst.LANGUAGE_COUNT; idx++){
+			if (allBossText.ContainsKey(GetBossTextKey(tempBT, (Language)idx))){
+				continue;
+			}
 			allBossText.Add(GetBossTextKey(tempBT, (Language)idx), tempList[idx].ToArray());
 		}
 

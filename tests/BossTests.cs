@@ -78,6 +78,23 @@ public class BossTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// A text table whose last key repeats an earlier one loads; he speaks that key's first lines.
+	[Fact]
+	public void ABossTextTableEndingOnARepeatedKeyLoadsAndHeStillSpeaks()
+	{
+		string copy = Scene.ResourcesCopy();
+		System.IO.File.AppendAllText(System.IO.Path.Combine(copy, "Documents/BossText.txt"), "\nNotDead,,,Again?,,,,,,,,\n");
+		Resources.root = copy;
+		GameHost host = Scene.Start();
+		Resources.root = null;
+		Assert.True(host.Press("OpenMenuButton"));
+		host.Wait(0.5f);
+		Assert.True(host.Press("HeartMenuButton"));
+		host.Wait(0.5f);
+		Assert.Contains(Scene.Text(host, "bossText"), new[] { "I'm not dead yet!", "Save your hearts, I'm fine.", "Is that all you've got?" });
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// Tapped where the host's `show` lists it.
 	[Fact]
 	public void TappingADroppedCoinAddsItToTheTotals()
