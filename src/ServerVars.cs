@@ -400,13 +400,13 @@ public class ServerVars : MonoBehaviour
 			  		enableKiipForAndroid = GHTool.GetBoolFromDict("enableKiipForAndroid", jsonDict);
 			  	}
 
-			  	// The server array replaces IAPAmount as a whole, taking its length from the array
-			  	// sent.
+			  	// The server array fills IAPAmount from its first slot; slots past the array sent
+			  	// keep their amounts.
 			  	if(jsonDict.ContainsKey("IAPAmount"))
 			  	{
 					List<object> IAPAmountList = jsonDict["IAPAmount"] as List<object>;
 					List<int> convertedIAPAmount = GHTool.ConvertToIntList(IAPAmountList);
-					IAPAmount = convertedIAPAmount.ToArray();
+					convertedIAPAmount.CopyTo(0, IAPAmount, 0, System.Math.Min(convertedIAPAmount.Count, IAPAmount.Length));
 				}
 
 				// The flat keys coins1 to coins6 fill indices 0 to 5 and diamonds1 to diamonds6

@@ -92,6 +92,17 @@ public class ServerTests : IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// A short IAPAmount keeps the other slots' amounts; a flat key past it and the later settings are used.
+	[Fact]
+	public void AShortIAPAmountAndAFlatKeyPastItAreUsed()
+	{
+		GameHost host = Start(v => { v["IAPAmount"] = new JsonArray(6000, 15000); v["coins5"] = 200000; v["diamondsPerVideo"] = 7; });
+
+		Assert.True(WaitFor(host, () => GameModel.instance.serverVars.diamondsPerVideo == 7));
+		Assert.Equal(new[] { 6000, 15000, 30000, 82000, 200000, 450000, 220, 580, 1210, 3200, 6600, 15500 }, GameModel.instance.serverVars.IAPAmount);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	[Fact]
 	public void PlayerSyncIsStoredAndAnsweredAndKeepsTheTotals()
 	{
