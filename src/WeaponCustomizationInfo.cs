@@ -76,7 +76,7 @@ public class WeaponCustomizationInfo {
 		}
 
 		foreach(SingleCustomizationInfo customizationInfo in weaponCustomizationList.customizations){
-			if(customizationInfo.customization == customization){
+			if(object.Equals(customizationInfo.customization, customization)){
 				return customizationInfo;
 			}
 		}
