@@ -571,6 +571,7 @@ public class BossCustomizationMenuItemScript : MonoBehaviour
     private void OnDestroy()
     {
         GameModel.changedLanguageDelegate -= UpdateLanguage;
+        PlayerInfo.updateXPDelegate -= UnlockByXP;
     }
 
     private void UpdateLanguage(Language iLanguage)

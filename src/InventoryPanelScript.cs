@@ -103,7 +103,6 @@ public class InventoryPanelScript : PanelScript
         // The template itself stays in the scene, so it is hidden after cloning.
         inventoryWeaponPartGO.SetActive(false);
 
-        // Never unsubscribed in OnDestroy, unlike the language handler.
         WeaponPartInfo.weaponPartCountChangedDelegate += WeaponPartCountChangedHandler;
     }
 
@@ -181,6 +180,7 @@ public class InventoryPanelScript : PanelScript
     void OnDestroy()
     {
         GameModel.changedLanguageDelegate -= UpdateLanguage;
+        WeaponPartInfo.weaponPartCountChangedDelegate -= WeaponPartCountChangedHandler;
     }
 
     private void PartButtonHandler(tk2dButton iButton)

@@ -32,6 +32,11 @@ public class MultiplierBarScript : MonoBehaviour {
 		GameModel.changedLanguageDelegate += UpdateDescriptionText;
 	}
 	
+	void OnDestroy () {
+		PlayerInfo.updateMultiplierDelegate -= UpdateMultiplierHandler;
+		GameModel.changedLanguageDelegate -= UpdateDescriptionText;
+	}
+	
 	
 	void UpdateMultiplierHandler(double newMultiplier, int percentage)
 	{

@@ -82,9 +82,6 @@ public class WeaponCustomizationMenuScript : MonoBehaviour {
 		// Must run after FillAllScollLists so every list exists before one is moved on screen; the
 		// tab highlight is not moved here, so it stays where the scene placed it.
 		SelectSkinCategory(SkinCategory.Category0);
-		// Only the skin model delegate is subscribed without a matching unsubscribe in OnDestroy,
-		// so this menu must live as long as the model or the handler will reach a destroyed
-		// object.
 		GameModel.instance.skinModel.skinUnlockedDelegate += HandleSkinUnlock;
 
 		GameModel.changedLanguageDelegate += UpdateLanguage;
@@ -493,6 +490,7 @@ public class WeaponCustomizationMenuScript : MonoBehaviour {
 	void OnDestroy()
 	{
 		GameModel.changedLanguageDelegate -= UpdateLanguage;
+		GameModel.instance.skinModel.skinUnlockedDelegate -= HandleSkinUnlock;
 	}
 
 	void UpdateLanguage(Language iLanguage)
