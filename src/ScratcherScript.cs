@@ -111,7 +111,8 @@ public class ScratcherScript : MonoBehaviour
 	public void ResetScratch()
 	{
         // A new texture replaces the scratched one; the cover pixels come from originalTexture,
-        // not from the material, which now holds the scratched copy.
+        // not from the material, which now holds the scratched copy; that copy is destroyed.
+        Destroy(tex);
         tex = new Texture2D(scratchMat.mainTexture.width, scratchMat.mainTexture.height);
         tex.SetPixels(originalTexture.GetPixels());
         tex.Apply();
