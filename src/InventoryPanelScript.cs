@@ -248,10 +248,13 @@ public class InventoryPanelScript : PanelScript
 
     private void WeaponPartCountChangedHandler(WeaponPartID iWeaponPartID, int iCount)
     {
-        // Sets the detail count to iCount for any part, even one that is not selected.
+        // The detail count changes only for the selected part.
         inventoryWeaponPart[(int)iWeaponPartID].partCountText.Text = iCount + string.Empty;
 
-        currentPartOwnCountText.Text = iCount + string.Empty;
+        if (iWeaponPartID == currentSelectedWeaponPartID)
+        {
+            currentPartOwnCountText.Text = iCount + string.Empty;
+        }
     }
 
     public void UpdateLanguage(Language iLanguage)

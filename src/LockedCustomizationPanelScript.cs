@@ -71,7 +71,6 @@ public class LockedCustomizationPanelScript : MonoBehaviour
 	
 	private void NeverHandler(tk2dButton iButton)
 	{
-		SoundManager.instance.PlaySound(SoundEnum.soundButtonClick);
 		CloseHandler(null);
 	}
 	

@@ -827,6 +827,7 @@ public class PlayScene: MonoBehaviour
 			if(allTouchedGO[i] != null)
 			{
 				allTouchedGO[i-1] = allTouchedGO[i];
+				allTouchedGO[i] = null;
 			}
 		}
 		
