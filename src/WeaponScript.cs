@@ -423,8 +423,6 @@ public class WeaponScript : MonoBehaviour
 				// An undragged melee hit scales both coins and damage down to 10%.
 				SendBossDamage(iCollision, hitDamageMultiplier, hitDamageMultiplier);
 			}
-			
-			SendBossDamage(bp, iCanSetExpression);
 		}
 	}
 	

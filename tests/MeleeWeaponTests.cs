@@ -33,8 +33,8 @@ public class MeleeWeaponTests
 
 		host.Drag(from.x, from.y, head.x + 100, head.y - 60, 0.2f);
 
-		// A dragged hit sends the collision's damage and the body part's: 10 + 10.
-		Assert.Equal(180f, Scene.Boss.currentHP);
+		// A dragged hit takes the crowbar's full damage, once: 10.
+		Assert.Equal(190f, Scene.Boss.currentHP);
 		Assert.NotEmpty(Object.FindObjectsOfType<StageDropItemScript>());
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -102,8 +102,8 @@ public class MeleeWeaponTests
 		host.Tap(head.x, head.y + 320);
 		host.Wait(1.5f);
 
-		// Undragged: a tenth of the collision's damage, and the body part's in full: 1 + 10.
-		Assert.Equal(189f, Scene.Boss.currentHP);
+		// Undragged: a tenth of the damage, once: 1.
+		Assert.Equal(199f, Scene.Boss.currentHP);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
