@@ -200,9 +200,9 @@ public class SandWormWeaponScript : WeaponScript {
 
 	protected override void OnCollisionEnter (Collision iCollision) {
 		if (!hasCollided) {
-			// Any first contact sets isCollidedBoss and so triggers the head grab. Damage and
+			// Only a body part sets isCollidedBoss and so triggers the head grab. Damage and
 			// blood apply only to body parts.
-			isCollidedBoss = true;
+			isCollidedBoss = iCollision.gameObject.tag == GHConst.TAG_BODY_PART;
 			if(bloodPS != null){
 				bloodPS.SetActive(true);
 

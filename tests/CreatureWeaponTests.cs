@@ -54,6 +54,24 @@ public class CreatureWeaponTests
 	}
 
 	[Fact]
+	public void ASandWormRisingIntoSomethingElseLeavesTheBossWhereHeIs()
+	{
+		GameHost host = Pick(WeaponID.Crowbar);
+		// A crowbar dropped on the floor away from the boss, then a worm rising under it.
+		host.Tap(200, 400);
+		host.Wait(1f);
+		PlayScene.instance.SelectWeapon(WeaponID.SandWorm);
+		host.Wait(0.1f);
+		Vector3 head = Scene.Boss.headTransform.position;
+
+		host.Tap(200, 200);
+		host.Wait(1f);
+		Assert.Equal(head.x, Scene.Boss.headTransform.position.x, 1);
+		Assert.Equal(200f, Scene.Boss.currentHP);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void TheTitanRisesAtTheFirstTapAndStrikesWhereEachLaterTapIsUntilDeselected()
 	{
 		GameHost host = Pick(WeaponID.TapTitan);
