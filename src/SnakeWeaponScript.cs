@@ -225,6 +225,8 @@ public class SnakeWeaponScript : LWFWeaponScript {
 		yield return new WaitForSeconds(time);
 		
 		if (!isAttacking){
+			// The counter at the limit keeps a boss touching the trigger from striking over the exit.
+			attackCounter = attackTimes;
 			lwfScript.PlayAnimation(WeaponLWFSprite.Animations.Anim3,false);
 			}
 		else{

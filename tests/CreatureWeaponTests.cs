@@ -176,6 +176,24 @@ public class CreatureWeaponTests
 	}
 
 	[Fact]
+	public void ASnakeWhoseTimeIsUpLeavesWithoutStrikingABossDraggedIntoIt()
+	{
+		GameHost host = Pick(WeaponID.Snake);
+		Random.InitState(3);
+		TapAt(host, -1.6f, 0.1f);
+		WeaponScript snake = Assert.Single(Creatures(WeaponID.Snake));
+
+		// Its 12 s are up and it plays its exit as the boss is dragged onto it.
+		host.Wait(12.1f);
+		Vector3 body = PlayScene.instance.mainCamera.WorldToScreenPoint(Scene.Boss.bodyTransform.position);
+		host.Drag(body.x, body.y, 60, 300, 0.2f);
+		host.Wait(0.6f);
+		Assert.False(snake);
+		Assert.Equal(200f, Scene.Boss.currentHP);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void AKamikazeDivesFromTheTopCornerAcrossFromTheTouch()
 	{
 		GameHost host = Pick(WeaponID.Kamikaze);
