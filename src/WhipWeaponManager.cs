@@ -80,7 +80,7 @@ public class WhipWeaponManager : WeaponManager
                 if (whipWeaponScript != null)
                 {
                     // This only flags the whip to stop. It leaves the screen once its current
-                    // animation completes.
+                    // animation or cooldown ends.
                     whipWeaponScript.StopWhip();
                 }
                 break;

@@ -204,10 +204,15 @@ public class WhipWeaponScript : WeaponScript
             // Clearing the flag lets StartWhip replay the animation and sound.
             isWeaponActive = false;
         }
-        // This is the autofire: while the touch is held, the whip restarts itself.
+        // This is the autofire: while the touch is held, the whip restarts itself. A touch
+        // released during the cooldown parks it, as the end of a swing would.
         if (!isStoppingAnimation)
         {
 	        StartWhip();
+        }
+        else
+        {
+            AnimationCompleteHandler(0, 0);
         }
     }
 }

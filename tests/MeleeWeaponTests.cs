@@ -54,6 +54,20 @@ public class MeleeWeaponTests
 	}
 
 	[Fact]
+	public void AWhipReleasedBetweenTwoStrikesIsParked()
+	{
+		GameHost host = Scene.Start();
+		PlayScene.instance.SelectWeapon(WeaponID.Whip);
+		Vector3 head = HeadOnScreen();
+
+		// One strike (0.43 s), then the release within the 0.5 s before the next.
+		host.Hold(head.x, head.y, 0.6f);
+		host.Wait(1);
+		Assert.Equal(GHConst.POS_OFF_SCREEN, Object.FindObjectOfType<WhipWeaponScript>().transform.position);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void AHeldSausageSwingsOnceAndHurtsOnlyOnItsHitFrames()
 	{
 		GameHost host = Scene.Start();
