@@ -61,11 +61,15 @@ public class AirTroopWeaponScript : WeaponScript
     {
         base.Update();
 
-        // The boss may not exist yet at spawn, so it is fetched lazily; the head access below
-        // assumes a boss was found.
+        // The boss may not exist yet at spawn, so it is fetched lazily; without one there is
+        // nothing to aim at.
         if (!boss)
         {
             boss = PlayScene.instance.GetCurrentBoss();
+            if (!boss)
+            {
+                return;
+            }
         }
 
         UnityEngine.Vector3 targetPos = gunJoint.transform.position;
@@ -157,7 +161,7 @@ public class AirTroopWeaponScript : WeaponScript
             // The boss is checked after the wait, so a boss that dies during the wait is not shot.
             yield return new UnityEngine.WaitForSeconds(shotRate);
 
-            if (!boss.IsBossDead())
+            if (boss && !boss.IsBossDead())
             {
                 UnityEngine.Vector3 shootVector = boss.headTransform.position - gunJoint.transform.position;
                 shootVector.z = 0f;
