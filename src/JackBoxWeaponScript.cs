@@ -107,6 +107,7 @@ public class JackBoxWeaponScript : LWFWeaponScript
 		// Only completed strike animations count toward destruction; idle loops do not.
 		if (currentAnimation == WeaponLWFSprite.Animations.Anim1 || currentAnimation == WeaponLWFSprite.Animations.Anim2)
 		{
+			currentAnimation = WeaponLWFSprite.Animations.Anim0;
 			timesPlayed++;
 			if (timesPlayed >= timesBeforeDestroy)
 			{
