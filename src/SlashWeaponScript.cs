@@ -60,9 +60,9 @@ public class SlashWeaponScript : WeaponScript {
         {
             GameObject GO = icollider.gameObject;
             // The cooldown restarts on any trigger contact while slashing, even one that is then
-            // skipped by the tag check.
+            // skipped by the check below (not the boss, or with no body to lift).
             explosionCoolDownTimer = explosionCoolDown;
-            if (GO.tag == "BodyPart" || !canOnlySlashBoss)
+            if (GO.tag == "BodyPart" || (!canOnlySlashBoss && icollider.GetComponent<Rigidbody>() != null))
             {
                 var velocity = icollider.GetComponent<Rigidbody>().velocity;
                 // Upward speed is raised to at least explosionForce. If the part is already rising
