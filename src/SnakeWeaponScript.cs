@@ -35,6 +35,7 @@ public class SnakeWeaponScript : LWFWeaponScript {
 		{
 			Debug.LogError("lwf script is null");
 			DestroyWeapon();
+			return;
 		}
 		
 		float viewPortFromCenter = (GameModel.IsIPad()) ? 4f/3f : 1f;
