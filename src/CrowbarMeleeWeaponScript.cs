@@ -79,6 +79,7 @@ public class CrowbarMeleeWeaponScript : SwordActionMeleeWeaponScript
    protected override void OnDragBegin ()
    {
       IsBeingDragged = true;
+      lastX = transform.position.x;
 
       GetComponent<Rigidbody> ().constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
       // The crowbar is held upright at 90 degrees while dragged, where the sword is held at 0.

@@ -24,6 +24,7 @@ public class SwordActionMeleeWeaponScript : MeleeWeaponScript
       if (dragScript == null)                                                       // If this item has no dragScript
       {
          print("The DragScript is Null");                                           // Message
+         return;
       }
 
       // Drag state is found by comparing our flag with the drag script each frame, so begin, move
@@ -48,6 +49,7 @@ public class SwordActionMeleeWeaponScript : MeleeWeaponScript
    protected virtual void OnDragBegin ()
    {
       IsBeingDragged = true;
+      lastX = transform.position.x;                                                 // The swing's speed counts from here
 
       GetComponent<Rigidbody> ().constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
       GHTool.RotateTo (gameObject, Vector3.zero, 0.5f);
