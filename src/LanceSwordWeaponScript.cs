@@ -239,6 +239,11 @@ public class LanceSwordWeaponScript : SwordActionMeleeWeaponScript {
 					hasSevrHead = GameModel.IsRatedR();
 				else
 					hasSevrHead = false;
+				if (hasSevrHead)
+				{
+					PlayScene.instance.GetBoss().SeverBossLimb(BodyPartType.Head);
+					StartCoroutine(DropHead(joint));
+				}
 			}
         }
 	}
