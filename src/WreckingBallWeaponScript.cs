@@ -69,12 +69,12 @@ public class WreckingBallWeaponScript : WeaponScript
         }
         else
         {
-            float setRotation = (swingTimer / swingTime) * swingAngle;
-            transform.RotateAround(anchorPosition, Vector3.forward, setRotation - transform.rotation.eulerAngles.z);
-
             // A leftward start begins from the timer at +swingTime. A rightward start keeps the
             // initial -1.
             swingTimer = swingTime;
+            float setRotation = (swingTimer / swingTime) * swingAngle;
+            transform.RotateAround(anchorPosition, Vector3.forward, setRotation - transform.rotation.eulerAngles.z);
+
             wallRight = true;
         }
     }
