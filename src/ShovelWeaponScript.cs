@@ -110,8 +110,8 @@ public class ShovelWeaponScript : HandAxeWeaponScript
     }
 
     /// <summary>
-    /// Blood steps up from alpha 0.3 to 0.6 to 1; at full alpha each later call starts another
-    /// removal.
+    /// Blood steps up from alpha 0.3 to 0.6 to 1, which starts its one removal; later calls wait for
+    /// it.
     /// </summary>
     protected void AddBlood()
     {
@@ -132,11 +132,12 @@ public class ShovelWeaponScript : HandAxeWeaponScript
             ShovelBloodLevel = ShovelBloodLevel + 1;
 			
         }
-        else if(ShovelBloodLevel >=2)
+        else if(ShovelBloodLevel == 2)
         {
             Color col3 = bloodSprite.color;
             col3.a = 1f;
             bloodSprite.color = col3;
+            ShovelBloodLevel = ShovelBloodLevel + 1;
 			
             StartCoroutine(RemoveBlood());
         }
