@@ -84,12 +84,12 @@ public class SpikedBatWeaponScript : MeleeWeaponScript
 						if (!attached && velMag > 1f)
 						{
 							
+							attached = true;
 							HingeJoint joint = this.gameObject.AddComponent<HingeJoint>();
 							joint.connectedBody = iCollision.gameObject.GetComponent<Rigidbody>();
 							joint.breakForce = breakForce;
 							
-							// Clears attached after half a second; nothing in this file ever sets
-							// it to true.
+							// Clears attached after half a second.
 							StartCoroutine(CanAttachAgainSoon());
 
 							if (iCollision.gameObject.name == "head" && Random.value > 0.7f  && GameModel.IsRatedR())
@@ -131,8 +131,8 @@ public class SpikedBatWeaponScript : MeleeWeaponScript
 		if(brainGO != null)
 		{
 			brainGO.GetComponent<Rigidbody>().AddForce(velocity * 0.8f, ForceMode.VelocityChange);
+			brainGO.GetComponent<Rigidbody>().AddTorque(Vector3.forward*3000f);
 		}
-		brainGO.GetComponent<Rigidbody>().AddTorque(Vector3.forward*3000f);
 	}
 
 	
