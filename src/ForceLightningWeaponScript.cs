@@ -259,7 +259,7 @@ public class ForceLightningWeaponScript : SlashWeaponScript
         {
             if(isBeingDragged)
             {
-                SoundManager.instance.PlaySound(lightningIdleSound, this.gameObject, 0.5f);
+                idleSound = SoundManager.instance.PlaySound(lightningIdleSound, this.gameObject, 0.5f);
             }
             else
             {
@@ -274,7 +274,7 @@ public class ForceLightningWeaponScript : SlashWeaponScript
         isPlayingIdle = false;
         if (isBeingDragged)
         {
-            SoundManager.instance.PlaySound(lightningIdleSound, this.gameObject, 0.5f);
+            idleSound = SoundManager.instance.PlaySound(lightningIdleSound, this.gameObject, 0.5f);
         }
     }
 
