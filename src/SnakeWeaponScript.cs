@@ -35,6 +35,7 @@ public class SnakeWeaponScript : LWFWeaponScript {
 		{
 			Debug.LogError("lwf script is null");
 			DestroyWeapon();
+			return;
 		}
 		
 		float viewPortFromCenter = (GameModel.IsIPad()) ? 4f/3f : 1f;
@@ -225,6 +226,8 @@ public class SnakeWeaponScript : LWFWeaponScript {
 		yield return new WaitForSeconds(time);
 		
 		if (!isAttacking){
+			// The counter at the limit keeps a boss touching the trigger from striking over the exit.
+			attackCounter = attackTimes;
 			lwfScript.PlayAnimation(WeaponLWFSprite.Animations.Anim3,false);
 			}
 		else{

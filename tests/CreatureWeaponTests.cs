@@ -54,6 +54,24 @@ public class CreatureWeaponTests
 	}
 
 	[Fact]
+	public void ASandWormRisingIntoSomethingElseLeavesTheBossWhereHeIs()
+	{
+		GameHost host = Pick(WeaponID.Crowbar);
+		// A crowbar dropped on the floor away from the boss, then a worm rising under it.
+		host.Tap(200, 400);
+		host.Wait(1f);
+		PlayScene.instance.SelectWeapon(WeaponID.SandWorm);
+		host.Wait(0.1f);
+		Vector3 head = Scene.Boss.headTransform.position;
+
+		host.Tap(200, 200);
+		host.Wait(1f);
+		Assert.Equal(head.x, Scene.Boss.headTransform.position.x, 1);
+		Assert.Equal(200f, Scene.Boss.currentHP);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void TheTitanRisesAtTheFirstTapAndStrikesWhereEachLaterTapIsUntilDeselected()
 	{
 		GameHost host = Pick(WeaponID.TapTitan);
@@ -154,6 +172,24 @@ public class CreatureWeaponTests
 		WeaponScript[] snakes = Creatures(WeaponID.Snake);
 		Assert.Contains(snakes, s => s.transform.parent.gameObject == stage.bottomWall);
 		Assert.Contains(snakes, s => s.transform.parent.gameObject == stage.leftWall);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ASnakeWhoseTimeIsUpLeavesWithoutStrikingABossDraggedIntoIt()
+	{
+		GameHost host = Pick(WeaponID.Snake);
+		Random.InitState(3);
+		TapAt(host, -1.6f, 0.1f);
+		WeaponScript snake = Assert.Single(Creatures(WeaponID.Snake));
+
+		// Its 12 s are up and it plays its exit as the boss is dragged onto it.
+		host.Wait(12.1f);
+		Vector3 body = PlayScene.instance.mainCamera.WorldToScreenPoint(Scene.Boss.bodyTransform.position);
+		host.Drag(body.x, body.y, 60, 300, 0.2f);
+		host.Wait(0.6f);
+		Assert.False(snake);
+		Assert.Equal(200f, Scene.Boss.currentHP);
 		Assert.Empty(Engine.Exceptions);
 	}
 
