@@ -195,14 +195,14 @@ public class GunWeaponManager: WeaponManager
 			WeaponScript lWeapon = CreateWeapon(iTouchedGO,theTransform.position,iEndedPos,launchForce, iTouchType);
 			if(lWeapon == null)
 			{
-				//weapon cap reached; don't do anything
-				return;
+				//weapon cap reached; nothing is fired, so the round is not spent
+				ammoRemain++;
 			}
-			if(recoilDist.Length > 0 && recoilTime.Length > 0)
+			if(lWeapon != null && recoilDist.Length > 0 && recoilTime.Length > 0)
 			{
 				DoRecoil(iEndedPos - theTransform.position);
 			}
-			if(bulletShellPrefab != null && bulletShellPopTransform != null)
+			if(lWeapon != null && bulletShellPrefab != null && bulletShellPopTransform != null)
 			{
 				PopBulletShell(bulletShellPopTransform.position);
 			}

@@ -198,6 +198,24 @@ public class WeaponTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// The Steam Punk's three turrets, fired into the right wall by a drag that passes the gun: at that
+	// cap a tap fires nothing and still puts the gun away.
+	[Fact]
+	public void AGunAtItsCapFiresNothingAndIsStillPutAway()
+	{
+		GameHost host = Scene.Start();
+		Info(WeaponID.SteamPunk).UnlockWeapon();
+		PlayScene.instance.SelectWeapon(WeaponID.SteamPunk);
+		host.Wait(0.2f);
+		host.Drag(1130, 630, 200, 630, 3.6f);
+		host.Wait(1.6f);
+		Assert.Equal(3, Object.FindObjectsOfType<SteamPunkWeaponScript>().Length);
+		host.Tap(300, 500);
+		Assert.Equal(3, Object.FindObjectsOfType<SteamPunkWeaponScript>().Length);
+		Assert.Equal(GHConst.POS_OFF_SCREEN, Object.FindObjectOfType<SteamPunkWeaponManager>().transform.position);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	[Fact]
 	public void EachExtraFingerWeakensTheWeapons()
 	{
