@@ -219,6 +219,8 @@ public class SauceGunWeaponManager : GunWeaponManager {
 	protected override void ReloadGun(){
 		initialDelay = setDelay;
 		start_pump = true;
+		// A full bottle launches at full strength again.
+		ratio = 1f;
 		base.ReloadGun();
 	}
 
@@ -336,8 +338,8 @@ public class SauceGunWeaponManager : GunWeaponManager {
 		
 		launchVector = iLaunchVector;
 		
-		// ratio holds the value from the latest shot created, so a low bottle also launches weaker
-		// projectiles.
+		// ratio holds the value from the latest shot created (1 again after a reload), so a low
+		// bottle also launches weaker projectiles.
 		iWeaponScript.GetComponent<Rigidbody>().AddForce( launchVector.normalized * iLaunchForce * ratio, ForceMode.Impulse );
 		
 		Quaternion r = Quaternion.LookRotation(launchVector, new Vector3(0,0,-1));

@@ -199,6 +199,8 @@ public class SquidWeaponManager : GunWeaponManager {
     protected override void ReloadGun() {
         initialDelay = setDelay;
         start_pump = true;
+        // A full clip launches at full strength again.
+        ratio = 1f;
         base.ReloadGun();
         // The sprite swaps between two frames twice, 0.1 s apart, which takes about 0.4 s in
         // total.
@@ -273,8 +275,8 @@ public class SquidWeaponManager : GunWeaponManager {
 
                 if (particleTransformTmp != null) {
                     particleTransformTmp.Rotate(90, 90, 0);
-                    // ratio is only updated here, when a shot particle prefab exists. LaunchWeapon
-                    // reads whatever value it holds at that moment.
+                    // ratio is only updated here, when a shot particle prefab exists, and reset by
+                    // ReloadGun. LaunchWeapon reads whatever value it holds at that moment.
                     ratio = 1;
                     // Spray power only drops once ammo falls below the threshold fraction of a
                     // full clip. The division is done in float. For example, with ammoCount 10 and

@@ -216,6 +216,30 @@ public class WeaponTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// A bottle's spray weakens as it runs dry; the first shot after the reload flies again.
+	[Theory]
+	[InlineData(WeaponID.SauceGun)]
+	[InlineData(WeaponID.Squid)]
+	public void TheFirstShotAfterABottleIsRefilledFlies(WeaponID iWeaponID)
+	{
+		GameHost host = Scene.Start();
+		PlayScene.instance.SelectWeapon(iWeaponID);
+		host.Wait(0.2f);
+		GameObject spray = Resources.Load("Weapons/BazookaBackSmoke") as GameObject;
+		Object.FindObjectOfType<GunWeaponManager>().shotPSOnBulletCreationPrefab = new[] { spray, spray, spray };
+		for (int i = 0; i < 21; i++)
+		{
+			host.Tap(900, 300);
+			host.Wait(0.2f);
+		}
+		host.Wait(2f);
+		host.Tap(900, 300);
+		host.Wait(0.05f);
+		WeaponScript shot = Object.FindObjectsOfType<WeaponScript>().Single(w => w.weaponID == iWeaponID);
+		Assert.True(shot.GetComponent<Rigidbody>().velocity.magnitude > 1f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	[Fact]
 	public void EachExtraFingerWeakensTheWeapons()
 	{
