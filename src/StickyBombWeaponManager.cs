@@ -19,7 +19,7 @@ public class StickyBombWeaponManager : WeaponManager {
 		}
 		
 		// Example: cap 5, 4 active gives 1 bomb; cap 10, 2 active gives 3. At or over the cap this
-		// is zero or negative, so the loop creates nothing even after freeing a slot.
+		// is zero or negative, so the loop creates nothing unless a slot is freed below.
 		orbatorToCreate = maximumCount[tmpWeaponLevel] - currentWeaponCount;
 		if ((orbatorToCreate) > 3){
 			orbatorToCreate = 3;
@@ -28,8 +28,10 @@ public class StickyBombWeaponManager : WeaponManager {
 		if (create && currentWeaponCount >= maximumCount[tmpWeaponLevel] && !maxCountPreventsCreation && weaponPrefab.GetComponent<WeaponScript>() != null){
 			//turn off the last orbator not launched
 			WeaponManagerHandler.RemoveWeaponGO(weaponID, weaponPrefab.GetComponent<WeaponScript>().destroyTime);	
-			// Keeps the count in step with the removed weapon before new ones are added.
+			// Keeps the count in step with the removed weapon before new ones are added, and the
+			// freed slot is filled.
 			currentWeaponCount --;
+			orbatorToCreate ++;
 		}
 		
 		if (create){

@@ -70,6 +70,12 @@ public class ThrownWeaponTests
 		host.Tap(300, 500);
 		host.Wait(0.6f);
 		Assert.Equal(6, Object.FindObjectsOfType<StickyBombWeaponScript>().Length);
+
+		// Where the cap does not stop creation, a tap at the cap swaps the oldest bomb for a new one.
+		Object.FindObjectOfType<StickyBombWeaponManager>().maxCountPreventsCreation = false;
+		host.Tap(300, 500);
+		host.Wait(0.1f);
+		Assert.Equal(6, Object.FindObjectsOfType<StickyBombWeaponScript>().Length);
 		Assert.Empty(Engine.Exceptions);
 	}
 
