@@ -14,6 +14,8 @@ public class SpearNewWeaponScript : ThrowingKnifeWeaponScript
 	protected override void OnCollisionEnter(Collision iCollision)
 	{
 		Transform tra = iCollision.transform;
+		// A spear already stuck keeps its place when something else hits its collider.
+		bool wasAttached = hasAttached;
 		if (iCollision.gameObject.tag == GHConst.TAG_BODY_PART)
 		{
 			if (!hasAttached && willAttachToBoss)
@@ -43,7 +45,7 @@ public class SpearNewWeaponScript : ThrowingKnifeWeaponScript
 			}
 		}
 		
-		if (hasAttached)
+		if (hasAttached && !wasAttached)
 		{
 			// Removing the rigidbody stops physics moving the spear after it attaches to its new
 			// parent.

@@ -139,19 +139,21 @@ public class ThrownWeaponTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// A spear dropped onto one stuck in the head: the two never become each other's parent and the
-	// game goes on.
+	// A spear dropped onto one stuck in the head: the stuck one stays there, whatever hits it (a coin
+	// dropped by the first hit), the dropped one hurts him too and the game goes on.
 	[Fact]
 	public void ASpearDroppedOnAStuckSpearLeavesTheGameGoingOn()
 	{
 		GameHost host = Pick(WeaponID.Spear);
 		Swipe(host, new Vector3(-0.6f, 0.1f, 0), new Vector3(-0.3f, 0.1f, 0));
 		host.Wait(0.8f);
-		Vector2 p = Screen(Object.FindObjectOfType<SpearNewWeaponScript>().transform.position + new Vector3(0, 0.6f, 0));
+		SpearNewWeaponScript stuck = Object.FindObjectOfType<SpearNewWeaponScript>();
+		Vector2 p = Screen(stuck.transform.position + new Vector3(0, 0.6f, 0));
 		host.Tap(p.x, p.y);
 		host.Wait(2f);
 		Assert.Equal(2, Object.FindObjectsOfType<SpearNewWeaponScript>().Length);
-		Assert.Equal(190f, Scene.Boss.currentHP);
+		Assert.Equal(Scene.Boss.head.transform, stuck.transform.parent);
+		Assert.Equal(180f, Scene.Boss.currentHP);
 		Assert.Empty(Engine.Exceptions);
 	}
 
