@@ -127,10 +127,12 @@ public class PotatoLauncherWeaponScript : GrenadeWeaponScript
 					mashedPotatoExplosionForce = 80;
 				}
 				
-				// This runs outside the null check above, so InstantiateWeapon must return an
-				// object that has a Rigidbody here.
-				iPotato.transform.position = potatoPosition;
-				iPotato.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(-150 * i, 0, 0)*Mathf.Abs(mashedPotatoExplosionForce));
+				// A piece the spawner did not make is skipped; a made one needs a Rigidbody here.
+				if(iPotato != null)
+				{
+					iPotato.transform.position = potatoPosition;
+					iPotato.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(-150 * i, 0, 0)*Mathf.Abs(mashedPotatoExplosionForce));
+				}
 			}
 		}
 		// Cleared so the chips style only applies to the spread that follows the objective
