@@ -123,8 +123,8 @@ public class SardineGunWeaponManager : GunWeaponManager {
 		}
 		
 		if (toFire) {
-			// Ammo is spent before CreateWeapon. On null the method returns before the OnEnded
-			// cleanup below.
+			// Ammo is spent before CreateWeapon and given back when it makes nothing; the OnEnded
+			// cleanup below runs either way.
 			ammoRemain--;
 			
 			//rotate trigger
@@ -135,16 +135,16 @@ public class SardineGunWeaponManager : GunWeaponManager {
 			
 			WeaponScript ws = CreateWeapon(iTouchedGO, theTransform.position, iEndedPos, launchForce, iTouchType);
 			if (ws == null) {
-				return;
+				ammoRemain++;
 			}
 			
 			//recoil!
-			if (recoilDist.Length > 0 && recoilTime.Length > 0) {
+			if (ws != null && recoilDist.Length > 0 && recoilTime.Length > 0) {
 				DoRecoil(iEndedPos - theTransform.position);
 			}
 			
 			//pop bullet shell?
-			if (bulletShellPrefab != null && bulletShellPopTransform != null) {
+			if (ws != null && bulletShellPrefab != null && bulletShellPopTransform != null) {
 				PopBulletShell(bulletShellPopTransform.position);
 			}
 		}

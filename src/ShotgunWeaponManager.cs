@@ -154,9 +154,9 @@ public class ShotgunWeaponManager : GunWeaponManager {
                 WeaponScript weapon = CreateWeapon(iTouchedGO, theTransform.position, iEndedPos, launchForce, iTouchType);
                 if(weapon == null)
                 {
-                    // If a pellet fails to spawn, the rest of the shot is skipped, including the
-                    // sound, pump and recoil, but the ammo is already spent.
-                    return;
+                    // If a pellet fails to spawn, the rest of the pellets are skipped; the shot and
+                    // the touch end as usual.
+                    break;
                 }
 				
 			}

@@ -124,10 +124,10 @@ public class SquidWeaponManager : GunWeaponManager {
 
             WeaponScript newWeaponScript = CreateWeapon(iTouchedGO, theTransform.position, iEndedPos, launchForce, iTouchType);
             if(newWeaponScript == null){
-                return;
+                ammoRemain++;
             }
 
-            if(bulletShellPrefab != null && bulletShellPopTransform != null){
+            if(newWeaponScript != null && bulletShellPrefab != null && bulletShellPopTransform != null){
                 PopBulletShell(bulletShellPopTransform.position);
                 
             }
