@@ -53,7 +53,7 @@ public class FoodWeaponScript : WeaponScript {
         if(explosionPSOnBossPrefab[weaponLevelInInt] != null){
 				  Vector3 explosionPosition = (transform.position + collision.transform.position ) / 2;
 				  explosionPosition.z = -0.7f;
-          DoExplosion(explosionPSOnBossPrefab[weaponLevelInInt], explosionForce, explosionTorque, explosionRadius, explosionUpwardMult, transform.position );
+          DoExplosion(explosionPSOnBossPrefab[weaponLevelInInt], explosionForce, explosionTorque, explosionRadius, explosionUpwardMult, explosionPosition );
         }
 
         float randomScale = 1;
@@ -95,7 +95,7 @@ public class FoodWeaponScript : WeaponScript {
 				  Vector3 explosionPosition = (transform.position + collision.transform.position ) / 2;
 				  explosionPosition.z = -0.7f;
         
-          DoExplosion(explosionPSOnBossPrefab[weaponLevelInInt], explosionForce, explosionTorque, explosionRadius, explosionUpwardMult, transform.position );
+          DoExplosion(explosionPSOnBossPrefab[weaponLevelInInt], explosionForce, explosionTorque, explosionRadius, explosionUpwardMult, explosionPosition );
         }
 
         // check for wall
@@ -127,7 +127,7 @@ public class FoodWeaponScript : WeaponScript {
     Vector3 newPos = new Vector3(Random.Range(iPos.x - randomValue, iPos.x + randomValue), Random.Range(iPos.y - randomValue, iPos.y + randomValue), -0.51026f);
 
     // create the prefab
-    int randomnRemains = (int) (iRemains.Length * Random.value);
+    int randomnRemains = Random.Range(0, iRemains.Length);
     GameObject remains = (GameObject) MonoBehaviour.Instantiate(iRemains[randomnRemains], newPos, Quaternion.identity);
     // randomize the rotation
     float angle = Random.value * 360;
