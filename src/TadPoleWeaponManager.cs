@@ -21,7 +21,7 @@ public class TadPoleWeaponManager : WeaponManager {
 		if (boss == null){
 			boss = PlayScene.instance.GetBoss();
 		}
-		if((iTouchType == TouchType.OnBegan || iTouchType == TouchType.OnMoved)){
+		if((iTouchType == TouchType.OnBegan || iTouchType == TouchType.OnMoved) && boss != null){
 			gameObject.gameObject.transform.position = iEndedPos;
 			// The image is mirrored on y so it stays upright on either side of the boss.
 			if ((transform.position.x > boss.bodyTransform.position.x)){
@@ -65,8 +65,8 @@ public class TadPoleWeaponManager : WeaponManager {
 			weaponScript = tmpGO.GetComponent<WeaponScript>();
 			weaponScript.destroyWeaponDelegate += DestroyWeaponHandler;
 			
-			// The count goes up before the boss check, so an early null return leaves the count
-			// raised.
+			// The count goes up before the boss check; without a boss the weapon is destroyed,
+			// which takes the count back down.
 			currentWeaponCount ++;
 			
 			if (boss == null){
@@ -74,6 +74,7 @@ public class TadPoleWeaponManager : WeaponManager {
 			}
 			
 			if (boss == null){
+				Destroy(tmpGO);
 				return null;
 			}
 			
