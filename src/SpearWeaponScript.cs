@@ -47,8 +47,8 @@ public class SpearWeaponScript : WeaponScript
 		lineRenderer = GetComponent<LineRenderer>(); 
 		if(ropeAnchor != null)
 		{
-			Debug.Log("Position: "+initialAnchorPos.ToString());
 			initialAnchorPos = ropeAnchor.transform.position;
+			Debug.Log("Position: "+initialAnchorPos.ToString());
 		}
 
 	}
@@ -122,7 +122,7 @@ public class SpearWeaponScript : WeaponScript
 		Transform tra = iCollision.transform;
 		base.OnCollisionEnter(iCollision);
 		
-		if (GameModel.IsRatedR() && PlayScene.instance.GetBoss().IsBossDead() == false
+		if (GameModel.IsRatedR() && PlayScene.instance.GetBoss() != null && PlayScene.instance.GetBoss().IsBossDead() == false
 			&& bulletHoles  && Random.value < bulletChance)
 		{
 		}
