@@ -84,7 +84,6 @@ public class FPSWeaponScript : WeaponScript {
 		}
 		else {
 			if(iAttachToObject != null){
-				targetPosition.z = iAttachToObject.transform.position.z - 0.01f;
 				transform.position = targetPosition;
 				transform.parent = iAttachToObject.transform;
 			}

@@ -169,7 +169,7 @@ public class PotatoLauncherWeaponScript : GrenadeWeaponScript
 		numberOfWallHits = 0;
 		Destroy (this.gameObject);
 		
-		if (explosionPrefab != null)
+		if (explosionObjectivePrefab != null && explosionObjectivePrefab.Length > 0)
 		{
 			DoExplosion(explosionObjectivePrefab[0], objectiveExplosionForce, objectiveExplosionTorque, objectiveExplosionRadius, objectiveExplosionUpwardMult, theTransform.position);
 		}

@@ -287,6 +287,9 @@ public class SardineGunWeaponScript : GrenadeWeaponScript
 
 	public override void DestroyWeapon ()
 	{
+		// Flung off only once, however often it is called.
+		if (isDestroied) return;
+		isDestroied = true;
 		StartCoroutine(SelfDestruct());
 	}
 	private IEnumerator SelfDestruct(){

@@ -78,8 +78,8 @@ public class ShardMakerWeaponScript : WeaponScript
 
         if(GameModel.instance.CanDoBlood())
         {
-            // Shards appear only when blood is allowed; otherwise they stay hidden and are not
-            // destroyed here.
+            // Shards appear only when blood is allowed; otherwise they stay hidden and DestroyWeapon
+            // destroys them.
             foreach (GameObject shard in allShards)
             {
                 if (shard == null) continue;
@@ -134,8 +134,8 @@ public class ShardMakerWeaponScript : WeaponScript
 
 	public override void DestroyWeapon()
 	{
-		// Shards are destroyed only if they were never released by an explosion.
-		if(!exploded)
+		// Shards are destroyed unless an explosion released them (it does only where blood is shown).
+		if(!exploded || !GameModel.instance.CanDoBlood())
 		{
 			foreach(GameObject shard in allShards)
 			{
