@@ -198,6 +198,48 @@ public class WeaponTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// The Steam Punk's three turrets, fired into the right wall by a drag that passes the gun: at that
+	// cap a tap fires nothing and still puts the gun away.
+	[Fact]
+	public void AGunAtItsCapFiresNothingAndIsStillPutAway()
+	{
+		GameHost host = Scene.Start();
+		Info(WeaponID.SteamPunk).UnlockWeapon();
+		PlayScene.instance.SelectWeapon(WeaponID.SteamPunk);
+		host.Wait(0.2f);
+		host.Drag(1130, 630, 200, 630, 3.6f);
+		host.Wait(1.6f);
+		Assert.Equal(3, Object.FindObjectsOfType<SteamPunkWeaponScript>().Length);
+		host.Tap(300, 500);
+		Assert.Equal(3, Object.FindObjectsOfType<SteamPunkWeaponScript>().Length);
+		Assert.Equal(GHConst.POS_OFF_SCREEN, Object.FindObjectOfType<SteamPunkWeaponManager>().transform.position);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A bottle's spray weakens as it runs dry; the first shot after the reload flies again.
+	[Theory]
+	[InlineData(WeaponID.SauceGun)]
+	[InlineData(WeaponID.Squid)]
+	public void TheFirstShotAfterABottleIsRefilledFlies(WeaponID iWeaponID)
+	{
+		GameHost host = Scene.Start();
+		PlayScene.instance.SelectWeapon(iWeaponID);
+		host.Wait(0.2f);
+		GameObject spray = Resources.Load("Weapons/BazookaBackSmoke") as GameObject;
+		Object.FindObjectOfType<GunWeaponManager>().shotPSOnBulletCreationPrefab = new[] { spray, spray, spray };
+		for (int i = 0; i < 21; i++)
+		{
+			host.Tap(900, 300);
+			host.Wait(0.2f);
+		}
+		host.Wait(2f);
+		host.Tap(900, 300);
+		host.Wait(0.05f);
+		WeaponScript shot = Object.FindObjectsOfType<WeaponScript>().Single(w => w.weaponID == iWeaponID);
+		Assert.True(shot.GetComponent<Rigidbody>().velocity.magnitude > 1f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	[Fact]
 	public void EachExtraFingerWeakensTheWeapons()
 	{
