@@ -551,9 +551,9 @@ public class BossModel : MonoBehaviour {
 				}
 				// Voices are always built as bought and never new. They have no bought or new map,
 				// so nothing about them is saved.
-				bool voicePurchased = false;
+				bool isNew = false;
 				newBCI = new BossCustomizationInfo(costCoin,costDiamond, true, 
-				                                   unlockLevel,isFreeBought, (BossVoiceID)bccv, voicePurchased);
+				                                   unlockLevel,isFreeBought, (BossVoiceID)bccv, isNew);
 				allBossVoiceInfo.Add((BossVoiceID)bccv, newBCI);
 			} else if (category == BossCustomizationCategory.Clothing){
 				var clothingCus = GHTool.GetEnum(typeof(ClothingID), customName);

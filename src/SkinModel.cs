@@ -125,9 +125,9 @@ public class SkinModel : MonoBehaviour
 			}
 
 			//SkinID
-			string tempWeaponID = parameter[0].Trim();
+			string skinIDString = parameter[0].Trim();
 			object tempObject;
-			tempObject = GHTool.GetEnum(typeof(SkinID), tempWeaponID);
+			tempObject = GHTool.GetEnum(typeof(SkinID), skinIDString);
 			// Unknown ids or categories drop the row silently instead of failing the load.
 			if(tempObject == null)
 			{

@@ -87,8 +87,8 @@ public class StageModel : MonoBehaviour {
                                 }
 
                                 StageID stageID = (StageID)stageIDObject;
-                                float stageLocationX = (float)Convert.ToDouble(cols[2]);
-                                float stageLocationY = (float)Convert.ToDouble(cols[3]);
+                                float costCoins = (float)Convert.ToDouble(cols[2]);
+                                float costSpeedUp = (float)Convert.ToDouble(cols[3]);
                                 double constructionDurationDouble = Convert.ToDouble(cols[4]);
                                 // The table gives build time in minutes, so a value of 90 becomes
                                 // a TimeSpan of one hour thirty minutes.
@@ -126,7 +126,7 @@ public class StageModel : MonoBehaviour {
                                         stageState = StageState.Unlocked;
                                 }
 
-                                StageInfo stageInfo = new StageInfo(stageID, stageState, stageLocationX, stageLocationY, constructionStartTime,
+                                StageInfo stageInfo = new StageInfo(stageID, stageState, costCoins, costSpeedUp, constructionStartTime,
                                                                     constructionDuration, stageNamesPerLanguage);
 
                                 // Add throws on a duplicate key, so a stage listed twice in the
