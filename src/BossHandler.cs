@@ -72,7 +72,7 @@ public class BossHandler : MonoBehaviour
 	/// </summary>
 	public float GetDefaultMaxHP() 
 	{
-		return GameModel.instance.serverVars.boosDefaultHP;
+		return GameModel.instance.serverVars.bossDefaultHP;
 	}
 
 	public void RememberBossHP()

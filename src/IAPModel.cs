@@ -158,7 +158,7 @@ public class IAPModel : MonoBehaviour
         return "YOUR_GOOGLE_PLAY_PUBLIC_KEY";
     }
 
-    private void IAPProductInitializaedHandler()
+    private void IAPProductInitializedHandler()
     {
         iAPModelInitialized = true;
         if (GameModel.isTestMode)
@@ -185,7 +185,7 @@ public class IAPModel : MonoBehaviour
         {
             GameModel.instance.playerModel.playerInfo.IncrementIAPBought(iIAPItem);
             StatsModel.instance.LogIAPConvert(lastIAPConvertType, lastConvertNote);
-            StatsModel.instance.LogFlurryIAPPurhcase(iIAPItem, iIAPConvertType, iConvertNote);
+            StatsModel.instance.LogFlurryIAPPurchase(iIAPItem, iIAPConvertType, iConvertNote);
             RewardIAP(iIAPItem);
             
             return "BUYING IN TEST MODE: iIAPItem";
@@ -724,12 +724,12 @@ public class IAPModel : MonoBehaviour
         if (iIsVerified)
         {
             StatsModel.instance.LogIAPConvert(lastIAPConvertType, lastConvertNote);
-            StatsModel.instance.LogFlurryIAPPurhcase(purchasedItem, IAPConvertType.NotVerified, lastConvertNote);
+            StatsModel.instance.LogFlurryIAPPurchase(purchasedItem, IAPConvertType.NotVerified, lastConvertNote);
         }
         else
         {
             StatsModel.instance.LogIAPConvert(lastIAPConvertType, lastConvertNote);
-            StatsModel.instance.LogFlurryIAPPurhcase(purchasedItem, IAPConvertType.NotVerified, lastConvertNote);
+            StatsModel.instance.LogFlurryIAPPurchase(purchasedItem, IAPConvertType.NotVerified, lastConvertNote);
         }
         
         Fiksu.UploadPurchaseEvent(string.Empty, GetDefaultIAPPriceInUSD(purchasedItem), "USD");
@@ -918,7 +918,7 @@ public class IAPModel : MonoBehaviour
             }
         }
         
-        IAPProductInitializaedHandler();
+        IAPProductInitializedHandler();
         
         if (purchases.Count > 0)
         {

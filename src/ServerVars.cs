@@ -11,7 +11,7 @@ public class ServerVars : MonoBehaviour
 	public bool canCutLimbsAndBulletHoles;
 	public float bossWeaponPartDropChance;
 	public float bossWeaponPartDropChanceMax; // drop weapon chance reach this max value for very low level player
-	public float boosDefaultHP;
+	public float bossDefaultHP;
 	public float freeCoinTaskRewardAmount;
 	public float checkOutGameClickRewardAmount;
 	public float checkOutVideoReward;
@@ -90,10 +90,10 @@ public class ServerVars : MonoBehaviour
 
 		// Values arrive asynchronously; until the success callback runs, the fields hold whatever
 		// was set before.
-		WebModel.instance.SyncServerVars(SyncServerVarsSuccessfulHander, SyncServerVarsFailedfulHander);
+		WebModel.instance.SyncServerVars(SyncServerVarsSuccessfulHandler, SyncServerVarsFailedHandler);
 	}
 
-	private void SyncServerVarsSuccessfulHander(Dictionary<string, object> iResult, object iSenderID)
+	private void SyncServerVarsSuccessfulHandler(Dictionary<string, object> iResult, object iSenderID)
 	{
 
 		// The server result is logged only in test mode.
@@ -112,7 +112,7 @@ public class ServerVars : MonoBehaviour
 	/// On failure the error is only logged, every setting keeps its current value, and nothing is
 	/// flagged for saving.
 	/// </summary>
-	private void SyncServerVarsFailedfulHander(string iErrorCode, string iErrorMessage, Dictionary<string, object> iResult, object iSenderID)
+	private void SyncServerVarsFailedHandler(string iErrorCode, string iErrorMessage, Dictionary<string, object> iResult, object iSenderID)
 	{
 
 		Debug.LogError("GH: SyncServerVarsFailedfulHander(" + iErrorCode + ")" + iErrorMessage);
@@ -132,7 +132,7 @@ public class ServerVars : MonoBehaviour
 			canCutLimbsAndBulletHoles = true;
 			bossWeaponPartDropChance = 0.05f;
 			bossWeaponPartDropChanceMax = 0.35f;
-			boosDefaultHP = 200;
+			bossDefaultHP = 200;
 			freeCoinTaskRewardAmount = 500;
 			checkOutGameClickRewardAmount = 200;
 			checkOutVideoReward = 200;
@@ -252,7 +252,7 @@ public class ServerVars : MonoBehaviour
 
 				if (jsonDict.ContainsKey("boosDefaultHP"))
 				{
-					boosDefaultHP = GHTool.GetFloatFromDict("boosDefaultHP", jsonDict);
+					bossDefaultHP = GHTool.GetFloatFromDict("boosDefaultHP", jsonDict);
 				}
 
 				if (jsonDict.ContainsKey("freeCoinTaskRewardAmount"))
@@ -495,7 +495,7 @@ public class ServerVars : MonoBehaviour
 			{ "canCutLimbsAndBulletHoles", canCutLimbsAndBulletHoles },
 			{ "bossWeaponPartDropChance", bossWeaponPartDropChance },
 			{ "bossWeaponPartDropChanceMax", bossWeaponPartDropChanceMax },
-			{ "boosDefaultHP", boosDefaultHP },
+			{ "boosDefaultHP", bossDefaultHP },
 			{ "freeCoinTaskRewardAmount", freeCoinTaskRewardAmount },
 			{ "checkOutGameClickRewardAmount", checkOutGameClickRewardAmount },
 			{ "checkOutVideoReward", checkOutVideoReward },

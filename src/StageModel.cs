@@ -95,13 +95,13 @@ public class StageModel : MonoBehaviour {
                                 TimeSpan constructionDuration = TimeSpan.FromMinutes(constructionDurationDouble);
 
                                 string[] stageNamesPerLanguage = new string[GHConst.LANGUAGE_COUNT];
-                                int firstLanaguageIndex = 5;
+                                int firstLanguageIndex = 5;
                                 stageNamesPerLanguage[0] = cols[1].Trim();
                                 for (int j=1; j < GHConst.LANGUAGE_COUNT; j ++) {
                                         // Column 1 holds the name for language 0, and the names
                                         // for languages 1 and up start at column 5. For example,
                                         // language 1 reads column 5 and language 2 reads column 6.
-                                        stageNamesPerLanguage[j] = cols[j + firstLanaguageIndex - 1].Trim();
+                                        stageNamesPerLanguage[j] = cols[j + firstLanguageIndex - 1].Trim();
                                 }
 
 
@@ -208,10 +208,10 @@ public class StageModel : MonoBehaviour {
         }
 
         private void CheckArrivalStatus() { //Called by CheckStageArrivingTimer() periodically
-                int allArrivingStatesCount = allArrivingStages.Count;
+                int allArrivingStagesCount = allArrivingStages.Count;
                 // Each pass either announces a finished stage or pushes its remaining time to the
                 // stage menu icon.
-                for (int i = 0; i < allArrivingStatesCount; i++) {
+                for (int i = 0; i < allArrivingStagesCount; i++) {
                         // The count is read once before the loop, but a removal or a delegate
                         // callback can shrink the list, so this bound check keeps the index inside
                         // the current list.

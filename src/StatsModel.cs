@@ -24,7 +24,7 @@ public class StatsModel
 		Debug.Log("GH: Stats IAPConvert:" + iIAPConvertType + "(" + iConvertNote + ")");
 	}
 
-	public void LogFlurryIAPPurhcase(IAPItem iIAPItem, IAPConvertType iIAPConvertType, string iConvertNote)
+	public void LogFlurryIAPPurchase(IAPItem iIAPItem, IAPConvertType iIAPConvertType, string iConvertNote)
 	{
 		Debug.Log("GH: Stats IAPPurchase:" + iIAPItem + " " + iIAPConvertType + "(" + iConvertNote + ")");
 	}
