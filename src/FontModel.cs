@@ -15,7 +15,7 @@ public class FontModel : MonoBehaviour {
 		iText.SetFont(fontDefs[language], fontMaterials[language]);
 	}
 
-	public void SetDefaultMyraidFont(SpriteText iText){
+	public void SetDefaultMyriadFont(SpriteText iText){
 		SetLanguageFont(iText);
 	}
 

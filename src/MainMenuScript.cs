@@ -1122,7 +1122,7 @@ public class MainMenuScript : MonoBehaviour {
 	private void UpdateLanguage(Language iLanguage)
 	{
 		rankText.Text = string.Empty;
-		GameModel.instance.fontModel.SetDefaultMyraidFont(rankText);
+		GameModel.instance.fontModel.SetDefaultMyriadFont(rankText);
 		UpdateXPBar();
 	}
 }

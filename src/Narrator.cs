@@ -27,7 +27,7 @@ public class Narrator : MonoBehaviour {
 	public void PlayMessage(NarratorMessageID iNarratorMessageID)
 	{
 		messageText.Text = string.Empty;
-		GameModel.instance.fontModel.SetDefaultMyraidFont(messageText);
+		GameModel.instance.fontModel.SetDefaultMyriadFont(messageText);
 		messageText.Text = Localization.GetLocalizedString(GetMessageText(iNarratorMessageID));
 		messageBubbleGO.SetActive(true);
 		

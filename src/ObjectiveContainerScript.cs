@@ -97,7 +97,7 @@ public class ObjectiveContainerScript : MonoBehaviour {
 	private void UpdateLanguage(Language iLanguage)
 	{
 		descriptionText.Text = string.Empty;
-		GameModel.instance.fontModel.SetDefaultMyraidFont(descriptionText);
+		GameModel.instance.fontModel.SetDefaultMyriadFont(descriptionText);
 		Refresh();
 	}
 }

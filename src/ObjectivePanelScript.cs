@@ -443,13 +443,13 @@ public class ObjectivePanelScript : MonoBehaviour {
 		
 		
 		FontModel fontModel =  GameModel.instance.fontModel;
-		fontModel.SetDefaultMyraidFont(title);
-		fontModel.SetDefaultMyraidFont(collectedLabel);
+		fontModel.SetDefaultMyriadFont(title);
+		fontModel.SetDefaultMyriadFont(collectedLabel);
 		fontModel.SetObjectiveSecretStageFont(unlockSecretStageText);
 		
-		fontModel.SetDefaultMyraidFont(prestigeButtonText);
-		fontModel.SetDefaultMyraidFont(prestigeText1);
-		fontModel.SetDefaultMyraidFont(prestigeText2);
+		fontModel.SetDefaultMyriadFont(prestigeButtonText);
+		fontModel.SetDefaultMyriadFont(prestigeText1);
+		fontModel.SetDefaultMyriadFont(prestigeText2);
 		
 		
 		title.Text = Localization.GetLocalizedString(227);

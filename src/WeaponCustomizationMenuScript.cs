@@ -448,10 +448,10 @@ public class WeaponCustomizationMenuScript : MonoBehaviour {
 				// No is passed twice, so dismissing the panel in any other way also reverts the
 				// choice.
 				PanelScript panelScript = HUD.instance.panelModel.CreateConfirmationPanel( ConfirmApplyTextureYesHandler, ConfirmApplyTextureNoHandler, ConfirmApplyTextureNoHandler, "", "" );
-				fontModel.SetDefaultMyraidFont(panelScript.title);
-				fontModel.SetDefaultMyraidFont(panelScript.description);
-				fontModel.SetDefaultMyraidFont(panelScript.yesButtonText);
-				fontModel.SetDefaultMyraidFont(panelScript.noButtonText);
+				fontModel.SetDefaultMyriadFont(panelScript.title);
+				fontModel.SetDefaultMyriadFont(panelScript.description);
+				fontModel.SetDefaultMyriadFont(panelScript.yesButtonText);
+				fontModel.SetDefaultMyriadFont(panelScript.noButtonText);
 
 				string desc;
 				// For a cost of 300 the description ends with "  [300 " plus the localized

@@ -148,7 +148,7 @@ public class WeaponMenuItemScript : MonoBehaviour {
 	private void UpdateLanguage(Language iLanguage)
 	{
 		nameText.Text = string.Empty;
-		GameModel.instance.fontModel.SetDefaultMyraidFont(nameText);
+		GameModel.instance.fontModel.SetDefaultMyriadFont(nameText);
 		nameText.Text = info.GetWeaponName();
 	}
 }
