@@ -69,9 +69,7 @@ public class BossCustomizationProfile
             this.hairID = HairID.JoesDad;
             this.beardID = BeardID.None;
 
-            var s = Localization.GetLocalizedString(161);
-
-            this.bossName = s;
+            this.bossName = Localization.GetLocalizedString(161);
         }
     }
 
@@ -145,7 +143,7 @@ public class BossCustomizationProfile
     /// </summary>
     public Dictionary<string, object> GetSaveDictionary()
     {
-        Dictionary<string, object> myDictionary = new Dictionary<string, object>
+        return new Dictionary<string, object>
         {
             ["bossBaseID"] = (int)this.bossBaseID,
             ["bossVoiceID"] = (int)this.bossVoiceID,
@@ -161,7 +159,6 @@ public class BossCustomizationProfile
             ["bossName"] = this.bossName,
             ["bossIndex"] = this.bossIndex
         };
-        return myDictionary;
     }
 
     public void UpdateIndex(int index)

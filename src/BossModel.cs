@@ -772,8 +772,7 @@ public class BossModel : MonoBehaviour {
 
 		List<string>[] tempList = new List<string>[GHConst.LANGUAGE_COUNT];
 		for (int i = 0; i < GHConst.LANGUAGE_COUNT; i++){
-			var tBIL = new List<string>();
-			tempList[i] = tBIL;
+			tempList[i] = new List<string>();
 		}
 
 		for (int rowIndex = 1; rowIndex < bossTextRows.Length; rowIndex++) {

@@ -126,8 +126,7 @@ public class SkinModel : MonoBehaviour
 
 			//SkinID
 			string skinIDString = parameter[0].Trim();
-			object tempObject;
-			tempObject = GHTool.GetEnum(typeof(SkinID), skinIDString);
+			object tempObject = GHTool.GetEnum(typeof(SkinID), skinIDString);
 			// Unknown ids or categories drop the row silently instead of failing the load.
 			if(tempObject == null)
 			{
