@@ -527,7 +527,7 @@ public class IAPModel : MonoBehaviour
                 }
                 string message = Localization.GetLocalizedString(223);
                 
-                GHTool.DoLocalNotification((int)(hoursLeft - remindBeforeHours) * 3600, title, message, 6);
+                GHTool.DoLocalNotification((int)(hoursLeft - remindBeforeHours) * 3600, title, message, (int)LocalNotificationIDs.IAPSalesEnding);
             }
         }
     }
