@@ -551,9 +551,9 @@ public class BossModel : MonoBehaviour {
 				}
 				// Voices are always built as bought and never new. They have no bought or new map,
 				// so nothing about them is saved.
-				bool voicePurchased = false;
+				bool isNew = false;
 				newBCI = new BossCustomizationInfo(costCoin,costDiamond, true, 
-				                                   unlockLevel,isFreeBought, (BossVoiceID)bccv, voicePurchased);
+				                                   unlockLevel,isFreeBought, (BossVoiceID)bccv, isNew);
 				allBossVoiceInfo.Add((BossVoiceID)bccv, newBCI);
 			} else if (category == BossCustomizationCategory.Clothing){
 				var clothingCus = GHTool.GetEnum(typeof(ClothingID), customName);
@@ -772,8 +772,7 @@ public class BossModel : MonoBehaviour {
 
 		List<string>[] tempList = new List<string>[GHConst.LANGUAGE_COUNT];
 		for (int i = 0; i < GHConst.LANGUAGE_COUNT; i++){
-			var tBIL = new List<string>();
-			tempList[i] = tBIL;
+			tempList[i] = new List<string>();
 		}
 
 		for (int rowIndex = 1; rowIndex < bossTextRows.Length; rowIndex++) {

@@ -125,9 +125,8 @@ public class SkinModel : MonoBehaviour
 			}
 
 			//SkinID
-			string tempWeaponID = parameter[0].Trim();
-			object tempObject;
-			tempObject = GHTool.GetEnum(typeof(SkinID), tempWeaponID);
+			string skinIDString = parameter[0].Trim();
+			object tempObject = GHTool.GetEnum(typeof(SkinID), skinIDString);
 			// Unknown ids or categories drop the row silently instead of failing the load.
 			if(tempObject == null)
 			{
