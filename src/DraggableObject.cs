@@ -33,10 +33,10 @@ public class DraggableObject : MonoBehaviour {
 
 	public void touchEnded(Vector3 iScreenPos)
 	{
-		destryoDragger();
+		destroyDragger();
 	}
 
-	public void destryoDragger()
+	public void destroyDragger()
 	{
 		if(dragger != null)
 		{
@@ -56,6 +56,6 @@ public class DraggableObject : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		destryoDragger();
+		destroyDragger();
 	}
 }

@@ -596,7 +596,7 @@ public class PlayScene: MonoBehaviour
 					{
 						// A finger can hold only one draggable, so any dragger still bound to this
 						// index is released before the new one.
-						allDraggableObjects[iTouchIndex].destryoDragger();
+						allDraggableObjects[iTouchIndex].destroyDragger();
 					}
 
 
