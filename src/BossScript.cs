@@ -159,7 +159,7 @@ public class BossScript : MonoBehaviour {
 		currentHP = iHP;
 	}
 
-	public void SetBossHeathTo(float iHP)
+	public void SetBossHealthTo(float iHP)
 	{
 		currentHP = iHP;
 	}

@@ -408,7 +408,7 @@ public class HUD : MonoBehaviour {
 			if(PlayScene.instance.GetCurrentBoss() != null && PlayScene.instance.GetCurrentBoss().IsBossDead()){
 				// New boss is selected
 				PlayScene.instance.setInitExpression = false;
-				PlayScene.instance.GetCurrentBoss ().SetBossHeathTo(PlayScene.instance.GetBossMaxHP());
+				PlayScene.instance.GetCurrentBoss ().SetBossHealthTo(PlayScene.instance.GetBossMaxHP());
 				PlayScene.instance.SwitchBoss();
 				PlayScene.instance.SetBossStateToDead();
 			}else{

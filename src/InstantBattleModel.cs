@@ -14,7 +14,7 @@ public class InstantBattleModel {
 
 	public void InstantBattleAccepted(){
 		isInstantBattleOn = true;
-		PlayScene.instance.GetCurrentBoss().SetBossHeathTo(GameModel.instance.serverVars.instantBattleHP);
+		PlayScene.instance.GetCurrentBoss().SetBossHealthTo(GameModel.instance.serverVars.instantBattleHP);
 		HUD.instance.narrator.PlayMessage(NarratorMessageID.InstantBattle1);
 	}
 

@@ -670,7 +670,7 @@ public class MainMenuScript : MonoBehaviour {
 		if(PlayScene.instance.GetCurrentBoss().IsBossDead())
 		{
 			PlayScene.instance.setInitExpression = false;
-			PlayScene.instance.GetCurrentBoss().SetBossHeathTo(PlayScene.instance.GetBossMaxHP());
+			PlayScene.instance.GetCurrentBoss().SetBossHealthTo(PlayScene.instance.GetBossMaxHP());
 			PlayScene.instance.SwitchBoss();
 			PlayScene.instance.SetBossStateToDead();
 		}

@@ -36,7 +36,7 @@ public class BossTests
 		int deaths = 0;
 		BossScript.BossDeathDelegate count = (d, w, b, c) => deaths++;
 		BossScript.bossDeathDelegate += count;
-		boss.SetBossHeathTo(1);
+		boss.SetBossHealthTo(1);
 
 		GrenadeOnHisHead(host);
 		BossScript.bossDeathDelegate -= count;
@@ -164,7 +164,7 @@ public class BossTests
 		GameHost host = Scene.Start();
 		BossScript boss = Scene.Boss;
 		Vector3 spot = PlayScene.instance.GetCurrentStage().defaultSpawnPos;
-		boss.SetBossHeathTo(50);
+		boss.SetBossHealthTo(50);
 		boss.MoveBossTo(spot + new Vector3(6, 0, 0));
 		host.Wait(0.1f);
 		BossScript again = PlayScene.instance.GetCurrentBoss();
@@ -228,7 +228,7 @@ public class BossTests
 	{
 		GameHost host = Scene.Start();
 		Assert.DoesNotContain("button FreeCoinButton", host.ShowScreen());
-		Scene.Boss.SetBossHeathTo(1);
+		Scene.Boss.SetBossHealthTo(1);
 		GrenadeOnHisHead(host);
 		float reward = GameModel.instance.serverVars.checkOutVideoReward;
 		Assert.Equal(reward.ToString(), Scene.Text(host, "FreeCoinAmountText"));

@@ -217,7 +217,7 @@ public class PanelTests
 		Assert.Contains("button ObjectiveButton", host.ShowScreen());
 		Assert.False(CompleteIconShown());
 
-		Scene.Boss.SetBossHeathTo(1);
+		Scene.Boss.SetBossHealthTo(1);
 		GrenadeOnHisHead(host);	// the knock-out meets "Knock out the boss once"
 		Assert.Equal(ObjectiveState.Complete, ObjectiveModel.instance.GetObjectiveInfo(ObjectiveID.ObjBossKill1).objectiveState);
 		Assert.True(CompleteIconShown());
