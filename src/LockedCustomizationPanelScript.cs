@@ -81,11 +81,11 @@ public class LockedCustomizationPanelScript : MonoBehaviour
 		fasterTest.Text				= "";
 		neverTest.Text				= "";
 		
-		FontModel tFondModel		= GameModel.instance.fontModel;
-		tFondModel.SetNewBossFont(titleText);
-		tFondModel.SetNewBossFont(descriptionText);
-		tFondModel.SetNewBossFont(fasterTest);
-		tFondModel.SetNewBossFont(neverTest);
+		FontModel tFontModel		= GameModel.instance.fontModel;
+		tFontModel.SetNewBossFont(titleText);
+		tFontModel.SetNewBossFont(descriptionText);
+		tFontModel.SetNewBossFont(fasterTest);
+		tFontModel.SetNewBossFont(neverTest);
 		
 		titleText.Text				= Localization.GetLocalizedString(94);
 		// The stored level is reused here, so a language change still shows the level passed to

@@ -78,8 +78,8 @@ public class WeaponCustomizationMenuScript : MonoBehaviour {
 
 		weaponNotEditableGO.transform.position = GHConst.POS_OFF_SCREEN;
 
-		FillAllScollLists(); // fill all scrollable UIs with skin containers
-		// Must run after FillAllScollLists so every list exists before one is moved on screen; the
+		FillAllScrollLists(); // fill all scrollable UIs with skin containers
+		// Must run after FillAllScrollLists so every list exists before one is moved on screen; the
 		// tab highlight is not moved here, so it stays where the scene placed it.
 		SelectSkinCategory(SkinCategory.Category0);
 		GameModel.instance.skinModel.skinUnlockedDelegate += HandleSkinUnlock;
@@ -108,7 +108,7 @@ public class WeaponCustomizationMenuScript : MonoBehaviour {
 	}
 
 	// Makes 4 scrollable UI lists, each with the correct skins they need
-	private void FillAllScollLists()
+	private void FillAllScrollLists()
 	{
 		// add none skin
 		GameObject itemSkinContainerNone = new GameObject().AddComponent<UIListItemContainer>().gameObject;
