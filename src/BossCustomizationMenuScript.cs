@@ -181,8 +181,8 @@ public class BossCustomizationMenuScript : MonoBehaviour
 		fm.SetBossCustomizationLockedFont(lockedText);	
 		fm.SetBossCustomizationNameFont(nameText);
 
-		buyText.Text = Localization.GetLocalizedString(192); //"Buy"
-		lockedText.Text = Localization.GetLocalizedString(94); //"Locked"
+		buyText.Text = Localization.GetLocalizedString(SID.WEAPONSHOP_BUY_UPPER_KEY); //"Buy"
+		lockedText.Text = Localization.GetLocalizedString(SID.CUSTOMIZEMENU_LOCKED); //"Locked"
 		// At Start no profile is open yet, so the name stays empty until InitWhenOpen fills it.
 		if(currentBCP != null)
 		{

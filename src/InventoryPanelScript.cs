@@ -275,7 +275,7 @@ public class InventoryPanelScript : PanelScript
 
         //Set text.
         titleText.Text = Localization.GetLocalizedString(149);
-        buyLabel.Text = Localization.GetLocalizedString(192);
+        buyLabel.Text = Localization.GetLocalizedString(SID.WEAPONSHOP_BUY_UPPER_KEY);
         sellLabel.Text = Localization.GetLocalizedString(107);
 
         //Update name.

@@ -46,7 +46,7 @@ public class LockedCustomizationPanelScript : MonoBehaviour
 	public void InitScript(int iLevel, float iDiamondCost)
 	{
 		levelToUnlock						= iLevel;
-		titleText.Text						= Localization.GetLocalizedString(94);
+		titleText.Text						= Localization.GetLocalizedString(SID.CUSTOMIZEMENU_LOCKED);
 		// The localized text holds the literal "10", which is replaced by the level, e.g. level 25
 		// turns "reach level 10" into "reach level 25".
 		descriptionText.Text				= GHTool.ReplaceStringInString(Localization.GetLocalizedString(211), "10", iLevel+"");
@@ -87,7 +87,7 @@ public class LockedCustomizationPanelScript : MonoBehaviour
 		tFontModel.SetNewBossFont(fasterTest);
 		tFontModel.SetNewBossFont(neverTest);
 		
-		titleText.Text				= Localization.GetLocalizedString(94);
+		titleText.Text				= Localization.GetLocalizedString(SID.CUSTOMIZEMENU_LOCKED);
 		// The stored level is reused here, so a language change still shows the level passed to
 		// InitScript. Before InitScript runs it is 0.
 		descriptionText.Text		= GHTool.ReplaceStringInString(Localization.GetLocalizedString(211), "10", levelToUnlock+"");

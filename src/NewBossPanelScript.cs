@@ -45,7 +45,7 @@ public class NewBossPanelScript : PanelScript {
 		
 		SetTitle(Localization.GetLocalizedString(163)); //"New Boss"
 		SetDescription(((int)diamondCost) + " " + Localization.GetLocalizedString(9));
-		SetYesButtonText(Localization.GetLocalizedString(192)); //"BUY"
+		SetYesButtonText(Localization.GetLocalizedString(SID.WEAPONSHOP_BUY_UPPER_KEY)); //"BUY"
 		SetNoButtonText(Localization.GetLocalizedString(92)); //"No"
 	}
 }
