@@ -36,7 +36,7 @@ public class FartWeaponScript : WeaponScript
 				
 				if( bossScript )
 				{
-					SendBossDamage( (BodyPart)bossScript.head );
+					SendBossDamage( bossScript.head );
 					
 					Vector3 forceDirection = ( bossScript.bodyTransform.position - transform.position ).normalized;
 					

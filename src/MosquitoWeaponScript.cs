@@ -100,7 +100,7 @@ public class MosquitoWeaponScript : VirusWeaponScript {
 				StartCoroutine("SuckBlood");
 				
 				hasCollided = true;
-				AudioRepeatScript soundScript = (AudioRepeatScript)gameObject.GetComponent<AudioRepeatScript>();
+				AudioRepeatScript soundScript = gameObject.GetComponent<AudioRepeatScript>();
 				if (soundScript != null) {
 					soundScript.StopLoop();
 					soundScript.enabled = false;
