@@ -282,8 +282,7 @@ public class ForceLightningWeaponScript : SlashWeaponScript
     {
         if(spark != null)
         {
-            GameObject instatiatedSpirit = null;
-            instatiatedSpirit = Instantiate(spark, iPosition, transform.rotation) as GameObject;        
+            GameObject instantiatedSpirit = Instantiate(spark, iPosition, transform.rotation) as GameObject;        
         }
     }
 }

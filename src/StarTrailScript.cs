@@ -81,7 +81,6 @@ public class StarTrailScript : MonoBehaviour
         yield return new WaitForSeconds(0.01f);
 
         starTrail.enableEmission = true;
-        Transform trailT = starTrail.transform;
         float EXTRA_WAIT = 0.05f;
 
         while (gameObject.activeInHierarchy)

@@ -308,8 +308,7 @@ public class WeaponScript : MonoBehaviour
 	
 	public virtual void DoExplosion(Vector3 iPosition)
 	{	
-		GameObject remainPrefab = null;
-		remainPrefab = GetExplosionPrefabOnWall();
+		GameObject remainPrefab = GetExplosionPrefabOnWall();
 		// Fallback order for the effect is wall effect, then destroy effect, then boss effect. The
 		// forces are applied even if all three are null.
 		if(remainPrefab == null){
