@@ -130,7 +130,7 @@ public class CrossbowSawWeaponManager : WeaponManager
 
         if (isCustomizable && weaponScript != null)
         {
-            weaponScript.InitializeCustomization(aic);
+            weaponScript.InitializeCustomization(currentSkin);
         }
 		
 		return weaponScript;

@@ -147,7 +147,7 @@ public class FPSWeaponManager : WeaponManager {
 			}
 		}
 		if (isCustomizable && lWeaponScript != null)
-			lWeaponScript.InitializeCustomization(aic);
+			lWeaponScript.InitializeCustomization(currentSkin);
 		return lWeaponScript;
 	}
 	

@@ -22,7 +22,7 @@ public class FartWeaponManager : WeaponManager
 			weaponScript.InitWeaponScript(GHConst.POS_OFF_SCREEN, weaponLevel);
 			
 		if(isCustomizable && weaponScript != null)
-			weaponScript.InitializeCustomization(aic);
+			weaponScript.InitializeCustomization(currentSkin);
 			
         return weaponScript;
     }

@@ -313,7 +313,7 @@ public class GunWeaponManager: WeaponManager
 		
 		if(isCustomizable && lWeapon != null)
 		{
-			lWeapon.InitializeCustomization(aic);
+			lWeapon.InitializeCustomization(currentSkin);
 		}
 		
 		return lWeapon;
@@ -475,13 +475,13 @@ public class GunWeaponManager: WeaponManager
 		WeaponCustomizationSprite clipSprite = oldClip.GetComponent<WeaponCustomizationSprite>();
 		if(clipSprite != null)
 		{
-			clipSprite.SetSkin(aic);
+			clipSprite.SetSkin(currentSkin);
 		}
 		
 		WeaponCustomizationSprite[] clipCustomSprites = oldClip.GetComponentsInChildren<WeaponCustomizationSprite>();
 		for (int i = 0; i < clipCustomSprites.Length; i++) 
 		{
-			clipCustomSprites[i].SetSkin(aic);
+			clipCustomSprites[i].SetSkin(currentSkin);
 		}
 		
 		// Reload timeline: the dummy clip drops at 20% of waitSeconds and the real clip reappears

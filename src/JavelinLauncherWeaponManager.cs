@@ -136,7 +136,7 @@ public class JavelinLauncherWeaponManager : WeaponManager
 				Vector3 bombPos = bomb.transform.position;
 				// Keep the shot at the muzzle's depth while aiming at the bomb's x and y.
 				bombPos.z = bulletPosition.position.z;
- 				jlbs.InitializeCustomization(aic);
+ 				jlbs.InitializeCustomization(currentSkin);
 				StartCoroutine(jlbs.LaunchBullet(bulletPosition.position,
 				                                        relaunchPos, midPos, bombPos, relaunchTime,
 						midTime, holdTime, explosionGap - relaunchTime - midTime - holdTime, endScale, bomb));	

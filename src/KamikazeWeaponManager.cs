@@ -81,7 +81,7 @@ public class KamikazeWeaponManager : WeaponManager
 		
 		if (isCustomizable && weapon != null) 
 		{
-			weapon.InitializeCustomization(aic);
+			weapon.InitializeCustomization(currentSkin);
 		}
 		
 		return weapon;

@@ -51,7 +51,7 @@ public class MultiPrefabWeaponManager : WeaponManager
 
 		if (isCustomizable && wepScript != null) 
 		{
-			wepScript.InitializeCustomization(aic);
+			wepScript.InitializeCustomization(currentSkin);
 		}
 
 		return wepScript;

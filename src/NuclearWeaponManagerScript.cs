@@ -177,7 +177,7 @@ public class NuclearWeaponManagerScript : FPSWeaponManager
 			w.transform.rotation = rotDir;
             if (isCustomizable == true && w != null)
             {
-                w.InitializeCustomization(aic);
+                w.InitializeCustomization(currentSkin);
             }
 		}
 		

@@ -118,7 +118,7 @@ public class SeedBombWeaponManager : WeaponManager
 		
 		if( isCustomizable  && createdWeaponScript != null )
 		{
-			createdWeaponScript.InitializeCustomization( aic );
+			createdWeaponScript.InitializeCustomization( currentSkin );
 		}
 		return createdWeaponScript;
 	}

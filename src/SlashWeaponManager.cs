@@ -30,7 +30,7 @@ public class SlashWeaponManager : WeaponManager
         }
         if(isCustomizable && returnValue != null)
         {
-            returnValue.InitializeCustomization(aic);
+            returnValue.InitializeCustomization(currentSkin);
         }
 
         return returnValue;

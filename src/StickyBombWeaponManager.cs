@@ -50,7 +50,7 @@ public class StickyBombWeaponManager : WeaponManager {
 					tmpWeaponScript.InitWeaponScript(endPos + Vector3.right * 0.2f * (i - 1), GetWeaponLevel());
 					
 					if (isCustomizable && tmpWeaponScript != null){
-						tmpWeaponScript.InitializeCustomization(aic);
+						tmpWeaponScript.InitializeCustomization(currentSkin);
 					}
 					
 					Vector3 launchVector = iEndedPos - iBeganPos;

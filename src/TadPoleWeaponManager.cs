@@ -85,7 +85,7 @@ public class TadPoleWeaponManager : WeaponManager {
 			weaponScript.InitWeaponScript(bossPos, tmpWeaponLevel);
 			
 			if (isCustomizable){
-				weaponScript.InitializeCustomization(aic);
+				weaponScript.InitializeCustomization(currentSkin);
 			}
 			
 			LaunchWeapon(weaponScript, iEndedPos, iLaunchForce, tapToAutoAim);

@@ -39,7 +39,7 @@ public class WeaponManager : MonoBehaviour
 	protected float coolDownTimer = 0;
 	protected float initialAutoFireTimer = 0;
 	protected bool isCustomizable = false;
-	protected SkinID aic = SkinID.None;
+	protected SkinID currentSkin = SkinID.None;
 	
 	protected virtual void Awake()
 	{
@@ -74,7 +74,7 @@ public class WeaponManager : MonoBehaviour
 		if(weaponInfo != null)
 		{
 			isCustomizable = weaponInfo.isCustomizable;
-			aic = weaponInfo.skinID;
+			currentSkin = weaponInfo.skinID;
 			// Removed in OnDestroy, so a skin change never reaches a destroyed manager.
 			weaponInfo.updatedWeaponSkinDelegate += SkinChangeHandler;
 		}
@@ -161,7 +161,7 @@ public class WeaponManager : MonoBehaviour
 		
 		if(isCustomizable && weaponScript != null)
 		{
-			weaponScript.InitializeCustomization(aic);
+			weaponScript.InitializeCustomization(currentSkin);
 		}
 		
 		return weaponScript;
@@ -254,7 +254,7 @@ public class WeaponManager : MonoBehaviour
 	
 	protected void SkinChangeHandler(WeaponID iWeaponID, SkinID iSkinID)
 	{
-		aic = iSkinID;
+		currentSkin = iSkinID;
 	}
 	
 	protected virtual void OnDestroy()

@@ -71,7 +71,7 @@ public class WreckingBallWeaponManager : WeaponManager
         //weaponScript can be null if the weapon can not be created, don't initialize customization
         if (isCustomizable && weaponScript != null)
         {
-            weaponScript.InitializeCustomization(aic);
+            weaponScript.InitializeCustomization(currentSkin);
         }
 
         return weaponScript;
