@@ -9,7 +9,7 @@ public class C4WeaponScript : WeaponScript
 	public void Explode()
 	{
 		// A bomb already gone (timed out or evicted) does not go off.
-		if(isDestroied)
+		if(isDestroyed)
 		{
 			return;
 		}

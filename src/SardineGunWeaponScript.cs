@@ -288,8 +288,8 @@ public class SardineGunWeaponScript : GrenadeWeaponScript
 	public override void DestroyWeapon ()
 	{
 		// Flung off only once, however often it is called.
-		if (isDestroied) return;
-		isDestroied = true;
+		if (isDestroyed) return;
+		isDestroyed = true;
 		StartCoroutine(SelfDestruct());
 	}
 	private IEnumerator SelfDestruct(){

@@ -8,7 +8,7 @@ public class TeslaCoilWeaponScript : WeaponScript
 {
 	public void Overload()
 	{
-		if(isDestroied)
+		if(isDestroyed)
 		{
 			return;
 		}

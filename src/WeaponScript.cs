@@ -44,7 +44,7 @@ public class WeaponScript : MonoBehaviour
 
 	public DestroyWeaponDelegate destroyWeaponDelegate = null;
 
-	protected bool isDestroied = false;
+	protected bool isDestroyed = false;
 	protected bool isCustomizable = false;
 	protected SkinID currentSkin = SkinID.None;
 	protected WeaponCustomizationSprite[] weaponCustomizationSprites = null;
@@ -603,12 +603,12 @@ public class WeaponScript : MonoBehaviour
 	{
 		// This guard keeps the timer and explicit calls from spawning the destroy effect and sound
 		// twice.
-		if(isDestroied){
+		if(isDestroyed){
 			return;
 		}
 		else
 		{
-			isDestroied = true;
+			isDestroyed = true;
 			// Destroy is deferred to the end of the frame, so the transform is still readable for
 			// the effect below.
 			Destroy(gameObject);
