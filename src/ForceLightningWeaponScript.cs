@@ -10,7 +10,7 @@ public class ForceLightningWeaponScript : SlashWeaponScript
 {
     public float maxDistance = 1.0f;
     public int numNodes = 5;
-    public float noice = 0.005f;
+    public float noise = 0.005f;
     public float hitCoolDown = 1.0f;
     public int totalSkipCounter = 3;
     public int totalSparkCounter = 5;
@@ -177,8 +177,8 @@ public class ForceLightningWeaponScript : SlashWeaponScript
                     {
                         branches[i-1].SetPosition(0, nodeLocations[i - 1]);
                         Vector3 branchMiddle = middle;
-                        branchMiddle.x += Random.Range(-noice * 2, noice * 2);
-                        branchMiddle.y += Random.Range(-noice * 2, noice * 2);
+                        branchMiddle.x += Random.Range(-noise * 2, noise * 2);
+                        branchMiddle.y += Random.Range(-noise * 2, noise * 2);
                         branchMiddle.z += 0.01f;
                         branches[i - 1].SetPosition(1, branchMiddle);
                     }
@@ -192,8 +192,8 @@ public class ForceLightningWeaponScript : SlashWeaponScript
                     
                 }
 
-                middle.x += Random.Range(-noice, noice);
-                middle.y += Random.Range(-noice, noice);
+                middle.x += Random.Range(-noise, noise);
+                middle.y += Random.Range(-noise, noise);
                 nodeLocations[i] = middle;
                 
                 lightningLine.SetPosition(i, middle);
@@ -207,8 +207,8 @@ public class ForceLightningWeaponScript : SlashWeaponScript
             }
 
             Vector3 endPos = endingPoint;
-            endPos.x += Random.Range(-noice, noice) ;
-            endPos.y += Random.Range(-noice, noice) ;
+            endPos.x += Random.Range(-noise, noise) ;
+            endPos.y += Random.Range(-noise, noise) ;
             lightningLine.SetPosition(numNodes-1, endPos);
             nodeLocations[numNodes - 1] = endPos;
             // Depth depends on whether the weapon draws in front of the boss.
@@ -253,9 +253,9 @@ public class ForceLightningWeaponScript : SlashWeaponScript
     /// <summary>
     /// Loops the idle hum while dragging; once released, waits a second before it can restart.
     /// </summary>
-    private void ElectricIdle(string iClipName, int iIntanceID)
+    private void ElectricIdle(string iClipName, int iInstanceID)
     {
-        if(iIntanceID == gameObject.GetInstanceID())
+        if(iInstanceID == gameObject.GetInstanceID())
         {
             if(isBeingDragged)
             {

@@ -234,12 +234,12 @@ public class LanceSwordWeaponScript : SwordActionMeleeWeaponScript {
                 // second hinge can be added on a later head contact.
                 StartCoroutine(CanAttachAgainSoon());
 	
-				bool hasSevrHead;
+				bool hasSeverHead;
                 if (iCollision.gameObject.name == "head" && UnityEngine.Random.value < this.severHeadChance[weaponLevelInInt])
-					hasSevrHead = GameModel.IsRatedR();
+					hasSeverHead = GameModel.IsRatedR();
 				else
-					hasSevrHead = false;
-				if (hasSevrHead)
+					hasSeverHead = false;
+				if (hasSeverHead)
 				{
 					PlayScene.instance.GetBoss().SeverBossLimb(BodyPartType.Head);
 					StartCoroutine(DropHead(joint));

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class SamuraiSwordWeaponScript : HeldLWFWeaponScript {
 
-	protected float serverLimbChance = 0.1f;
+	protected float severLimbChance = 0.1f;
 
 	/// <summary>
 	/// Fruit is sliced and counted for the objective before the alreadyHit check, so it still
@@ -39,7 +39,7 @@ public class SamuraiSwordWeaponScript : HeldLWFWeaponScript {
 				collider.GetComponent<Rigidbody>().AddForce((collider.transform.position - transform.position).normalized * 400, ForceMode.Acceleration);
 			}
 			// 10% chance in rated R mode to sever the struck part with an upward push.
-			if (GameModel.isRatedR && UnityEngine.Random.value < serverLimbChance) {
+			if (GameModel.isRatedR && UnityEngine.Random.value < severLimbChance) {
 				PlayScene.instance.GetBoss().SeverBossLimb(collider.gameObject, Vector3.up * 100, true);
 			}
 		}

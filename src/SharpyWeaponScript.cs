@@ -91,11 +91,11 @@ public class SharpyWeaponScript : SlashWeaponScript
         
     }
 
-    void PlayNextSound(string iClipName, int iIntanceID)
+    void PlayNextSound(string iClipName, int iInstanceID)
     {
         // Every sound manager clip end reaches this method, so it checks the id and reacts only to
         // this blade's own sounds.
-        if (iIntanceID == gameObject.GetInstanceID())
+        if (iInstanceID == gameObject.GetInstanceID())
         {
             if (isBeingDragged == true)
             {
