@@ -55,7 +55,7 @@ public class EarthquakeWeaponManager : WeaponManager {
 	void EarthQuake()
 	{
 		Vector3 position = new Vector3(Random.Range(cameraBounds.min.x, cameraBounds.max.x), Random.Range(cameraBounds.min.y, cameraBounds.max.y),
-			-0.54f);
+			BOSS_Z_OFFSET);
 		GameObject weaponGO = Instantiate(weaponPrefab) as GameObject;
 		WeaponScript weaponScript = null;
 		if (weaponGO != null)

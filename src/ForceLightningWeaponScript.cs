@@ -212,7 +212,7 @@ public class ForceLightningWeaponScript : SlashWeaponScript
             lightningLine.SetPosition(numNodes-1, endPos);
             nodeLocations[numNodes - 1] = endPos;
             // Depth depends on whether the weapon draws in front of the boss.
-            iEndedPos.z = (weaponInFrontOfBoss) ? -0.54f : -0.48f;
+            iEndedPos.z = (weaponInFrontOfBoss) ? BOSS_Z_OFFSET : -0.48f;
             // Moves halfway to the finger per redraw, trailing it smoothly.
             gameObject.transform.position = Vector3.Lerp (gameObject.transform.position, iEndedPos, 0.5f);
             

@@ -107,7 +107,7 @@ public class SamuraiSwordWeaponScript : HeldLWFWeaponScript {
 			weaponInFrontOfBoss = !weaponInFrontOfBoss;
 
 			Vector3 posTmp = theTransform.position;
-			posTmp.z = weaponInFrontOfBoss ? -0.54f : -0.48f;
+			posTmp.z = weaponInFrontOfBoss ? BOSS_Z_OFFSET : -0.48f;
 			theTransform.position = posTmp;
 		}
 	}

@@ -76,7 +76,7 @@ public class SharpyWeaponScript : SlashWeaponScript
         }
 
         Vector3 newPos = iEndedPos;
-        newPos.z = weaponInFrontOfBoss ? -0.54f : -0.48f;
+        newPos.z = weaponInFrontOfBoss ? BOSS_Z_OFFSET : -0.48f;
         // The blade moves halfway to the touch each frame, which smooths its motion instead of
         // snapping to the finger.
         gameObject.transform.position = Vector3.Lerp(gameObject.transform.position, newPos, 0.5f);

@@ -136,7 +136,7 @@ public class SlashWeaponScript : WeaponScript {
         newPos.y += dragOffset.y;
         // Z is fixed so the weapon draws in front of or behind the boss, whatever depth the touch
         // position has.
-        newPos.z = weaponInFrontOfBoss ? -0.54f : -0.48f;
+        newPos.z = weaponInFrontOfBoss ? BOSS_Z_OFFSET : -0.48f;
         // Moving halfway to the target each call smooths finger jitter, so the weapon trails
         // slightly behind the touch.
         gameObject.transform.position = Vector3.Lerp(gameObject.transform.position, newPos, 0.5f);

@@ -121,7 +121,7 @@ public class WeaponScript : MonoBehaviour
 		// The weapon is snapped to one of two fixed depths, depending on whether it should render
 		// in front of or behind the boss.
 		if(weaponInFrontOfBoss){
-			vec.z = -0.54f;
+			vec.z = BOSS_Z_OFFSET;
 		}else{
 			vec.z = -0.48f;
 		}

@@ -119,7 +119,7 @@ public class WhipWeaponScript : WeaponScript
         zPos.y += dragOffset.y;
         // The depth depends on weaponInFrontOfBoss. x and y follow the touch, shifted by
         // dragOffset.
-        zPos.z = weaponInFrontOfBoss ? -0.54f : -0.48f;
+        zPos.z = weaponInFrontOfBoss ? BOSS_Z_OFFSET : -0.48f;
         if (lerpTime <= 0)
         {
             theTransform.position = zPos;
