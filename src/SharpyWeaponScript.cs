@@ -76,7 +76,7 @@ public class SharpyWeaponScript : SlashWeaponScript
         }
 
         Vector3 newPos = iEndedPos;
-        newPos.z = weaponInFrontOfBoss ? -0.54f : -0.48f;
+        newPos.z = weaponInFrontOfBoss ? BOSS_Z_OFFSET : -0.48f;
         // The blade moves halfway to the touch each frame, which smooths its motion instead of
         // snapping to the finger.
         gameObject.transform.position = Vector3.Lerp(gameObject.transform.position, newPos, 0.5f);
@@ -91,11 +91,11 @@ public class SharpyWeaponScript : SlashWeaponScript
         
     }
 
-    void PlayNextSound(string iClipName, int iIntanceID)
+    void PlayNextSound(string iClipName, int iInstanceID)
     {
         // Every sound manager clip end reaches this method, so it checks the id and reacts only to
         // this blade's own sounds.
-        if (iIntanceID == gameObject.GetInstanceID())
+        if (iInstanceID == gameObject.GetInstanceID())
         {
             if (isBeingDragged == true)
             {

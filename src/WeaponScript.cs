@@ -44,7 +44,7 @@ public class WeaponScript : MonoBehaviour
 
 	public DestroyWeaponDelegate destroyWeaponDelegate = null;
 
-	protected bool isDestroied = false;
+	protected bool isDestroyed = false;
 	protected bool isCustomizable = false;
 	protected SkinID currentSkin = SkinID.None;
 	protected WeaponCustomizationSprite[] weaponCustomizationSprites = null;
@@ -121,7 +121,7 @@ public class WeaponScript : MonoBehaviour
 		// The weapon is snapped to one of two fixed depths, depending on whether it should render
 		// in front of or behind the boss.
 		if(weaponInFrontOfBoss){
-			vec.z = -0.54f;
+			vec.z = BOSS_Z_OFFSET;
 		}else{
 			vec.z = -0.48f;
 		}
@@ -308,8 +308,7 @@ public class WeaponScript : MonoBehaviour
 	
 	public virtual void DoExplosion(Vector3 iPosition)
 	{	
-		GameObject remainPrefab = null;
-		remainPrefab = GetExplosionPrefabOnWall();
+		GameObject remainPrefab = GetExplosionPrefabOnWall();
 		// Fallback order for the effect is wall effect, then destroy effect, then boss effect. The
 		// forces are applied even if all three are null.
 		if(remainPrefab == null){
@@ -604,12 +603,12 @@ public class WeaponScript : MonoBehaviour
 	{
 		// This guard keeps the timer and explicit calls from spawning the destroy effect and sound
 		// twice.
-		if(isDestroied){
+		if(isDestroyed){
 			return;
 		}
 		else
 		{
-			isDestroied = true;
+			isDestroyed = true;
 			// Destroy is deferred to the end of the frame, so the transform is still readable for
 			// the effect below.
 			Destroy(gameObject);
