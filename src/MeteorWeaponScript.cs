@@ -45,14 +45,14 @@ public class MeteorWeaponScript : WeaponScript {
 		explosionForce *= scale;
 		explosionRadius *= scale;
 
-		ParticleSystem[] __particles = gameObject.GetComponentsInChildren<ParticleSystem>();		
+		ParticleSystem[] particles = gameObject.GetComponentsInChildren<ParticleSystem>();		
 
-		if(__particles != null)
+		if(particles != null)
 		{
-			foreach(ParticleSystem __particle in __particles)
+			foreach(ParticleSystem particle in particles)
 			{
-				__particle.startSize *= scale;
-				__particle.startLifetime *= scale;
+				particle.startSize *= scale;
+				particle.startLifetime *= scale;
 			}
 		}
 	}
@@ -65,18 +65,18 @@ public class MeteorWeaponScript : WeaponScript {
 
 		for(int i = 0; i < numChunks; i++)
 		{
-			Vector3 __offset = new Vector3(Random.Range(-0.3f, 0.3f), Random.Range(0f, 0.2f), 0);
-			Quaternion __rot = Quaternion.Euler(0f, 0f, Random.Range(0, 360));
+			Vector3 offset = new Vector3(Random.Range(-0.3f, 0.3f), Random.Range(0f, 0.2f), 0);
+			Quaternion rot = Quaternion.Euler(0f, 0f, Random.Range(0, 360));
 			// The int overload of Random.Range excludes the upper bound, so every prefab can be
 			// picked. An empty array throws.
-			GameObject __chunk = (GameObject)Instantiate(MeteorChunkPrefab[Random.Range(0, MeteorChunkPrefab.Length)],
-				iPosition + __offset, __rot);
+			GameObject chunk = (GameObject)Instantiate(MeteorChunkPrefab[Random.Range(0, MeteorChunkPrefab.Length)],
+				iPosition + offset, rot);
 
-			MeteorChunkWeaponScript __weaponScript = __chunk.GetComponent<MeteorChunkWeaponScript>();
+			MeteorChunkWeaponScript chunkScript = chunk.GetComponent<MeteorChunkWeaponScript>();
 
 
-			if(__weaponScript != null && isCustomizable) {
-				__weaponScript.SetSkin(currentSkin);
+			if(chunkScript != null && isCustomizable) {
+				chunkScript.SetSkin(currentSkin);
 			}
 		} // End for-loop
 
@@ -90,13 +90,13 @@ public class MeteorWeaponScript : WeaponScript {
 
 	public override void DestroyWeapon()
 	{
-		ParticleSystem[] __particles = gameObject.GetComponentsInChildren<ParticleSystem>();
+		ParticleSystem[] particles = gameObject.GetComponentsInChildren<ParticleSystem>();
 		// Detaching the particles and stopping emission lets live particles fade out instead of
 		// vanishing with the meteor.
-		foreach(ParticleSystem __particle in __particles)
+		foreach(ParticleSystem particle in particles)
 		{
-			__particle.transform.parent = null;
-			__particle.enableEmission = false;
+			particle.transform.parent = null;
+			particle.enableEmission = false;
 		}
 		base.DestroyWeapon();
 	}
