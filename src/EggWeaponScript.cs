@@ -85,7 +85,7 @@ public class EggWeaponScript : FoodWeaponScript {
 				}
 
                 // Destroy or cancel explosion
-                if (destoryOnHit)
+                if (destroyOnHit)
                     DestroyWeapon();
                 else if (!canExplodeMultipleTimes)     // Don't do any more explosion
                     velocityToExplode = 100000;
@@ -121,7 +121,7 @@ public class EggWeaponScript : FoodWeaponScript {
             }
 
 			// Destroy or cancel explosion
-			if (destoryOnHit)
+			if (destroyOnHit)
 				DestroyWeapon();
 			else if (!canExplodeMultipleTimes)     // Don't do any more explosion
 				velocityToExplode = 100000;

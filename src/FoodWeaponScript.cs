@@ -11,7 +11,7 @@ public class FoodWeaponScript : WeaponScript {
   public GameObject[] prefabRemainsOnOther = null;
   public bool canAddRemainsToWall;
   public bool canExplodeMultipleTimes;
-  public bool destoryOnHit = true;
+  public bool destroyOnHit = true;
   public float velocityToExplode = 20f;
   protected const float DRAG_WAIT_TIME = 0.8f;
   public bool chewingEnabled;
@@ -75,7 +75,7 @@ public class FoodWeaponScript : WeaponScript {
             boss.PlayChewingAction(3);
           }
         }
-        if (destoryOnHit) {
+        if (destroyOnHit) {
           DestroyWeapon();
         }
         else {
@@ -106,7 +106,7 @@ public class FoodWeaponScript : WeaponScript {
       }
 
       // After a boss hit that already destroyed the weapon, this runs DestroyWeapon a second time.
-      if (destoryOnHit) {
+      if (destroyOnHit) {
         DestroyWeapon();
       }
       else {
@@ -127,8 +127,8 @@ public class FoodWeaponScript : WeaponScript {
     Vector3 newPos = new Vector3(Random.Range(iPos.x - randomValue, iPos.x + randomValue), Random.Range(iPos.y - randomValue, iPos.y + randomValue), -0.51026f);
 
     // create the prefab
-    int randomnRemains = Random.Range(0, iRemains.Length);
-    GameObject remains = (GameObject) MonoBehaviour.Instantiate(iRemains[randomnRemains], newPos, Quaternion.identity);
+    int randomRemains = Random.Range(0, iRemains.Length);
+    GameObject remains = (GameObject) MonoBehaviour.Instantiate(iRemains[randomRemains], newPos, Quaternion.identity);
     // randomize the rotation
     float angle = Random.value * 360;
     remains.transform.Rotate(Vector3.forward, angle);

@@ -16,8 +16,8 @@ public class ForeignFoodWeaponScript : ExchangelableFoodWeaponScript
     public AudioClip[] pooSound;
     protected bool destroyable = true;
 
-    protected GameObject instatiatedSmellyPrefab;
-    protected GameObject instatiatedPooPrefab;
+    protected GameObject instantiatedSmellyPrefab;
+    protected GameObject instantiatedPooPrefab;
 
     protected bool pooping;
     protected BossScript boss;
@@ -37,7 +37,7 @@ public class ForeignFoodWeaponScript : ExchangelableFoodWeaponScript
 
         if(smellyPrefab != null)
         {
-            instatiatedSmellyPrefab = PlayScene.instance.InstantiateManagedGO(smellyPrefab, theTransform.position, Quaternion.identity);
+            instantiatedSmellyPrefab = PlayScene.instance.InstantiateManagedGO(smellyPrefab, theTransform.position, Quaternion.identity);
         }
     }
 
@@ -55,9 +55,9 @@ public class ForeignFoodWeaponScript : ExchangelableFoodWeaponScript
             boss = PlayScene.instance.GetBoss();
         }
 
-        if(instatiatedSmellyPrefab != null)
+        if(instantiatedSmellyPrefab != null)
         {
-            instatiatedSmellyPrefab.transform.position = theTransform.position;
+            instantiatedSmellyPrefab.transform.position = theTransform.position;
         }
     }
 
@@ -91,10 +91,10 @@ public class ForeignFoodWeaponScript : ExchangelableFoodWeaponScript
                 // Fixed depth to draw the effect at the boss's layer, matching addDiarrhea.
                 worldPos.z = -0.48f;
                 // Only one poop effect exists at a time.
-                if (instatiatedPooPrefab != null)
-                    Destroy(instatiatedPooPrefab);
+                if (instantiatedPooPrefab != null)
+                    Destroy(instantiatedPooPrefab);
                 Debug.Log("Pooping");
-                GameObject temp = instatiatedPooPrefab = PlayScene.instance.InstantiateManagedGO(pooPrefabSelect, worldPos, Quaternion.identity);
+                GameObject temp = instantiatedPooPrefab = PlayScene.instance.InstantiateManagedGO(pooPrefabSelect, worldPos, Quaternion.identity);
                 if(temp == null)
                 {
                     Debug.Log("null!!!!!!!!");
@@ -118,11 +118,11 @@ public class ForeignFoodWeaponScript : ExchangelableFoodWeaponScript
 
             // Called every frame while pooping: repeated impulses push the body toward the head.
             boss.body.gameObject.GetComponent<Rigidbody>().AddForce(direction * diarrheaForce, ForceMode.Impulse);
-            if (instatiatedPooPrefab != null)
+            if (instantiatedPooPrefab != null)
             {
                 Vector3 worldPos = boss.bodyTransform.position;
                 worldPos.z = -0.48f;
-                instatiatedPooPrefab.transform.position = worldPos;
+                instantiatedPooPrefab.transform.position = worldPos;
             }
         }
     }
@@ -153,9 +153,9 @@ public class ForeignFoodWeaponScript : ExchangelableFoodWeaponScript
 
             if (isCombinationCorrect)
             {
-                if (instatiatedSmellyPrefab != null)
+                if (instantiatedSmellyPrefab != null)
                 {
-                    instatiatedSmellyPrefab.SetActive(false);
+                    instantiatedSmellyPrefab.SetActive(false);
                 }
                 // Raising the threshold and lifetime keeps sauced food from bursting or expiring
                 // before reaching the head.
@@ -216,9 +216,9 @@ public class ForeignFoodWeaponScript : ExchangelableFoodWeaponScript
         {
             Destroy(currentSprite);
         }
-        if (instatiatedSmellyPrefab != null)
+        if (instantiatedSmellyPrefab != null)
         {
-            Destroy(instatiatedSmellyPrefab);
+            Destroy(instantiatedSmellyPrefab);
         }
     }
 
@@ -253,13 +253,13 @@ public class ForeignFoodWeaponScript : ExchangelableFoodWeaponScript
 
     protected override void OnDestroy()
     {
-        if(instatiatedSmellyPrefab != null)
+        if(instantiatedSmellyPrefab != null)
         {
-            Destroy(instatiatedSmellyPrefab);
+            Destroy(instantiatedSmellyPrefab);
         }
-        if(instatiatedPooPrefab != null)
+        if(instantiatedPooPrefab != null)
         {
-            Destroy(instatiatedPooPrefab);
+            Destroy(instantiatedPooPrefab);
         }
 
         base.OnDestroy();

@@ -140,7 +140,7 @@ public class PotatoLauncherWeaponScript : GrenadeWeaponScript
 		if ( isObjectiveExplode ) isObjectiveExplode = false;
 	}
 	
-	protected void objectiveSquence()
+	protected void objectiveSequence()
 	{
 		GHTool.SwitchImageTo(this.gameObject,"PotatoChipsBag");
 		CapsuleCollider capsuleCollider = (this.gameObject.transform.GetComponent<CapsuleCollider>());
@@ -199,7 +199,7 @@ public class PotatoLauncherWeaponScript : GrenadeWeaponScript
 		if(iCollision.gameObject == PlayScene.instance.GetBoss().head.gameObject && numberOfWallHits >= 2)
 		{
 			isObjectiveExplode = true;
-			objectiveSquence();
+			objectiveSequence();
 			return;
 		}
 		

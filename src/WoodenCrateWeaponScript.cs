@@ -22,10 +22,10 @@ public class WoodenCrateWeaponScript : WeaponScript
     public GameObject CrateRemains;
     public GameObject CrateRemains1;
     public GameObject CrateRemains2;
-    protected WeaponCustomizationSprite[] remainsCustomiaztionSprites;
+    protected WeaponCustomizationSprite[] remainsCustomizationSprites;
     private bool exploded = false;
     protected GameObject[] allShards;
-    protected float woodenCrateExpolsionScale;
+    protected float woodenCrateExplosionScale;
 
     protected override void Start()
     {
@@ -83,14 +83,14 @@ public class WoodenCrateWeaponScript : WeaponScript
 
                     if (isTnt)
                     {
-                        woodenCrateExpolsionScale = 1f;
+                        woodenCrateExplosionScale = 1f;
                     }
                     else
                     {
-                        woodenCrateExpolsionScale = 0.3f;
+                        woodenCrateExplosionScale = 0.3f;
                     }
 
-                    CrateRemainsCopy.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(-150 * x, 0, 0) * woodenCrateExpolsionScale * Mathf.Abs(woodenCrateRemainExplosionForce));
+                    CrateRemainsCopy.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(-150 * x, 0, 0) * woodenCrateExplosionScale * Mathf.Abs(woodenCrateRemainExplosionForce));
                     InitializeRemainsCustomization(currentSkin, CrateRemainsCopy);
 
                     // if the broken wood is close to a crate on fire, set on fire
@@ -119,21 +119,21 @@ public class WoodenCrateWeaponScript : WeaponScript
         // is.
         if (cs == null && csArray != null && csArray.Length > 0)
         {
-            remainsCustomiaztionSprites = csArray;
+            remainsCustomizationSprites = csArray;
         }
         else if (cs != null && (csArray == null || csArray.Length <= 0))
         {
-            remainsCustomiaztionSprites = new WeaponCustomizationSprite[1];
-            remainsCustomiaztionSprites[0] = cs;
+            remainsCustomizationSprites = new WeaponCustomizationSprite[1];
+            remainsCustomizationSprites[0] = cs;
         }
         else if (cs != null && csArray != null && csArray.Length > 0)
         {
-            remainsCustomiaztionSprites = new WeaponCustomizationSprite[csArray.Length + 1];
+            remainsCustomizationSprites = new WeaponCustomizationSprite[csArray.Length + 1];
             for (int i = 0; i < csArray.Length; i++)
             {
-                remainsCustomiaztionSprites[i] = csArray[i];
+                remainsCustomizationSprites[i] = csArray[i];
             }
-            remainsCustomiaztionSprites[remainsCustomiaztionSprites.Length - 1] = cs;
+            remainsCustomizationSprites[remainsCustomizationSprites.Length - 1] = cs;
         }
         else
         {
@@ -141,7 +141,7 @@ public class WoodenCrateWeaponScript : WeaponScript
         }
         // This also overwrites this crate's own currentSkin.
         currentSkin = skinID;
-        foreach (WeaponCustomizationSprite wcs in remainsCustomiaztionSprites)
+        foreach (WeaponCustomizationSprite wcs in remainsCustomizationSprites)
         {
             wcs.SetSkin(currentSkin);
         }
