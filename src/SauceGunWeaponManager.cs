@@ -29,7 +29,7 @@ public class SauceGunWeaponManager : GunWeaponManager {
 	/// Static, so the chosen sauce is shared by every instance and kept between touches; it indexes
 	/// sauceName and shotPSOnBulletCreationPrefab.
 	/// </summary>
-	public static int WeaponNumbner = 0;
+	public static int WeaponNumber = 0;
 	public float chanceForHotWater = 0.5f;
 
     public override void WeaponManagerAction( GameObject iTouchedGO, Vector3 iBeganPos, Vector3 iEndedPos, TouchType iTouchType )
@@ -50,15 +50,15 @@ public class SauceGunWeaponManager : GunWeaponManager {
 			if(weaponBottleLevel == 1){				
 				float a = UnityEngine.Random.value;			
 				if(a <= .33f){
-					WeaponNumbner = 0;
+					WeaponNumber = 0;
 				} else if(a <= .66f){
-					WeaponNumbner = 1;
+					WeaponNumber = 1;
 				} else{
-					WeaponNumbner = 2;
+					WeaponNumber = 2;
 				}
 			}
 			////the bottle sauce color is the same as the weapon color
-			GHTool.SwitchImageTo(gunImage, sauceName[WeaponNumbner] + "_full");
+			GHTool.SwitchImageTo(gunImage, sauceName[WeaponNumber] + "_full");
 			Vector3 bossDir = Vector3.zero;
 			if( boss != null )
 			{
@@ -120,7 +120,7 @@ public class SauceGunWeaponManager : GunWeaponManager {
 			canLaunchWeapon = false;
 			if(gunImage != null && TriggerRotated)
 			{
-				GHTool.SwitchImageTo(gunImage, sauceName[WeaponNumbner] + "_full");
+				GHTool.SwitchImageTo(gunImage, sauceName[WeaponNumber] + "_full");
 				TriggerRotated = false;
 			}
 		}
@@ -135,7 +135,7 @@ public class SauceGunWeaponManager : GunWeaponManager {
 					SoundManager.instance.PlaySound(Squeeze, theTransform.position);				
 				}	
 
-				GHTool.SwitchImageTo(gunImage, sauceName[WeaponNumbner] + "_empty");
+				GHTool.SwitchImageTo(gunImage, sauceName[WeaponNumber] + "_empty");
 				TriggerRotated = true;
 			}
 			
@@ -168,7 +168,7 @@ public class SauceGunWeaponManager : GunWeaponManager {
 
 	protected IEnumerator bottleEmptyDelay(){
 		yield return new WaitForSeconds(1.0f);
-		GHTool.SwitchImageTo(gunImage, sauceName[WeaponNumbner] + "_full");
+		GHTool.SwitchImageTo(gunImage, sauceName[WeaponNumber] + "_full");
 	}
 	/// <summary>
 	/// Pump cycle after a reload: after setDelay, alternates pumped and not pumped times times,
@@ -242,7 +242,7 @@ public class SauceGunWeaponManager : GunWeaponManager {
 	}
 
 	public int weaponLevel(){
-		return SauceGunWeaponManager.WeaponNumbner;
+		return SauceGunWeaponManager.WeaponNumber;
 	}
 	
     protected override WeaponScript CreateWeapon( GameObject iTouchedGO, Vector3 iBeganPos, Vector3 iEndedPos, float iLaunchForce, TouchType iTouchType )
@@ -257,7 +257,7 @@ public class SauceGunWeaponManager : GunWeaponManager {
 			createdWeaponScript = weaponGO.GetComponent<WeaponScript>();
 			createdWeaponScript.InitWeaponScript( muzzleTransform.position, GetWeaponLevel() );
 			// The projectile must carry a SauceGunWeaponScript; the sauce index goes with it.
-			createdWeaponScript.GetComponent<SauceGunWeaponScript>().WeaponNumber = WeaponNumbner;
+			createdWeaponScript.GetComponent<SauceGunWeaponScript>().WeaponNumber = WeaponNumber;
 			
 			Vector3 launchVector = iBeganPos - iEndedPos;
 			launchVector.z = 0;
@@ -276,7 +276,7 @@ public class SauceGunWeaponManager : GunWeaponManager {
 			
 			GameObject shotGO = null;
 			
-			shotGO = shotPSOnBulletCreationPrefab[WeaponNumbner];
+			shotGO = shotPSOnBulletCreationPrefab[WeaponNumber];
 			
 			if( shotGO != null )
 			{

@@ -39,9 +39,9 @@ public class SquidWeaponManager : GunWeaponManager {
         if (iTouchType == TouchType.OnBegan) {
             weaponActive = true;
             int tmp_weaponlevel = GetWeaponLevel();
-            // At weapon level 1 the shared WeaponNumbner is reset to 0.
+            // At weapon level 1 the shared WeaponNumber is reset to 0.
             if (tmp_weaponlevel == 1) {
-                WeaponNumbner = 0;
+                WeaponNumber = 0;
             }
             if (baseSprite != null && customSprite1 != null) {
                 GHTool.SwitchImageTo(baseSprite, "Squid_full");
@@ -234,7 +234,7 @@ public class SquidWeaponManager : GunWeaponManager {
         if (newWeaponObj) {
             weaponScriptReturn = newWeaponObj.GetComponent<WeaponScript>();
             weaponScriptReturn.InitWeaponScript(muzzleTransform.position, GetWeaponLevel());
-            weaponScriptReturn.GetComponent<SquidWeaponScript>().WeaponNumber = WeaponNumbner;
+            weaponScriptReturn.GetComponent<SquidWeaponScript>().WeaponNumber = WeaponNumber;
             // Shots fly from the end point back toward the start point. z is zeroed so the force
             // stays in the screen plane.
             Vector3 theLaunchVector = iBeganPos - iEndedPos;
@@ -254,9 +254,9 @@ public class SquidWeaponManager : GunWeaponManager {
             }
 
             GameObject particleSystemObjTmp = null;
-            // WeaponNumbner is static, so every instance shares it and it picks the shot effect
+            // WeaponNumber is static, so every instance shares it and it picks the shot effect
             // used.
-            particleSystemObjTmp = shotPSOnBulletCreationPrefab[WeaponNumbner];
+            particleSystemObjTmp = shotPSOnBulletCreationPrefab[WeaponNumber];
 
             if (particleSystemObjTmp != null) {     //instantiates particle system
                 Vector3 specialParticleEffectPos = muzzleTransform.position;
@@ -319,12 +319,12 @@ public class SquidWeaponManager : GunWeaponManager {
 	}
 
     /// <summary>
-    /// This returns the shared WeaponNumbner, not the value from GetWeaponLevel().
+    /// This returns the shared WeaponNumber, not the value from GetWeaponLevel().
     /// </summary>
     public int weaponLevel()
     {
-        return WeaponNumbner;
+        return WeaponNumber;
     }
 
-    public static int WeaponNumbner = 0;
+    public static int WeaponNumber = 0;
 }
