@@ -55,8 +55,8 @@ public class KamikazeWeaponManager : WeaponManager
 				currentWeaponCount++;
 				
 				//The instantiation point of the weapon
+				Vector3 launchVector = Vector3.zero;
 				Vector3 instantiatePoint = Vector3.zero;
-				Vector3 vectorPoint = Vector3.zero;
 				// The spawn corner sits 1.5 orthographic half-heights up and the matching
 				// aspect-scaled width across, just beyond the visible edge.
 				float topOfScreen = PlayScene.instance.mainCamera.orthographicSize * 1.5f;
@@ -71,11 +71,11 @@ public class KamikazeWeaponManager : WeaponManager
 				}
 				// Launch direction is corner-to-touch; e.g. touch (2,0) with corner (−6,7.5) gives
 				// (8,−7.5).
-				instantiatePoint = iEndedPos - topOfScreenPoint;
-				vectorPoint = topOfScreenPoint;
-				weapon.InitWeaponScript(vectorPoint, GetWeaponLevel());
+				launchVector = iEndedPos - topOfScreenPoint;
+				instantiatePoint = topOfScreenPoint;
+				weapon.InitWeaponScript(instantiatePoint, GetWeaponLevel());
 				
-				LaunchWeapon(weapon, instantiatePoint, launchForce, tapToAutoAim);
+				LaunchWeapon(weapon, launchVector, launchForce, tapToAutoAim);
 			}
 		}
 		

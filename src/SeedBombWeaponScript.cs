@@ -45,8 +45,8 @@ public class SeedBombWeaponScript : GrenadeWeaponScript {
 	protected override void Start(){
         base.Start();
         // The split height scales with the camera's orthographic size, e.g. a size of 5 gives 3.5.
-        float bossDistance = PlayScene.instance.mainCamera.orthographicSize;
-        separateHeight = bossDistance * 0.7f;
+        float cameraHeight = PlayScene.instance.mainCamera.orthographicSize;
+        separateHeight = cameraHeight * 0.7f;
 		boss = PlayScene.instance.GetBoss();
 		
 		// Aquarium Related

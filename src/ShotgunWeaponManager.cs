@@ -100,8 +100,8 @@ public class ShotgunWeaponManager : GunWeaponManager {
 				}else{
 					flipScale = 1f;
 				}
-				Vector3 barrelPosition = theTransform.localScale;
-				theTransform.localScale = new Vector3(flipScale * Mathf.Abs(barrelPosition.x), barrelPosition.y, barrelPosition.z);
+				Vector3 localScale = theTransform.localScale;
+				theTransform.localScale = new Vector3(flipScale * Mathf.Abs(localScale.x), localScale.y, localScale.z);
             }
             
             initialAutoFireTimer = coolDownInitialAutoFire;

@@ -13,18 +13,18 @@ public class SlingshotWeaponManager : BowAndArrowWeaponManager {
 		// An aim with x of exactly 0 counts as left.
 		flipScale = aimVector.x > 0f ? 1 : -1;
         
-		Vector3 barrelPosition = theTransform.localScale;
-        theTransform.localScale = new Vector3(flipScale * Mathf.Abs(barrelPosition.x), barrelPosition.y, barrelPosition.z);
+		Vector3 localScale = theTransform.localScale;
+        theTransform.localScale = new Vector3(flipScale * Mathf.Abs(localScale.x), localScale.y, localScale.z);
     	
 	}
 
     protected override WeaponScript CreateWeapon(GameObject iTouchedGO, Vector3 iBeganPos, Vector3 iEndedPos, float iLaunchForce, TouchType iTouchType)
     {
         WeaponScript weapon = base.CreateWeapon(iTouchedGO, iBeganPos, iEndedPos, iLaunchForce, iTouchType);
-        Vector3 barrelPosition = weapon.transform.localScale;
+        Vector3 localScale = weapon.transform.localScale;
         // The projectile gets the same mirroring as the slingshot, so its sprite faces the way it
         // flies.
-        weapon.transform.localScale = new Vector3(flipScale * Mathf.Abs(barrelPosition.x), barrelPosition.y, barrelPosition.z);
+        weapon.transform.localScale = new Vector3(flipScale * Mathf.Abs(localScale.x), localScale.y, localScale.z);
         
         return weapon;
     }

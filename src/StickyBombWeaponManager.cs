@@ -9,7 +9,7 @@ public class StickyBombWeaponManager : WeaponManager {
 		WeaponScript tmpWeaponScript = null;
 		int tmpWeaponLevel = GetWeaponLevel();
 		
-		int orbatorToCreate = 0;
+		int bombsToCreate = 0;
 		bool create = false;
 		
 		// When maxCountPreventsCreation is false, creation is allowed even at the cap, and the
@@ -20,9 +20,9 @@ public class StickyBombWeaponManager : WeaponManager {
 		
 		// Example: cap 5, 4 active gives 1 bomb; cap 10, 2 active gives 3. At or over the cap this
 		// is zero or negative, so the loop creates nothing unless a slot is freed below.
-		orbatorToCreate = maximumCount[tmpWeaponLevel] - currentWeaponCount;
-		if ((orbatorToCreate) > 3){
-			orbatorToCreate = 3;
+		bombsToCreate = maximumCount[tmpWeaponLevel] - currentWeaponCount;
+		if ((bombsToCreate) > 3){
+			bombsToCreate = 3;
 		}
 		
 		if (create && currentWeaponCount >= maximumCount[tmpWeaponLevel] && !maxCountPreventsCreation && weaponPrefab.GetComponent<WeaponScript>() != null){
@@ -31,11 +31,11 @@ public class StickyBombWeaponManager : WeaponManager {
 			// Keeps the count in step with the removed weapon before new ones are added, and the
 			// freed slot is filled.
 			currentWeaponCount --;
-			orbatorToCreate ++;
+			bombsToCreate ++;
 		}
 		
 		if (create){
-			for (int i = 0; i < orbatorToCreate; i++){
+			for (int i = 0; i < bombsToCreate; i++){
 				//instantiate new scene object
 				GameObject tmpGO = WeaponManagerHandler.InstantiateWeapon(weaponPrefab);
 				if (tmpGO != null){

@@ -79,10 +79,10 @@ public class TadPoleWeaponManager : WeaponManager {
 			}
 			
 			Vector3 endPos = boss.head.transform.position;
-			Vector3 bossPos = mouth.position;
+			Vector3 mouthPos = mouth.position;
 			
 			//create weapon
-			weaponScript.InitWeaponScript(bossPos, tmpWeaponLevel);
+			weaponScript.InitWeaponScript(mouthPos, tmpWeaponLevel);
 			
 			if (isCustomizable){
 				weaponScript.InitializeCustomization(aic);
