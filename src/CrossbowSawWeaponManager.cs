@@ -121,7 +121,7 @@ public class CrossbowSawWeaponManager : WeaponManager
 	                                             Vector3 iBeganPos, Vector3 iEndedPos, float iLaunchForce, TouchType iTouchType)
 	{
 		WeaponScript weaponScript = null;
-        GameObject weaponGameObject = (GameObject)WeaponManagerHandler.InstantiateWeapon(weaponPrefab);
+        GameObject weaponGameObject = WeaponManagerHandler.InstantiateWeapon(weaponPrefab);
         if (weaponGameObject != null)
         {
             weaponScript = weaponGameObject.GetComponent<WeaponScript>();

@@ -264,7 +264,7 @@ public class SardineGunWeaponScript : GrenadeWeaponScript
 
 				foreach( Collider col in cols )
 				{
-					if( !(bool)col ) continue; // skip null objects
+					if( !col ) continue; // skip null objects
 
 					BodyPart iBodyPart = col.gameObject.GetComponent<BodyPart>();
 					if(iBodyPart != null )

@@ -300,7 +300,7 @@ public class SauceGunWeaponManager : GunWeaponManager {
 					// threshold is 6, and 3 left gives ratio 0.5; emission is scaled by ratio +
 					// 0.3 so it never drops to zero.
 					if (ammoRemain < ammoCount[GetWeaponLevel()]*threshold){ 
-						 ratio = (float)ammoRemain/((float)ammoCount[GetWeaponLevel()] *threshold);
+						 ratio = ammoRemain/(ammoCount[GetWeaponLevel()] *threshold);
 					}
 				
 

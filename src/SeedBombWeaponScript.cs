@@ -77,7 +77,7 @@ public class SeedBombWeaponScript : GrenadeWeaponScript {
 		}
 
         // break the bomb when the bomb is near the boss
-        if (boss != null && Mathf.Abs(theTransform.position.x - ((Component)boss.head).transform.position.x) <= minBossDistance){
+        if (boss != null && Mathf.Abs(theTransform.position.x - boss.head.transform.position.x) <= minBossDistance){
             // This flag makes the split run once, even though the distance test stays true on
             // later frames.
             if(moveBombStarted == false){

@@ -102,7 +102,7 @@ public class ShardsWeaponScript : WeaponScript
 
         if (GameModel.IsRatedR() && (Random.value > 0.5f))
         {
-            GameObject blood = (GameObject)GameObject.Instantiate(bloodPS as GameObject);
+            GameObject blood = (GameObject)GameObject.Instantiate(bloodPS);
             blood.transform.position = gameObject.transform.position;
             blood.transform.parent = gameObject.transform;
 
