@@ -139,8 +139,7 @@ public class CrossbowSawWeaponManager : WeaponManager
     protected override void LaunchWeapon(WeaponScript iWeaponScript, Vector3 iLaunchVector,
 	                                     float iLaunchForce, bool iTapToAutoAim) //x and y launch factors
     {
-        Vector3 adjustedLaunchVector = Vector3.zero;
-        adjustedLaunchVector = iLaunchVector;
+        Vector3 adjustedLaunchVector = iLaunchVector;
 		int weaponLevel = GetWeaponLevel();
 		if(accuracyAngle[weaponLevel] != 0){
 			// A random angle within plus or minus half the spread, e.g. a spread of 10 gives -5 to

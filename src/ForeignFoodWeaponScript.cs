@@ -112,9 +112,7 @@ public class ForeignFoodWeaponScript : ExchangelableFoodWeaponScript
     {
         if (boss != null && !boss.IsBossDead())
         {
-            Vector3 direction = Vector3.zero;
-
-            direction = (boss.headTransform.position - boss.bodyTransform.position).normalized;
+            Vector3 direction = (boss.headTransform.position - boss.bodyTransform.position).normalized;
 
             // Called every frame while pooping: repeated impulses push the body toward the head.
             boss.body.gameObject.GetComponent<Rigidbody>().AddForce(direction * diarrheaForce, ForceMode.Impulse);

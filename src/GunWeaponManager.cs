@@ -396,8 +396,7 @@ public class GunWeaponManager: WeaponManager
 	
 	protected Vector3 Animate(Vector3 startPos, Vector3 endPos, float currentTime, float endTime)
 	{
-		Vector3 tempPos = startPos + (endPos - startPos) * (currentTime/endTime);
-		return tempPos;
+		return startPos + (endPos - startPos) * (currentTime/endTime);
 	}
 	
 	public GameObject PopBulletShell(Vector3 launcherPosition)

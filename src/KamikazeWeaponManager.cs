@@ -92,9 +92,7 @@ public class KamikazeWeaponManager : WeaponManager
 	//
 	protected override void LaunchWeapon(WeaponScript iWeaponScript, Vector3 iLaunchVector, float iLaunchForce, bool iTapToAutoAim)
 	{
-		Vector3 finalLaunchVector = Vector3.zero;
-		
-		finalLaunchVector = iLaunchVector;
+		Vector3 finalLaunchVector = iLaunchVector;
 		
 		//if the launch is on the right side, flip the gameobject
 		if (finalLaunchVector.x > 0f)

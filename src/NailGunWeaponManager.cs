@@ -32,9 +32,7 @@ public class NailGunWeaponManager : GunWeaponManager
         if (ammoRemain > 0)
             MagFrame[frame].GetComponent<Renderer>().enabled = true;
 
-        NailGunWeaponScript ret = base.CreateWeapon(iTouchedGO, iBeganPos, iEndedPos, iLaunchForce, iTouchType) as NailGunWeaponScript;
-
-        return ret;
+        return base.CreateWeapon(iTouchedGO, iBeganPos, iEndedPos, iLaunchForce, iTouchType) as NailGunWeaponScript;
     }
     protected override void ReloadGun()
     {

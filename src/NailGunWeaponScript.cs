@@ -6,9 +6,7 @@ public class NailGunWeaponScript : ArrowWeaponScript
     {
         base.OnCollisionEnter(iCollision);
 
-        BodyPart objBodyPart;
-
-        objBodyPart = iCollision.gameObject.GetComponent<BodyPart>();
+        BodyPart objBodyPart = iCollision.gameObject.GetComponent<BodyPart>();
 
         if (objBodyPart != null)
         {

@@ -274,9 +274,7 @@ public class SauceGunWeaponManager : GunWeaponManager {
 				LaunchWeapon( createdWeaponScript, launchVector, iLaunchForce, tapToAutoAim );
 			}
 			
-			GameObject shotGO = null;
-			
-			shotGO = shotPSOnBulletCreationPrefab[WeaponNumber];
+			GameObject shotGO = shotPSOnBulletCreationPrefab[WeaponNumber];
 			
 			if( shotGO != null )
 			{
@@ -334,9 +332,7 @@ public class SauceGunWeaponManager : GunWeaponManager {
 		// based on the weapon speed and the boss's speed.
 		// this basic implementation will not predict on the weapon flight time.
 		
-		Vector3 launchVector = Vector3.zero;
-		
-		launchVector = iLaunchVector;
+		Vector3 launchVector = iLaunchVector;
 		
 		// ratio holds the value from the latest shot created (1 again after a reload), so a low
 		// bottle also launches weaker projectiles.

@@ -302,8 +302,7 @@ public class SquidWeaponManager : GunWeaponManager {
     }
 
     protected override void LaunchWeapon(WeaponScript iWeaponScript, Vector3 iLaunchVector, float iLaunchForce, bool iTapToAutoAim) {
-        Vector3 launchVector = Vector3.zero;
-        launchVector = iLaunchVector;
+        Vector3 launchVector = iLaunchVector;
         
         // ratio scales the launch force, so the shot weakens together with the spray.
         iWeaponScript.GetComponent<Rigidbody>().AddForce(launchVector.normalized * iLaunchForce * ratio, ForceMode.Acceleration);
