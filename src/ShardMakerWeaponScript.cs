@@ -108,7 +108,7 @@ public class ShardMakerWeaponScript : WeaponScript
             float velocityMag = collision.relativeVelocity.sqrMagnitude;
             // A hit on a body part does damage at one third of the squared threshold, so it can
             // hurt the boss without exploding.
-            if(collision.gameObject.tag == "BodyPart" && velocityMag >= velocityToExplode / 3)
+            if(collision.gameObject.tag == GHConst.TAG_BODY_PART && velocityMag >= velocityToExplode / 3)
             {                
                 SendBossDamage(collision);
             }

@@ -41,11 +41,11 @@ public class ShardsWeaponScript : WeaponScript
         base.OnCollisionEnter(collision);
 
         if (canStab &&
-            collision.gameObject.tag == "BodyPart")
+            collision.gameObject.tag == GHConst.TAG_BODY_PART)
         {
             StabBoss(collision);
         }
-        else if(collision.gameObject.tag == "Wall")
+        else if(collision.gameObject.tag == GHConst.TAG_WALL)
         {
             canStab = true;
         }

@@ -215,7 +215,7 @@ public class WoodenCrateWeaponScript : WeaponScript
             float velocity = collision.relativeVelocity.sqrMagnitude;
             // A boss hit can deal damage without exploding, and can do so on every such contact
             // until the crate explodes.
-            if (collision.gameObject.tag == "BodyPart" && velocity >= velocityToExplode / 3f)
+            if (collision.gameObject.tag == GHConst.TAG_BODY_PART && velocity >= velocityToExplode / 3f)
             {
                 SendBossDamage(collision);
             }
