@@ -46,15 +46,15 @@ public class SquidWeaponManager : GunWeaponManager {
             if (baseSprite != null && customSprite1 != null) {
                 GHTool.SwitchImageTo(baseSprite, "Squid_full");
             }
-            Vector3 awayFromBossVector = Vector3.zero;
+            Vector3 directionTowardsBoss = Vector3.zero;
             
             if(boss != null){
-                awayFromBossVector = (boss.head.transform.position - iBeganPos).normalized;
+                directionTowardsBoss = (boss.head.transform.position - iBeganPos).normalized;
             }
             
             // The weapon is pushed 0.3 units from the touch along the direction toward the boss
             // head.
-            Vector3 beginPos = iBeganPos + awayFromBossVector * 0.3f;
+            Vector3 beginPos = iBeganPos + directionTowardsBoss * 0.3f;
             // The z depth decides whether the weapon is drawn in front of or behind the boss.
             if (isGunInFrontOfBoss) {
                 beginPos.z = -0.54f;
