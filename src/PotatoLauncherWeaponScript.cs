@@ -22,7 +22,7 @@ public class PotatoLauncherWeaponScript : GrenadeWeaponScript
 	protected const float MIN_FLY_TIME_TO_STAB_WALL = 0.02f;
 	protected int numberOfWallHits = 0;
 	protected float hitCoolDown = 0.1f;
-	public float grapplRevTime = 1.0f; 
+	public float grappleRevTime = 1.0f; 
 	public GameObject [] explosionObjectivePrefab;
 	public AudioClip chipsBagExplodeSound;
 	public float objectiveExplosionForce = 2000f;
