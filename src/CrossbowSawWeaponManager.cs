@@ -121,7 +121,7 @@ public class CrossbowSawWeaponManager : WeaponManager
 	                                             Vector3 iBeganPos, Vector3 iEndedPos, float iLaunchForce, TouchType iTouchType)
 	{
 		WeaponScript weaponScript = null;
-        GameObject weaponGameObject = (GameObject)WeaponManagerHandler.InstantiateWeapon(weaponPrefab);
+        GameObject weaponGameObject = WeaponManagerHandler.InstantiateWeapon(weaponPrefab);
         if (weaponGameObject != null)
         {
             weaponScript = weaponGameObject.GetComponent<WeaponScript>();
@@ -139,8 +139,7 @@ public class CrossbowSawWeaponManager : WeaponManager
     protected override void LaunchWeapon(WeaponScript iWeaponScript, Vector3 iLaunchVector,
 	                                     float iLaunchForce, bool iTapToAutoAim) //x and y launch factors
     {
-        Vector3 adjustedLaunchVector = Vector3.zero;
-        adjustedLaunchVector = iLaunchVector;
+        Vector3 adjustedLaunchVector = iLaunchVector;
 		int weaponLevel = GetWeaponLevel();
 		if(accuracyAngle[weaponLevel] != 0){
 			// A random angle within plus or minus half the spread, e.g. a spread of 10 gives -5 to

@@ -376,9 +376,9 @@ public class GunWeaponManager: WeaponManager
 		{
 			// Recoil runs in phases: the gun slides out along recoilDir early in recoilTime, then
 			// eases back to recoilOrigin until recoilTime has elapsed.
-			theTransform.localPosition = Animate (recoilOrigin, recoilOrigin + recoilDir, Time.time - recoilStart, recoilTime [weaponLevel] * MIN_SWIPE_SPEED);
+			theTransform.localPosition = Animate (recoilOrigin, recoilOrigin + recoilDir, Time.time - recoilStart, recoilTime [weaponLevel] * 0.2f);
 		} else if (Time.time <= recoilStart + recoilTime [weaponLevel]) {
-			theTransform.localPosition = Animate (recoilOrigin + recoilDir, recoilOrigin, Time.time - (recoilStart + recoilTime [weaponLevel] * MIN_SWIPE_SPEED), recoilTime [weaponLevel] * 0.9f);
+			theTransform.localPosition = Animate (recoilOrigin + recoilDir, recoilOrigin, Time.time - (recoilStart + recoilTime [weaponLevel] * 0.2f), recoilTime [weaponLevel] * 0.9f);
 		} else if (Time.time > recoilStart + recoilTime [weaponLevel]) {
 			if(!weaponActive)
 			{
@@ -396,8 +396,7 @@ public class GunWeaponManager: WeaponManager
 	
 	protected Vector3 Animate(Vector3 startPos, Vector3 endPos, float currentTime, float endTime)
 	{
-		Vector3 tempPos = startPos + (endPos - startPos) * (currentTime/endTime);
-		return tempPos;
+		return startPos + (endPos - startPos) * (currentTime/endTime);
 	}
 	
 	public GameObject PopBulletShell(Vector3 launcherPosition)

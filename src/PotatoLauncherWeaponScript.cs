@@ -22,7 +22,7 @@ public class PotatoLauncherWeaponScript : GrenadeWeaponScript
 	protected const float MIN_FLY_TIME_TO_STAB_WALL = 0.02f;
 	protected int numberOfWallHits = 0;
 	protected float hitCoolDown = 0.1f;
-	public float grapplRevTime = 1.0f; 
+	public float grappleRevTime = 1.0f; 
 	public GameObject [] explosionObjectivePrefab;
 	public AudioClip chipsBagExplodeSound;
 	public float objectiveExplosionForce = 2000f;
@@ -140,7 +140,7 @@ public class PotatoLauncherWeaponScript : GrenadeWeaponScript
 		if ( isObjectiveExplode ) isObjectiveExplode = false;
 	}
 	
-	protected void objectiveSquence()
+	protected void objectiveSequence()
 	{
 		GHTool.SwitchImageTo(this.gameObject,"PotatoChipsBag");
 		CapsuleCollider capsuleCollider = (this.gameObject.transform.GetComponent<CapsuleCollider>());
@@ -199,7 +199,7 @@ public class PotatoLauncherWeaponScript : GrenadeWeaponScript
 		if(iCollision.gameObject == PlayScene.instance.GetBoss().head.gameObject && numberOfWallHits >= 2)
 		{
 			isObjectiveExplode = true;
-			objectiveSquence();
+			objectiveSequence();
 			return;
 		}
 		

@@ -41,11 +41,11 @@ public class ShardsWeaponScript : WeaponScript
         base.OnCollisionEnter(collision);
 
         if (canStab &&
-            collision.gameObject.tag == "BodyPart")
+            collision.gameObject.tag == GHConst.TAG_BODY_PART)
         {
             StabBoss(collision);
         }
-        else if(collision.gameObject.tag == "Wall")
+        else if(collision.gameObject.tag == GHConst.TAG_WALL)
         {
             canStab = true;
         }
@@ -102,7 +102,7 @@ public class ShardsWeaponScript : WeaponScript
 
         if (GameModel.IsRatedR() && (Random.value > 0.5f))
         {
-            GameObject blood = (GameObject)GameObject.Instantiate(bloodPS as GameObject);
+            GameObject blood = (GameObject)GameObject.Instantiate(bloodPS);
             blood.transform.position = gameObject.transform.position;
             blood.transform.parent = gameObject.transform;
 

@@ -39,22 +39,22 @@ public class SquidWeaponManager : GunWeaponManager {
         if (iTouchType == TouchType.OnBegan) {
             weaponActive = true;
             int tmp_weaponlevel = GetWeaponLevel();
-            // At weapon level 1 the shared WeaponNumbner is reset to 0.
+            // At weapon level 1 the shared WeaponNumber is reset to 0.
             if (tmp_weaponlevel == 1) {
-                WeaponNumbner = 0;
+                WeaponNumber = 0;
             }
             if (baseSprite != null && customSprite1 != null) {
                 GHTool.SwitchImageTo(baseSprite, "Squid_full");
             }
-            Vector3 awayFromBossVector = Vector3.zero;
+            Vector3 directionTowardsBoss = Vector3.zero;
             
             if(boss != null){
-                awayFromBossVector = (boss.head.transform.position - iBeganPos).normalized;
+                directionTowardsBoss = (boss.head.transform.position - iBeganPos).normalized;
             }
             
             // The weapon is pushed 0.3 units from the touch along the direction toward the boss
             // head.
-            Vector3 beginPos = iBeganPos + awayFromBossVector * 0.3f;
+            Vector3 beginPos = iBeganPos + directionTowardsBoss * 0.3f;
             // The z depth decides whether the weapon is drawn in front of or behind the boss.
             if (isGunInFrontOfBoss) {
                 beginPos.z = -0.54f;
@@ -234,7 +234,7 @@ public class SquidWeaponManager : GunWeaponManager {
         if (newWeaponObj) {
             weaponScriptReturn = newWeaponObj.GetComponent<WeaponScript>();
             weaponScriptReturn.InitWeaponScript(muzzleTransform.position, GetWeaponLevel());
-            weaponScriptReturn.GetComponent<SquidWeaponScript>().WeaponNumber = WeaponNumbner;
+            weaponScriptReturn.GetComponent<SquidWeaponScript>().WeaponNumber = WeaponNumber;
             // Shots fly from the end point back toward the start point. z is zeroed so the force
             // stays in the screen plane.
             Vector3 theLaunchVector = iBeganPos - iEndedPos;
@@ -254,9 +254,9 @@ public class SquidWeaponManager : GunWeaponManager {
             }
 
             GameObject particleSystemObjTmp = null;
-            // WeaponNumbner is static, so every instance shares it and it picks the shot effect
+            // WeaponNumber is static, so every instance shares it and it picks the shot effect
             // used.
-            particleSystemObjTmp = shotPSOnBulletCreationPrefab[WeaponNumbner];
+            particleSystemObjTmp = shotPSOnBulletCreationPrefab[WeaponNumber];
 
             if (particleSystemObjTmp != null) {     //instantiates particle system
                 Vector3 specialParticleEffectPos = muzzleTransform.position;
@@ -302,8 +302,7 @@ public class SquidWeaponManager : GunWeaponManager {
     }
 
     protected override void LaunchWeapon(WeaponScript iWeaponScript, Vector3 iLaunchVector, float iLaunchForce, bool iTapToAutoAim) {
-        Vector3 launchVector = Vector3.zero;
-        launchVector = iLaunchVector;
+        Vector3 launchVector = iLaunchVector;
         
         // ratio scales the launch force, so the shot weakens together with the spray.
         iWeaponScript.GetComponent<Rigidbody>().AddForce(launchVector.normalized * iLaunchForce * ratio, ForceMode.Acceleration);
@@ -319,12 +318,12 @@ public class SquidWeaponManager : GunWeaponManager {
 	}
 
     /// <summary>
-    /// This returns the shared WeaponNumbner, not the value from GetWeaponLevel().
+    /// This returns the shared WeaponNumber, not the value from GetWeaponLevel().
     /// </summary>
     public int weaponLevel()
     {
-        return WeaponNumbner;
+        return WeaponNumber;
     }
 
-    public static int WeaponNumbner = 0;
+    public static int WeaponNumber = 0;
 }
