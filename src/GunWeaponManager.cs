@@ -376,9 +376,9 @@ public class GunWeaponManager: WeaponManager
 		{
 			// Recoil runs in phases: the gun slides out along recoilDir early in recoilTime, then
 			// eases back to recoilOrigin until recoilTime has elapsed.
-			theTransform.localPosition = Animate (recoilOrigin, recoilOrigin + recoilDir, Time.time - recoilStart, recoilTime [weaponLevel] * 0.2f);
+			theTransform.localPosition = Animate (recoilOrigin, recoilOrigin + recoilDir, Time.time - recoilStart, recoilTime [weaponLevel] * MIN_SWIPE_SPEED);
 		} else if (Time.time <= recoilStart + recoilTime [weaponLevel]) {
-			theTransform.localPosition = Animate (recoilOrigin + recoilDir, recoilOrigin, Time.time - (recoilStart + recoilTime [weaponLevel] * 0.2f), recoilTime [weaponLevel] * 0.9f);
+			theTransform.localPosition = Animate (recoilOrigin + recoilDir, recoilOrigin, Time.time - (recoilStart + recoilTime [weaponLevel] * MIN_SWIPE_SPEED), recoilTime [weaponLevel] * 0.9f);
 		} else if (Time.time > recoilStart + recoilTime [weaponLevel]) {
 			if(!weaponActive)
 			{

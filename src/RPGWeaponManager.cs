@@ -110,7 +110,7 @@ public class RPGWeaponManager : GunWeaponManager {
 			} else {
 				smokeGO.transform.localPosition = new Vector3(0, -0.48f, 1);
 			}
-			smokeGO.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
+			smokeGO.transform.localScale = new Vector3(MIN_SWIPE_SPEED, MIN_SWIPE_SPEED, MIN_SWIPE_SPEED);
 			Quaternion tmp = Quaternion.LookRotation(new Vector3(90, 0, 0), new Vector3(0, 0, 1));
 			tmp.y = 0;
 			tmp.z = 0;

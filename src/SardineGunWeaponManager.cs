@@ -212,13 +212,13 @@ public class SardineGunWeaponManager : GunWeaponManager {
 			muzzleSprite.GetComponent<Renderer>().enabled = true;
 		}
 
-		// Ten flap pairs, each waiting 0.2 s twice, so 4 s in total.
+		// Ten flap pairs, each waiting MIN_SWIPE_SPEED twice, so 20 × MIN_SWIPE_SPEED in total.
 		// Muzzle must be set.
 		int countTmp = 0;
 		while (countTmp != 10) {
-			yield return new WaitForSeconds(0.2f);
+			yield return new WaitForSeconds(MIN_SWIPE_SPEED);
 			GHTool.SwitchImageTo(Muzzle, "Sardine_flap1");
-			yield return new WaitForSeconds(0.2f);
+			yield return new WaitForSeconds(MIN_SWIPE_SPEED);
 			GHTool.SwitchImageTo(Muzzle, "Sardine_flap2");
 			countTmp++;
 		}
