@@ -65,7 +65,7 @@ public class DubstepGunWeaponManagerScript : GunWeaponManager
 			Vector3 adjustedPos = iBeganPos + headDir * 0.3f;
 		
 			if (isGunInFrontOfBoss)
-				adjustedPos.z = -0.54f;
+				adjustedPos.z = BOSS_Z_OFFSET;
 			else
 				adjustedPos.z = -0.48f;
 		

@@ -64,7 +64,7 @@ public class GrenadeWeaponScript : WeaponScript {
 		// iPosition.
 		if (explosionPSInFrontOfBoss)
 		{
-			position.z = -0.54f;
+			position.z = BOSS_Z_OFFSET;
 		}
 
 		// explosionPrefab is indexed by weapon level, so it needs an entry per level. With no

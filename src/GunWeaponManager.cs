@@ -110,7 +110,7 @@ public class GunWeaponManager: WeaponManager
 			Vector3 tempLoc = iBeganPos + deltaUnitVector * .3f;
 			if(isGunInFrontOfBoss)
 			{
-				tempLoc.z = -0.54f;
+				tempLoc.z = BOSS_Z_OFFSET;
 			}
 			else
 			{

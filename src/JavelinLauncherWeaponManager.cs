@@ -58,8 +58,8 @@ public class JavelinLauncherWeaponManager : WeaponManager
 		}
 		else
 		{
-			relaunchPos.z = -0.54f;
-			midPos.z = -0.54f;
+			relaunchPos.z = BOSS_Z_OFFSET;
+			midPos.z = BOSS_Z_OFFSET;
 		}
 	}
 

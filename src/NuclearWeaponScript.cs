@@ -142,7 +142,7 @@ public class NuclearWeaponScript : RPGWeaponScript
         animationPos = iPosition ;
         if( explosionPSInFrontOfBoss )
         {
-            animationPos.z = -0.54f ;
+            animationPos.z = BOSS_Z_OFFSET ;
         }
         // Matches the delay in ExplodeSoon so repeated damage starts no earlier than the main
         // blast.

@@ -287,7 +287,7 @@ public class PotatoLauncherWeaponScript : GrenadeWeaponScript
 			//reset the position of the bullet to match to the head
 			Vector3 newZPos  = relativePositionVector;
 			// Fixed depth keeps the stuck mash drawn in front of the boss sprite.
-			newZPos.z = -0.54f;
+			newZPos.z = BOSS_Z_OFFSET;
 			gameObject.transform.localScale = new Vector3(1.1f,1.1f,1f);
 			gameObject.transform.localPosition = newZPos;
 			
@@ -303,7 +303,7 @@ public class PotatoLauncherWeaponScript : GrenadeWeaponScript
 	public override void DoExplosionWithDamage(float iRadius, float iPower, float iUpwardMult, Vector3 iPosition)
 	{
 		Vector3 iNewPosition = iPosition;
-		iNewPosition.z = -0.54f;
+		iNewPosition.z = BOSS_Z_OFFSET;
 		// explosionPrefab is indexed by weapon level, so it needs an entry for every level in use.
 		if(explosionPrefab[weaponLevelInInt] != null)
 		{

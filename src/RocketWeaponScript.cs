@@ -34,7 +34,7 @@ public class RocketWeaponScript : ArrowWeaponScript {
 
 		Vector3 explosionPosition = iPosition;
 		if (explosionPSInFrontOfBoss) {
-			explosionPosition.z = -0.54f;
+			explosionPosition.z = BOSS_Z_OFFSET;
 		}
 
 		// Damage and force apply only when this level has a prefab. Camera shake and DestroyWeapon

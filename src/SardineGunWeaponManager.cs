@@ -68,7 +68,7 @@ public class SardineGunWeaponManager : GunWeaponManager {
 			// it sits on the touch.
 			Vector3 newWeaponPos = iBeganPos + directionTowardsBoss * 0.3f;
 			if (isGunInFrontOfBoss) {
-				newWeaponPos.z = -0.54f;
+				newWeaponPos.z = BOSS_Z_OFFSET;
 			} else {
 				newWeaponPos.z = -0.48f;
 			}

@@ -91,7 +91,7 @@ public class ShardMakerWeaponScript : WeaponScript
                 // Horizontal spread is centered, about plus or minus 0.3, while vertical spread
                 // only goes upward, 0 to 0.6.
                 shardPos.y += (UnityEngine.Random.value) * posVariability;
-                shardPos.z = -0.54f;
+                shardPos.z = BOSS_Z_OFFSET;
                 shard.transform.position = shardPos;
                 // Force ranges from 50 to 100.
                 shard.GetComponent<Rigidbody>().AddExplosionForce(100 * (UnityEngine.Random.value * 0.5f + 0.5f), iPosition, 2.5f);

@@ -81,7 +81,7 @@ public class ShotgunWeaponManager : GunWeaponManager {
 			//set depth for shotGun
             if(isGunInFrontOfBoss)
 			{
-				realtimePos.z = -0.54f;
+				realtimePos.z = BOSS_Z_OFFSET;
 			}
 			else
 			{

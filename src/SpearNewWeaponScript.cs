@@ -56,7 +56,7 @@ public class SpearNewWeaponScript : ThrowingKnifeWeaponScript
 				{
 					// Depth is set in the parent's local space, putting the spear in front of or
 					// behind the hit object.
-					localPos.z = -0.54f;
+					localPos.z = BOSS_Z_OFFSET;
 			    }
 				else
 				{

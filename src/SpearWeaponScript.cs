@@ -179,7 +179,7 @@ public class SpearWeaponScript : WeaponScript
 			
 			if (weaponInFrontOfBoss)
 			{
-				localPos.z = -0.54f;
+				localPos.z = BOSS_Z_OFFSET;
 			}
 			else
 			{

@@ -57,7 +57,7 @@ public class SquidWeaponManager : GunWeaponManager {
             Vector3 beginPos = iBeganPos + directionTowardsBoss * 0.3f;
             // The z depth decides whether the weapon is drawn in front of or behind the boss.
             if (isGunInFrontOfBoss) {
-                beginPos.z = -0.54f;
+                beginPos.z = BOSS_Z_OFFSET;
             }
             else{
                 beginPos.z = -0.48f;
