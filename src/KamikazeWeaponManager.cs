@@ -55,8 +55,8 @@ public class KamikazeWeaponManager : WeaponManager
 				currentWeaponCount++;
 				
 				//The instantiation point of the weapon
-				Vector3 launchVector = Vector3.zero;
 				Vector3 instantiatePoint = Vector3.zero;
+				Vector3 launchVector = Vector3.zero;
 				// The spawn corner sits 1.5 orthographic half-heights up and the matching
 				// aspect-scaled width across, just beyond the visible edge.
 				float topOfScreen = PlayScene.instance.mainCamera.orthographicSize * 1.5f;
