@@ -209,12 +209,12 @@ public class OptionPanelScript : MonoBehaviour {
 	void RequestForCustomerService(){
 		if(!isRequestingForCustomerService){
 			isRequestingForCustomerService = true;
-			WebModel.instance.LogCustomerService(LogCustomerServiceSuccessfulHander, LogCustomerServiceFailedfulHander);
+			WebModel.instance.LogCustomerService(LogCustomerServiceSuccessfulHandler, LogCustomerServiceFailedHandler);
 			
 		}
 	}
 	
-	void LogCustomerServiceSuccessfulHander(Dictionary<string,object> iResult,object iSenderID)
+	void LogCustomerServiceSuccessfulHandler(Dictionary<string,object> iResult,object iSenderID)
 	{
 		Debug.Log("GH: RequestRewardSuccessfulHander:" + MiniJSON.Json.Serialize(iResult));
 		
@@ -230,7 +230,7 @@ public class OptionPanelScript : MonoBehaviour {
 	
 	}
 	
-	void LogCustomerServiceFailedfulHander(string iErrorCode, string iErrorMessage, Dictionary<string,object> iResult,object iSenderID)
+	void LogCustomerServiceFailedHandler(string iErrorCode, string iErrorMessage, Dictionary<string,object> iResult,object iSenderID)
 	{
 		Debug.Log("GH: RequestRewardFailedfulHander(" +iErrorCode + ")" + iErrorMessage);	
 		isRequestingForCustomerService = false;
