@@ -119,7 +119,7 @@ public class HUD : MonoBehaviour {
 		}
 					
 		if (GameModel.IsIPad ()) {
-			// On tablets the size is fixed, and MakeIPadLayout must run before line 150, because
+			// On tablets the size is fixed, and MakeIPadLayout must run before the end of Awake, because
 			// it replaces the menu IN/OUT positions that are applied there.
 			hudCamera.orthographicSize = 1.3333334f;
 			MakeIPadLayout ();
