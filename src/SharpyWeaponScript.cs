@@ -44,7 +44,7 @@ public class SharpyWeaponScript : SlashWeaponScript
 
 	protected override void OnCollisionEnter(Collision iCollision)
 	{
-		if(iCollision.gameObject.tag == "BodyPart")
+		if(iCollision.gameObject.tag == GHConst.TAG_BODY_PART)
 		{
 			SendBossDamage(iCollision);
 		}

@@ -50,7 +50,7 @@ public class ShovelWeaponScript : HandAxeWeaponScript
     			float impactVelocity = collision.relativeVelocity.sqrMagnitude;
     			if (impactVelocity >= hitBossVelocitySquare)
     			{
-    				if (collision.gameObject.tag == "BodyPart")
+    				if (collision.gameObject.tag == GHConst.TAG_BODY_PART)
     				{
     					hasCollidedBoss = true;
     					StopCoroutine("RunHitCoolDownTimer");

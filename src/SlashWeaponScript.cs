@@ -62,7 +62,7 @@ public class SlashWeaponScript : WeaponScript {
             // The cooldown restarts on any trigger contact while slashing, even one that is then
             // skipped by the check below (not the boss, or with no body to lift).
             explosionCoolDownTimer = explosionCoolDown;
-            if (GO.tag == "BodyPart" || (!canOnlySlashBoss && icollider.GetComponent<Rigidbody>() != null))
+            if (GO.tag == GHConst.TAG_BODY_PART || (!canOnlySlashBoss && icollider.GetComponent<Rigidbody>() != null))
             {
                 var velocity = icollider.GetComponent<Rigidbody>().velocity;
                 // Upward speed is raised to at least explosionForce. If the part is already rising
@@ -83,7 +83,7 @@ public class SlashWeaponScript : WeaponScript {
                 {
                     DoExplosion(explosionPSOnBossPrefab[weaponLevelInInt], explosionForce, explosionTorque, explosionRadius, explosionUpwardMult,icollider.transform.position);
                 }
-                if (GO.tag == "BodyPart")
+                if (GO.tag == GHConst.TAG_BODY_PART)
                 {
                     SoundManager.instance.PlaySound(collideBossSounds, transform.position);
                     SendBossDamage(GO.GetComponent<BodyPart>());
